@@ -1,0 +1,32 @@
+using System;
+using System.Linq;
+using System.Runtime.Serialization;
+
+namespace App.Platform.Extensions {
+    public class EnumExtension {
+
+        /// <summary>
+        /// The enum member must have exactly one EnumMember attribute, otherwise Single throws.
+        /// </summary>
+        public static string ToEnumString<T>(T type) where T : Enum {
+            var type1 = typeof(T);
+            var name = Enum.GetName(type1, type);
+            return ((EnumMemberAttribute[])type1.GetField(name).GetCustomAttributes(typeof(EnumMemberAttribute), true)).Single().Value;
+        }
+
+        /// <summary>
+        /// Returns default(T) when no EnumMember value equals str; matching is case-sensitive.
+        /// </summary>
+        public static T ToEnum<T>(string str) {
+            var type = typeof(T);
+
+            foreach (var name in Enum.GetNames(type))
+            {
+                if (((EnumMemberAttribute[])type.GetField(name).GetCustomAttributes(typeof(EnumMemberAttribute), true)).Single().Value == str)
+                    return (T)Enum.Parse(type, name);
+            }
+
+            return default;
+        }
+    }
+}

@@ -1,0 +1,12 @@
+namespace App.Platform.Forms
+{
+    /// <summary>
+    /// Which button, if any, sits at the left of the navigation bar.
+    /// </summary>
+    public enum NavigationBarLeftButton
+    {
+        None,
+        Menu,
+        Back
+    }
+}

@@ -1,0 +1,31 @@
+using Brasalia.Core.Api;
+using Brasalia.Core.Api.Models.Serialize;
+using Member.Base.Api.Models.Serialize.Occurrence;
+using Newtonsoft.Json;
+
+namespace Member.Base.Api.Models.Occurrences.Decline
+{
+    /// <summary>
+    /// Declines an invitation to the occurrence; ClientId is required.
+    /// </summary>
+    public class Request : RequestMessage
+    {
+        /// <summary>
+        /// Client (required)
+        /// </summary>
+        [JsonProperty("client_id")]
+        public long? ClientId { get; set; }
+    }
+
+    /// <summary>
+    /// Updated occurrence after declining, or null.
+    /// </summary>
+    public class Response : ResponseMessage
+    {
+        /// <summary>
+        /// Occurrence (optional)
+        /// </summary>
+        [JsonProperty("occurrence")]
+        public Member.Base.Api.Models.Serialize.Occurrence.Form Occurrence { get; set; }
+    }
+}

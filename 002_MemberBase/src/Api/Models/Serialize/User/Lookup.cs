@@ -1,0 +1,19 @@
+using Newtonsoft.Json;
+
+namespace Member.Base.Api.Models.Serialize.User
+{
+	/// <summary>
+	/// Minimal id, title and image view of a user for lists and pickers.
+	/// </summary>
+	public class Lookup
+	{
+		#region Public Properties
+
+		[JsonProperty("id"          )] public long    Id          { get; set; }
+		[JsonProperty("title"       )] public string  Title       { get; set; }
+		[JsonProperty("description" )] public string  Description { get; set; }
+		[JsonProperty("image_url"   )] public string  ImageUrl    { get; set; }
+
+		#endregion
+	}
+}

@@ -1,0 +1,11 @@
+using Newtonsoft.Json;
+
+namespace Member.Base.Api.Models.Services.Show
+{
+	/// <summary>
+	/// Request.
+	/// </summary>
+	public partial class Request : Brasalia.Core.Api.RequestMessage
+	{
+	}
+}
