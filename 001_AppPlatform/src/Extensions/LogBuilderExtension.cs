@@ -1,7 +1,7 @@
 using System;
 
 namespace App.Platform.Extensions {
-    using App.Platform.Services;
+    using LoggingService = App.Platform.Services.LoggingService;
 
     public static class LogBuilderExtension {
         /// <summary>

@@ -57,7 +57,7 @@ namespace App.Platform.Forms
 		/// <summary>
 		/// The owner type is VisualElement, not AppLayout.
 		/// </summary>
-		public static readonly BindableProperty BackgroundImageProperty = BindableProperty.CreateAttached("BackgroundImage", typeof(String), typeof(VisualElement), propertyChanged: BackgroundImagePropertyChanged);
+		public static readonly BindableProperty BackgroundImageProperty = BindableProperty.CreateAttached("BackgroundImage", typeof(String), typeof(VisualElement), null, propertyChanged: BackgroundImagePropertyChanged);
 
 		public static String GetBackgroundImage(BindableObject view) => (String) view.GetValue(BackgroundImageProperty);
 

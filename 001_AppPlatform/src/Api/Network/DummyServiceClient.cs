@@ -24,14 +24,14 @@ namespace App.Platform.Api.Network
         public Task<TResultMessage> SendAsync<TRequestMessage, TResultMessage>(string path, HttpMethod method, TRequestMessage requestMessage, CancellationTokenSource cts = null, bool cached = false)
             where TResultMessage : ResponseMessage, new()
         {
-            var result = new TResultMessage { StatusCode = StatusCode.ServiceUnavailable };
+            var result = new TResultMessage { StatusCode = StatusCode.ServerError };
             return Task.FromResult(result);
         }
 
         public Task<TResultMessage> SendAsync<TResultMessage>(string path, HttpMethod method, CancellationTokenSource cts = null)
             where TResultMessage : ResponseMessage, new()
         {
-            var result = new TResultMessage { StatusCode = StatusCode.ServiceUnavailable };
+            var result = new TResultMessage { StatusCode = StatusCode.ServerError };
             return Task.FromResult(result);
         }
 

@@ -124,7 +124,7 @@ namespace App.Platform.Api.Network
 
                 // Only 200 counts as OK; other success codes such as 201 or 204 are reported as
                 // Error.
-                result.StatusCode = result.HttpStatusCode == HttpStatusCode.OK ? StatusCode.OK : StatusCode.Error;
+                result.StatusCode = result.HttpStatusCode == HttpStatusCode.OK ? StatusCode.Completed : StatusCode.Failed;
                 return result;
             }
             catch (Exception ex)
@@ -132,7 +132,7 @@ namespace App.Platform.Api.Network
                 Resolver.Resolve<ILoggingServiceProvider>().Debug(BaseUri.OriginalString + path, ex, response);
                 // Any failure, including bad JSON or cancellation, becomes ServiceUnavailable
                 // instead of an exception.
-                return new TResultMessage { StatusCode = StatusCode.ServiceUnavailable };
+                return new TResultMessage { StatusCode = StatusCode.ServerError };
             }
         }
 
@@ -208,13 +208,13 @@ namespace App.Platform.Api.Network
                 result.Headers = httpResponse.Headers;
                 result.HttpStatusCode = status;
 
-                result.StatusCode = result.HttpStatusCode == HttpStatusCode.OK ? StatusCode.OK : StatusCode.Error;
+                result.StatusCode = result.HttpStatusCode == HttpStatusCode.OK ? StatusCode.Completed : StatusCode.Failed;
                 return result;
             }
             catch (Exception ex)
             {
                 Resolver.Resolve<ILoggingServiceProvider>().Debug(BaseUri.OriginalString + path, ex, response);
-                return new TResultMessage { StatusCode = StatusCode.ServiceUnavailable };
+                return new TResultMessage { StatusCode = StatusCode.ServerError };
             }
         }
 

@@ -5,7 +5,6 @@ using System.Linq;
 using App.Platform.Extensions;
 using App.Platform.Ioc;
 using App.Platform.Media.Audio;
-using App.Platform.Models.Vine;
 
 namespace App.Platform.Forms.Helpers
 {

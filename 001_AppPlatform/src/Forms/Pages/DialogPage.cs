@@ -1,6 +1,5 @@
 using System;
 using System.Threading.Tasks;
-using App.Platform.Error;
 
 namespace App.Platform.Forms.Pages
 {

@@ -5,7 +5,6 @@ using App.Platform.Forms.Pages;
 using App.Platform.Forms.Popups;
 using App.Platform.Ioc;
 using App.Platform.Models;
-using FFImageLoading;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 using NavigationPage = App.Platform.Forms.Pages.NavigationPage;

@@ -1,13 +1,10 @@
 using System;
 using System.Collections.Generic;
 using Xamarin.Essentials;
-using App.Platform.Forms.DataTemplates.Selectable;
 using App.Platform.Forms.Helpers;
-using App.Platform.Forms.Infrastructure;
 using App.Platform.Ioc;
 using App.Platform.Utils;
 using Xamarin.Forms;
-using Resource = App.Platform.Ioc.Resource;
 using System.Threading.Tasks;
 using App.Platform.Providers;
 

@@ -1,17 +1,12 @@
 using System;
 using Xamarin.Essentials;
-using App.Platform.DataSources.DataLoaders;
 using App.Platform.Extensions;
 using App.Platform.Forms.Controls;
-using App.Platform.Forms.DataTemplates.Selectable;
-using App.Platform.Forms.Infrastructure;
 using App.Platform.Ioc;
 using App.Platform.Media.Audio;
-using App.Platform.Repositories;
 using App.Platform.Utils;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using Resource = App.Platform.Ioc.Resource;
 using SearchBar = App.Platform.Forms.Controls.SearchBar;
 using ListView = App.Platform.Forms.Controls.ListView;
 using System.Collections.Generic;

@@ -1,0 +1,35 @@
+// Stands in for ModernHttpClient's NativeMessageHandler: the platform's own HttpClientHandler sends the requests.
+using System;
+using System.Net.Http;
+using System.Net.Http.Headers;
+using System.Threading;
+using System.Threading.Tasks;
+
+namespace ModernHttpClient
+{
+    public class NativeMessageHandler : HttpClientHandler
+    {
+        /// <summary>
+        /// Asks every cache on the way for a fresh answer (Cache-Control: no-cache).
+        /// </summary>
+        public bool DisableCaching { get; set; }
+
+        /// <summary>
+        /// Time one request may take before it is cancelled.
+        /// </summary>
+        public TimeSpan Timeout { get; set; } = System.Threading.Timeout.InfiniteTimeSpan;
+
+        protected override async Task<HttpResponseMessage> SendAsync(HttpRequestMessage request, CancellationToken cancellationToken)
+        {
+            if (DisableCaching)
+            {
+                request.Headers.CacheControl = new CacheControlHeaderValue { NoCache = true };
+            }
+            using (var cts = CancellationTokenSource.CreateLinkedTokenSource(cancellationToken))
+            {
+                cts.CancelAfter(Timeout);
+                return await base.SendAsync(request, cts.Token).ConfigureAwait(false);
+            }
+        }
+    }
+}

@@ -1,0 +1,10 @@
+// Stand-in for Xamarin.Essentials' PermissionStatus.
+namespace Xamarin.Essentials
+{
+    public enum PermissionStatus
+    {
+        Unknown,
+        Denied,
+        Granted
+    }
+}
