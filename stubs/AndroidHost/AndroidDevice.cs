@@ -1,0 +1,158 @@
+// Stands in for the Android device: starts the app the way Android does (the application named in
+// the manifest, then its launcher activity: OnCreate, OnResume), runs its main thread and passes it
+// a user's commands through the text screen.
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Xml.Linq;
+using Android.App;
+using Android.Content;
+using Android.Runtime;
+using Java.Interop;
+using Xamarin.Forms.Platform.Android;
+
+namespace AndroidHost
+{
+    public class AndroidDevice : IDisposable
+    {
+        private static readonly XNamespace AndroidNs = "http://schemas.android.com/apk/res/android";
+        private readonly Instrumentation _instrumentation = new Instrumentation();
+        private TextScreen _textScreen;
+
+        public AndroidDevice()
+        {
+            Loop = new MainLoop();
+        }
+
+        public MainLoop Loop { get; }
+
+        public Android.App.Application Application { get; private set; }
+
+        public Activity Activity { get; private set; }
+
+        /// <summary>
+        /// How long the main thread must stay quiet before the screen counts as settled.
+        /// </summary>
+        public TimeSpan Quiet { get; set; } = TimeSpan.FromMilliseconds(300);
+
+        public TimeSpan Limit { get; set; } = TimeSpan.FromSeconds(20);
+
+        /// <summary>
+        /// Reads the manifest beside the app, makes its application and launcher activity and
+        /// starts them on the main thread.
+        /// </summary>
+        public void Start(string manifestPath = null)
+        {
+            var manifest = XDocument.Load(manifestPath ?? Path.Combine(AppContext.BaseDirectory, "AndroidManifest.xml"));
+            var application = manifest.Root.Element("application");
+            var launcher = application.Elements("activity").First(a => a.Descendants("category")
+                .Any(c => (string)c.Attribute(AndroidNs + "name") == "android.intent.category.LAUNCHER"));
+
+            Loop.Invoke(() =>
+            {
+                var appType = FindType((string)application.Attribute(AndroidNs + "name"));
+                Application = appType == null
+                    ? new Android.App.Application()
+                    : (Android.App.Application)Activator.CreateInstance(appType, IntPtr.Zero, JniHandleOwnership.DoNotTransfer);
+                Application.OnCreate();
+
+                Activity = (Activity)Activator.CreateInstance(FindType((string)launcher.Attribute(AndroidNs + "name")));
+                _textScreen = new TextScreen(Activity);
+                _instrumentation.CallActivityOnCreate(Activity, null);
+                _instrumentation.CallActivityOnResume(Activity);
+            });
+            WaitIdle();
+        }
+
+        private static Type FindType(string name)
+        {
+            if (string.IsNullOrEmpty(name))
+                return null;
+
+            return AppDomain.CurrentDomain.GetAssemblies()
+                .Select(a => a.GetType(name))
+                .FirstOrDefault(t => t != null)
+                ?? throw new InvalidOperationException($"No class {name} in the app.");
+        }
+
+        public void WaitIdle() => Loop.WaitIdle(Quiet, Limit);
+
+        /// <summary>
+        /// The screen as it is now.
+        /// </summary>
+        public string Screen => Loop.Invoke(() => (Activity.IsInBackground ? "(the app is in the background)\n" : "") + _textScreen.Render());
+
+        /// <summary>
+        /// Runs one command line, lets the app settle and returns the screen, or what went wrong
+        /// followed by the screen.
+        /// </summary>
+        public string Run(string line)
+        {
+            var parts = line.Trim().Split(' ', 2);
+            var command = parts[0];
+            var argument = parts.Length > 1 ? parts[1] : "";
+            string error = null;
+
+            Loop.Invoke(() =>
+            {
+                _textScreen.Render();
+                switch (command)
+                {
+                    case "tap":
+                        error = _textScreen.Tap(argument);
+                        break;
+                    case "type":
+                        var typed = argument.Split(' ', 2);
+                        error = _textScreen.Type(typed[0], typed.Length > 1 ? typed[1] : "");
+                        break;
+                    case "back":
+                        if (!_textScreen.CancelDialog())
+                            Activity.OnBackPressed();
+                        break;
+                    case "menu":
+                        error = _textScreen.Menu();
+                        break;
+                    case "navigate":
+                        error = _textScreen.Navigate(argument);
+                        break;
+                    case "intent":
+                        _instrumentation.CallActivityOnNewIntent(Activity, new Intent("android.intent.action.VIEW", Android.Net.Uri.Parse(argument)));
+                        break;
+                    case "backdoor":
+                        error = Backdoor(argument);
+                        break;
+                    case "screen":
+                    case "":
+                        break;
+                    default:
+                        error = $"unknown command: {command}";
+                        break;
+                }
+            });
+
+            WaitIdle();
+            return (error == null ? "" : $"! {error}\n") + Screen;
+        }
+
+        /// <summary>
+        /// Calls the application's method exported under that name, as test tooling does.
+        /// </summary>
+        private string Backdoor(string argument)
+        {
+            var parts = argument.Split(' ', 2);
+            var method = Application.GetType().GetMethods()
+                .FirstOrDefault(m => m.GetCustomAttribute<ExportAttribute>()?.Name == parts[0]);
+            if (method == null)
+                return $"no backdoor {parts[0]}";
+
+            method.Invoke(Application, new object[] { parts.Length > 1 ? parts[1] : "" });
+            return null;
+        }
+
+        public void Dispose()
+        {
+            Loop.Dispose();
+        }
+    }
+}

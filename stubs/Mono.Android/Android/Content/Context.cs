@@ -1,0 +1,42 @@
+// Stands in for Mono.Android's Android.Content.Context: an app's access to its resources, content and system services.
+using System;
+using System.Reflection;
+using Android.Runtime;
+using Android.Views;
+
+namespace Android.Content
+{
+    public abstract class Context : Java.Lang.Object
+    {
+        public const string LayoutInflaterService = "layout_inflater";
+
+        private static readonly Res.Resources resources = new Res.Resources();
+        private static readonly ContentResolver contentResolver = new ContentResolver();
+
+        protected Context()
+        {
+        }
+
+        protected Context(IntPtr javaReference, JniHandleOwnership transfer)
+            : base(javaReference, transfer)
+        {
+        }
+
+        public virtual Res.Resources Resources => resources;
+
+        public virtual ContentResolver ContentResolver => contentResolver;
+
+        /// <summary>
+        /// The program that runs the app stands for the app's package.
+        /// </summary>
+        public virtual string PackageName => Assembly.GetEntryAssembly()?.GetName().Name;
+
+        /// <summary>
+        /// Null for a service this machine does not have, as on Android for an unknown name.
+        /// </summary>
+        public virtual Java.Lang.Object GetSystemService(string name)
+        {
+            return name == LayoutInflaterService ? new LayoutInflater(this) : null;
+        }
+    }
+}
