@@ -22,7 +22,7 @@ namespace Member.Base.Api
         {
             All = Resolver
                 .Resolve<IRepository>()
-                .GetAll<Index>(saveChanges: true);
+                .GetAll<Index>(recurcive: true);
 
             UpdateLinkedClients();
         }

@@ -40,7 +40,7 @@ namespace Member.Base.Api
         public void LoadSavedData()
         {
             All = Resolver.Resolve<IRepository>()
-                .GetAll<Index>(saveChanges: true);
+                .GetAll<Index>(recurcive: true);
 
             UpdateCurrentLocation();
         }

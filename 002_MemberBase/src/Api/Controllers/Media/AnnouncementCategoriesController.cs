@@ -18,7 +18,7 @@ namespace Member.Base.Api.Controllers.Media
         public async Task<Response> IndexAsync(Request request)
         {
             var path = "/api/unified/media/announcement_categories.json";
-            var response = await ServiceClient.SendAsync<Request, Response>(path, HttpMethod.Get, request, cachable: true);
+            var response = await ServiceClient.SendAsync<Request, Response>(path, HttpMethod.Get, request, cached: true);
             return response;
         }
     }

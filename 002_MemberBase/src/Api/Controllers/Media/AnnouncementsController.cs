@@ -20,7 +20,7 @@ namespace Member.Base.Api.Controllers.Media
             request = request ?? new Models.Announcements.Index.Request();
 
             var path = "/api/unified/media/announcements.json";
-            var response = await ServiceClient.SendAsync<Models.Announcements.Index.Request, Models.Announcements.Index.Response>(path, HttpMethod.Get, request, cts, cachable: true);
+            var response = await ServiceClient.SendAsync<Models.Announcements.Index.Request, Models.Announcements.Index.Response>(path, HttpMethod.Get, request, cts, cached: true);
 
             return response;
         }

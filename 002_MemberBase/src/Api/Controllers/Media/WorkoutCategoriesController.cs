@@ -20,7 +20,7 @@ namespace Member.Base.Api.Controllers.Media
             request = request ?? new Request();
 
             var path = "/api/unified/media/workout_categories.json";
-            var response = await ServiceClient.SendAsync<Request, Response>(path, HttpMethod.Get, request, cachable: true);
+            var response = await ServiceClient.SendAsync<Request, Response>(path, HttpMethod.Get, request, cached: true);
 
             return response;
         }

@@ -17,7 +17,7 @@ namespace Member.Base.Api.Controllers.Media
             request = request ?? new Models.Workouts.Index.Request();
 
             var path = "/api/unified/media/workouts.json";
-            var response = await ServiceClient.SendAsync<Models.Workouts.Index.Request, Models.Workouts.Index.Response>(path, HttpMethod.Get, request, cachable: true);
+            var response = await ServiceClient.SendAsync<Models.Workouts.Index.Request, Models.Workouts.Index.Response>(path, HttpMethod.Get, request, cached: true);
 
             return response;
         }
@@ -31,7 +31,7 @@ namespace Member.Base.Api.Controllers.Media
             request = request ?? new Models.Workouts.Show.Request();
 
             var path = string.Format("/api/unified/media/workouts/{0}.json", id);
-            var response = await ServiceClient.SendAsync<Models.Workouts.Show.Request, Models.Workouts.Show.Response>(path, HttpMethod.Get, request, cachable: true);
+            var response = await ServiceClient.SendAsync<Models.Workouts.Show.Request, Models.Workouts.Show.Response>(path, HttpMethod.Get, request, cached: true);
 
             return response;
         }

@@ -1,4 +1,3 @@
-using Member.Base.Api.Models.Orders.Show;
 using Member.Base.Api.Models.Orders.Update;
 using System;
 using System.Net.Http;

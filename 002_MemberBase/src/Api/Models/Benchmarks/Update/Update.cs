@@ -1,7 +1,6 @@
 using App.Platform.Api.Fields;
 using Brasalia.Core.Api;
 using Brasalia.Core.Api.Models.Serialize;
-using Brasalia.Core.Api.Models.Serialize.Filters;
 using Member.Base.Api.Models.Serialize.Benchmark;
 using Member.Base.Api.Models.Serialize.BenchmarkValue;
 using Newtonsoft.Json;

@@ -1,6 +1,5 @@
 using Brasalia.Core.Api;
 using Brasalia.Core.Api.Models.Serialize;
-using Brasalia.Core.Api.Models.Serialize.Filters;
 using Member.Base.Api.Models.Serialize.ClientServicePackage;
 using Newtonsoft.Json;
 using System;

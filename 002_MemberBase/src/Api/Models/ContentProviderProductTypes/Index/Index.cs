@@ -1,6 +1,5 @@
 using Brasalia.Core.Api;
 using Brasalia.Core.Api.Models.Serialize;
-using Brasalia.Core.Api.Models.Serialize.Filters;
 using Newtonsoft.Json;
 using System;
 using static Member.Base.Api.Models.ContentProviderCategories.Index.Request.UnifiedFiltersHash;

@@ -1,8 +1,6 @@
 using App.Platform.Api.Fields;
 using Brasalia.Core.Api;
 using Brasalia.Core.Api.Models.Serialize;
-using Brasalia.Core.Api.Models.Serialize.Filters;
-using Member.Base.Api.Models.Serialize.Directory;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
@@ -61,7 +59,7 @@ namespace Member.Base.Api.Models.Directories.Index
     public class Response : ResponseMessage
     {
         [JsonProperty("directories")]
-        public List<Member.Base.Api.Models.Serialize.Directory.Show> Directories { get; set; }
+        public List<Brasalia.Core.Api.Models.Serialize.Directory.Show> Directories { get; set; }
 
         [JsonProperty("count")]
         public long Count { get; set; }

@@ -1,8 +1,6 @@
 using App.Platform.Api.Fields;
 using Brasalia.Core.Api;
 using Brasalia.Core.Api.Models.Serialize;
-using Brasalia.Core.Api.Models.Serialize.Filters;
-using Member.Base.Api.Models.Serialize.Directory;
 using Newtonsoft.Json;
 
 namespace Member.Base.Api.Models.Directories.Show
@@ -18,6 +16,6 @@ namespace Member.Base.Api.Models.Directories.Show
     public class Response : ResponseMessage
     {
         [JsonProperty("directory")]
-        public Member.Base.Api.Models.Serialize.Directory.Show Directory { get; set; }
+        public Brasalia.Core.Api.Models.Serialize.Directory.Show Directory { get; set; }
     }
 }

@@ -1,6 +1,5 @@
 using Brasalia.Core.Api.Models.Serialize.Error;
 using Newtonsoft.Json;
-using System;
 using System.Collections.Generic;
 
 namespace Member.Base.Api.Models.Serialize.User

@@ -1,5 +1,4 @@
 using App.Platform.Api.Fields;
-using App.Platform.Helpers.Extensions.Base;
 using Newtonsoft.Json;
 using System;
 

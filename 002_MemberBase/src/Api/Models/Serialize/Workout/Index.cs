@@ -105,7 +105,7 @@ namespace Member.Base.Api.Models.Serialize.Workout
 
                     var response = await controller.ShowAsync(Id, null);
 
-                    if (response.StatusCode == Brasalia.Core.Api.StatusCode.Ok)
+                    if (response.StatusCode == Brasalia.Core.Api.StatusCode.Completed)
                     {
                         showModel = response.Workout;
                     }
@@ -143,7 +143,7 @@ namespace Member.Base.Api.Models.Serialize.Workout
 
                 var response = await controller.ShowAsync(Id, null);
 
-                if (response.StatusCode == Brasalia.Core.Api.StatusCode.Ok)
+                if (response.StatusCode == Brasalia.Core.Api.StatusCode.Completed)
                 {
                     showModel = response.Workout;
                 }

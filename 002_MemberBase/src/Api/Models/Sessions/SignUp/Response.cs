@@ -1,7 +1,6 @@
 using Brasalia.Core.Api;
 using Brasalia.Core.Api.Models.Serialize.Error;
 using Newtonsoft.Json;
-using System;
 using System.Collections.Generic;
 
 namespace Member.Base.Api.Models.Sessions.SignUp

@@ -107,6 +107,12 @@ namespace Member.Base.Api.Models.Stats.Create
 			/// </summary>
 			[JsonProperty(PropertyName = "data_items")]
 			public List<DataItem> DataItems { get; set; }
+
+			/// <summary>
+			/// ExerciseOrder: the 1-based position of the exercise in its workout, when the tick is about one.
+			/// </summary>
+			[JsonProperty(PropertyName = "exercise_order")]
+			public int? ExerciseOrder { get; set; }
 		}
 
 		/// <summary>

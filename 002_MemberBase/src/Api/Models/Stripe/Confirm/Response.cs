@@ -2,7 +2,6 @@ using Brasalia.Core.Api;
 using Brasalia.Core.Api.Models.Serialize.Error;
 using Member.Base.Api.Models.Serialize.Order;
 using Newtonsoft.Json;
-using System;
 using System.Collections.Generic;
 
 namespace Member.Base.Api.Models.Stripe.Confirm

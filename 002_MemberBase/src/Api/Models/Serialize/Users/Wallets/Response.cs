@@ -1,6 +1,5 @@
 using Member.Base.Api.Models.Serialize.Wallet;
 using Newtonsoft.Json;
-using System;
 using System.Collections.Generic;
 using System.Numerics;
 

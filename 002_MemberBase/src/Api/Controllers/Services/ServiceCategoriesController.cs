@@ -1,0 +1,19 @@
+using System.Net.Http;
+using System.Threading.Tasks;
+using Member.Base.Api.Models.ServiceCategories.Index;
+
+namespace Member.Base.Api.Controllers.Services
+{
+    public class ServiceCategoriesController : App.Platform.Api.Controller
+    {
+        public async Task<Response> IndexAsync(Request request)
+        {
+            request = request ?? new Request();
+
+            var path = "/api/unified/services/service_categories.json";
+            var response = await ServiceClient.SendAsync<Request, Response>(path, HttpMethod.Get, request);
+
+            return response;
+        }
+    }
+}

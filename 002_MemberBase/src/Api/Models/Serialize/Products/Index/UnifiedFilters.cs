@@ -1,0 +1,10 @@
+using Newtonsoft.Json;
+
+namespace Member.Base.Api.Models.Serialize.Products.Index
+{
+    public class UnifiedFilters
+    {
+        [JsonProperty("fulltext")]
+        public string Fulltext { get; set; }
+    }
+}
