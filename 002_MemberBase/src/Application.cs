@@ -406,6 +406,16 @@ namespace Member.Base
         }
 
         /// <summary>
+        /// Points the settings and the service client at the new server; the client starts over
+        /// without a session.
+        /// </summary>
+        protected override void InitializeServiceClient(string baseUrl)
+        {
+            Resolver.Resolve<IConfiguration>().BaseUrl = baseUrl;
+            Resolver.Resolve<IServiceClient>().ResetClient();
+        }
+
+        /// <summary>
         /// Swaps the standard pages for their progressive versions and turns on the matching UI
         /// flags. It is meant to be called from SetupPageOverrides, before the resolver is built.
         /// </summary>

@@ -155,7 +155,7 @@ namespace Member.Base
                 // Closing or cancelling the popup abandons the purchase before any order is
                 // created.
                 var popupResult = await popup.Show(_navigationService.TopPage);
-                if (popupResult != PopupResult.Submit)
+                if (popupResult != PopupResult.OK)
                 {
                     return;
                 }
@@ -492,7 +492,7 @@ namespace Member.Base
                         // lookup runs again, without awaiting it, and this call ends.
                         if (wallet.Amount - singlePackage.Price.Amount < 0)
                         {
-                            if (await new TopUpPopup().Show(_navigationService.TopPage) == PopupResult.Submit)
+                            if (await new TopUpPopup().Show(_navigationService.TopPage) == PopupResult.OK)
                             {
                                 OneClickPurchase(serviceId);
                                 return;

@@ -14,5 +14,10 @@ namespace Xamarin.Essentials
         public static DevicePlatform Platform => DevicePlatform.Android;
 
         public static DeviceIdiom Idiom => DeviceIdiom.Phone;
+
+        /// <summary>
+        /// The host is the device itself, not an emulator of one.
+        /// </summary>
+        public static DeviceType DeviceType => DeviceType.Physical;
     }
 }

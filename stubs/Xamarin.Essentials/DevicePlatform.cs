@@ -1,4 +1,4 @@
-// Stand-in for Xamarin.Essentials' DevicePlatform and DeviceIdiom: the values DeviceInfo reports here.
+// Stand-in for Xamarin.Essentials' DevicePlatform, DeviceIdiom and DeviceType: the values DeviceInfo reports here.
 namespace Xamarin.Essentials
 {
     public enum DevicePlatform
@@ -9,5 +9,11 @@ namespace Xamarin.Essentials
     public enum DeviceIdiom
     {
         Phone
+    }
+
+    public enum DeviceType
+    {
+        Physical,
+        Virtual
     }
 }

@@ -1,25 +1,29 @@
 using System.Linq;
+using App.Platform.Ioc;
 using App.Platform.Ioc.SimpleDI;
 using App.Platform.Providers;
 using App.Platform.Services.DatabaseService;
 using App.Platform.Services.LoggingService;
+using Member.Base.Services.DatabaseService;
 using Xunit;
 using AppDomain = App.Platform.Forms.AppDomain;
 
 namespace Member.Tests
 {
+    [Collection("App")]
     public class ContainerTests
     {
         [Fact]
-        public void ProvidedSingletonIsFoundAndBuiltOnceWithItsConstructorArguments()
+        public void TheAppsProvidedSingletonReplacesThePlatformsAndIsBuiltOnce()
         {
             var container = new SimpleContainer { AppDomain = new AppDomain() };
             container.RegisterSingle(container.AppDomain);
+            Resolver.SetResolver(container.GetResolver());
 
             container.AutoregisterImplementations();
 
             var storage = container.Resolve<ISqliteStorage>();
-            Assert.IsType<SqliteStorage>(storage);
+            Assert.IsType<BaseSqliteStorage>(storage);
             Assert.Same(storage, container.Resolve<ISqliteStorage>());
         }
 

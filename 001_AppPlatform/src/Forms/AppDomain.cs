@@ -26,7 +26,8 @@ namespace App.Platform.Forms
 
         /// <summary>
         /// The project's assemblies: the core API models, App.Platform and every loaded assembly
-        /// that references App.Platform.
+        /// that references App.Platform, each after the ones it references, so that an app's own
+        /// registrations come after those of the parts it builds on.
         /// </summary>
         public IEnumerable<Assembly> AppAssemblies
         {
@@ -34,11 +35,28 @@ namespace App.Platform.Forms
             {
                 var platform = typeof(Application).Assembly;
                 var name = platform.GetName().Name;
-                return System.AppDomain.CurrentDomain.GetAssemblies()
+                var assemblies = System.AppDomain.CurrentDomain.GetAssemblies()
                     .Where(a => a.GetReferencedAssemblies().Any(r => r.Name == name))
                     .Prepend(platform)
                     .Prepend(typeof(Brasalia.Core.Api.ResponseMessage).Assembly)
                     .ToList();
+                var depths = new Dictionary<string, int>();
+                int Depth(Assembly assembly)
+                {
+                    var key = assembly.GetName().Name;
+                    if (!depths.TryGetValue(key, out var depth))
+                    {
+                        depth = 1 + assembly.GetReferencedAssemblies()
+                            .Select(r => assemblies.FirstOrDefault(a => a.GetName().Name == r.Name))
+                            .Where(a => a != null)
+                            .Select(Depth)
+                            .DefaultIfEmpty(0)
+                            .Max();
+                        depths[key] = depth;
+                    }
+                    return depth;
+                }
+                return assemblies.OrderBy(Depth).ToList();
             }
         }
     }

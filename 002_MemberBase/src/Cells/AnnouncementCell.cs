@@ -1,5 +1,6 @@
 using System;
 using Xamarin.Forms;
+using Index = Member.Base.Api.Models.Serialize.Announcement.Index;
 
 using App.Platform.Forms;
 using App.Platform.Forms.Controls;

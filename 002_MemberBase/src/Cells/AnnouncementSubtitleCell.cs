@@ -1,6 +1,7 @@
 using System;
 using App.Platform.Forms;
 using Xamarin.Forms;
+using Index = Member.Base.Api.Models.Serialize.Announcement.Index;
 using App.Platform.Ioc;
 using Member.Base.Api.Models.Serialize.Announcement;
 using ViewCell = App.Platform.Forms.ViewCell;

@@ -2,6 +2,7 @@ using App.Platform.Forms;
 using App.Platform.Ioc;
 using App.Platform.Utils;
 using Xamarin.Forms;
+using ViewCell = App.Platform.Forms.ViewCell;
 
 using Model = Member.Base.Api.Models.Serialize.TimeSlot.Index;
 

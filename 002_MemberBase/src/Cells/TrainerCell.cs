@@ -5,23 +5,20 @@ using App.Platform.Forms.Controls;
 using App.Platform.Ioc;
 using Model = Member.Base.Api.Models.Serialize.Trainer.Index;
 using Xamarin.Forms;
+using ViewCell = App.Platform.Forms.ViewCell;
 
 namespace Member.Base.Cells
 {
     [Provides(typeof(TrainerCell))]
     public class TrainerCell : ViewCell
     {
-        public ExtendedLabel TitleLabel;
+        // A field initializer, so the label exists when the base constructor calls SetupUI.
+        public ExtendedLabel TitleLabel = new ExtendedLabel
+        {
+            StyleClass = new[] { "TrainerCellStackLayoutExtendedLabel" }
+        };
 
         public CachedImage Image { get; set; }
-
-        public TrainerCell()
-        {
-            TitleLabel = new ExtendedLabel
-            {
-                StyleClass = new[] { "TrainerCellStackLayoutExtendedLabel" }
-            };
-        }
 
         protected override void SetupUI()
         {

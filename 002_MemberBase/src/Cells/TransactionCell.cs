@@ -5,6 +5,7 @@ using App.Platform.Forms.Pages.Documents;
 using App.Platform.Ioc;
 using Member.Base.Api.Models.Serialize.PaymentTransaction;
 using Xamarin.Forms;
+using ViewCell = App.Platform.Forms.ViewCell;
 
 namespace Member.Base.Cells
 {

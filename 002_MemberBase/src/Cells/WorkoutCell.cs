@@ -7,6 +7,8 @@ using App.Platform.Forms;
 using App.Platform.Forms.Controls;
 using App.Platform.Ioc;
 using Xamarin.Forms;
+using Index = Member.Base.Api.Models.Serialize.Workout.Index;
+using ViewCell = App.Platform.Forms.ViewCell;
 
 namespace Member.Base.Cells
 {

@@ -9,6 +9,7 @@ using System.Linq;
 using Member.Base.Api.Models.Serialize.ClientServicePackage;
 using Member.Base.Api.Models.Serialize.TimeSlot;
 using Member.Base.Api.Models.Serialize.Excercise;
+using Show = Member.Base.Api.Models.Serialize.Excercise.Show;
 using Member.Base.Api.Models.Serialize.PaymentTransaction;
 using Member.Base.Headers.GroupingCollections;
 using App.Platform.ViewModels;

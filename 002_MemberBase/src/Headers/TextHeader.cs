@@ -8,6 +8,7 @@ using System.Linq;
 using Member.Base.Api.Models.Serialize.ClientServicePackage;
 using Member.Base.Api.Models.Serialize.TimeSlot;
 using Member.Base.Api.Models.Serialize.Excercise;
+using Show = Member.Base.Api.Models.Serialize.Excercise.Show;
 using Member.Base.Api.Models.Serialize.PaymentTransaction;
 using Member.Base.Services;
 using Member.Base.Headers.GroupingCollections;
@@ -23,7 +24,8 @@ namespace Member.Base.Headers
     [Provides(typeof(TextHeader))]
     public class TextHeader : ViewCell
     { 
-        public Label Label { get; set; }
+        // An initializer, so the label exists when the base constructor calls SetupUI.
+        public Label Label { get; set; } = new Label { StyleClass = new[] { "TextHeaderStackLayoutLabel" } };
 
         protected override void SetupUI()
         {
@@ -32,8 +34,6 @@ namespace Member.Base.Headers
 
             Grid layout = new Grid { StyleClass = new[] { "TextHeaderStackLayout" } };
 
-            // Label is not created in this class, so it must already be assigned before SetupUI
-            // runs or a null child is added.
             layout.Children.Add(Label);
 
             View = layout;

@@ -90,7 +90,7 @@ namespace Member.Base.Popups
           !string.IsNullOrWhiteSpace(Reps) ||
           !string.IsNullOrWhiteSpace(Weight))
       {
-        Close(PopupResult.Submitted);
+        Close(PopupResult.OK);
       }
     }
 

@@ -38,7 +38,7 @@ namespace Member.Base.Popups
       _changedCallback = changedCallback;
       _defaultItems    = defaultItems;
       
-      PositionStyle = PopupStyle.Under;
+      PositionStyle = PopupStyle.UnderNavigationBar;
 
       RowDefinitions.Clear();
       ColumnDefinitions.Clear();
@@ -163,7 +163,7 @@ namespace Member.Base.Popups
     {
       CheckFilters();
 
-      await Close(PopupResult.Submitted);
+      await Close(PopupResult.OK);
     }
 
     /// <summary>

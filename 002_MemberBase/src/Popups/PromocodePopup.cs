@@ -72,7 +72,7 @@ namespace Member.Base.Popups
       _statusLabel = new Label();
       _statusLabel.SetStyleClass("StatusLabel");
 
-      var confirmButton = new Button { Text = "CONFIRM", Command = new Command(() => { Close(PopupResult.Submitted); }) };
+      var confirmButton = new Button { Text = "CONFIRM", Command = new Command(() => { Close(PopupResult.OK); }) };
       confirmButton.SetStyleClass("ConfirmButton");
 
       detailLayout.Children.Add(titleLabel);
@@ -141,7 +141,7 @@ namespace Member.Base.Popups
         });
 
         // A code counts as accepted only when the response is Ok and carries a discount id.
-        if (resp.StatusCode == StatusCode.Ok && resp.Discount.Id.HasValue)
+        if (resp.StatusCode == StatusCode.Completed && resp.Discount.Id.HasValue)
         {
           UpdateDiscount(resp.Discount);
           _statusLabel.Text = "Promo code applied!";

@@ -14,6 +14,7 @@ using Member.Base.Api.Models.Serialize.Users.Wallets;
 using Member.Base.Api.Models.Serialize.Wallet;
 using Xamarin.Essentials;
 using Xamarin.Forms;
+using Index = Member.Base.Api.Models.Serialize.Wallet.Index;
 
 namespace Member.Base.Popups
 {
@@ -199,7 +200,7 @@ namespace Member.Base.Popups
                     // does not succeed it stays open.
                     helper.SuccessCallback = async (Purchased order) =>
                     {
-                        await Close(PopupResult.Confirmed);
+                        await Close(PopupResult.OK);
                     };
                     
                     await helper.PurchaseTopupProduct(topupProduct, amount);

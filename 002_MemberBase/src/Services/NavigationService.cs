@@ -80,7 +80,7 @@ namespace Member.Base.Services
 
                                 asyncPage.SetIntent(binderData);
                             }
-                        }).ExecuteWithType();
+                        }).ExecuteWithType(null);
                     })
                 };
 

@@ -4,9 +4,6 @@ using App.Platform.Api;
 using App.Platform.Ioc;
 using App.Platform.Utils;
 using App.Platform.Services;
-using App.Platform.Services.Localization;
-using Member.Base.Api.Integration;
-using Member.Base.Api.Models.WorkoutProgram.Index;
 using Member.Base.Models.Settings;
 using Member.Base.Services;
 

@@ -1,5 +1,4 @@
 using App.Platform.Forms;
-using App.Platform.Forms.Commands;
 using App.Platform.Forms.Controls;
 using App.Platform.Ioc;
 using Xamarin.Essentials;
@@ -40,8 +39,8 @@ namespace Member.Base.Views
             var size = 30;
             PhotoImage = new Image { Source = "change_image_icon", WidthRequest = size, HeightRequest = size };
 
-            Children.Add(ImageControl);
-            Children.Add(PhotoImage);
+            Children.Add(ImageControl, Constraint.Constant(0), Constraint.Constant(0), Constraint.RelativeToParent(p => p.Width), Constraint.RelativeToParent(p => p.Height));
+            Children.Add(PhotoImage, xConstraint(size), yConstraint(size));
 
             Command = new Command(SelectAttachment);
         }

@@ -26,6 +26,12 @@ namespace Member.Base.Views
         protected StackLayout itemsLayout;
         public string Title { get; set; }
 
+        public Submenu()
+        {
+            itemsLayout = new StackLayout { StyleClass = new[] { "SubmenuItemsLayout" }, VerticalOptions = LayoutOptions.End };
+            GestureRecognizers.Add(new TapGestureRecognizer { Command = new Command(CancelAsync) });
+        }
+
         public Submenu(System.Action onCancelAction) : this()
         {
             _onCancelAction = onCancelAction;

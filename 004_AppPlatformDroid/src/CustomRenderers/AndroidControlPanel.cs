@@ -5,7 +5,6 @@ using static Android.Widget.SeekBar;
 using Android.Runtime;
 using Xamarin.Forms;
 using Android.Views;
-using Android.Views.InputMethods;
 using System.Threading;
 
 namespace App.Platform.Droid.CustomRenderers

@@ -2,6 +2,8 @@ using System.ComponentModel;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: ExportRenderer(typeof(Xamarin.Forms.Button), typeof(App.Platform.Droid.CustomRenderers.ButtonRenderer))]
+
 namespace App.Platform.Droid.CustomRenderers
 {
     public class ButtonRenderer : Xamarin.Forms.Platform.Android.ButtonRenderer

@@ -9,6 +9,8 @@ using Xamarin.Forms.Platform.Android;
 using Java.Lang;
 using Android.Views;
 
+[assembly: ExportRenderer(typeof(App.Platform.Forms.Controls.EmbeddedTimePicker), typeof(App.Platform.Droid.CustomRenderers.EmbeddedTimePickerRenderer))]
+
 namespace App.Platform.Droid.CustomRenderers
 {
     /// <summary>

@@ -2,13 +2,14 @@ using Android.Content;
 using Android.Graphics;
 using Android.Graphics.Drawables;
 using Android.OS;
-using Android.Text;
 using Android.Views;
 using Android.Widget;
 using App.Platform.Forms.Controls;
 using System.ComponentModel;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
+
+[assembly: ExportRenderer(typeof(App.Platform.Forms.Controls.ExtendedEntry), typeof(App.Platform.Droid.CustomRenderers.ExtendedEntryRenderer))]
 
 namespace App.Platform.Droid.CustomRenderers
 {

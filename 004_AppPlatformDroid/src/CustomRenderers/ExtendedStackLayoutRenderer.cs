@@ -1,12 +1,13 @@
 using Android.Content;
 using Android.Graphics;
 using Android.Graphics.Drawables;
-using App.Platform.Droid.Impl;
 using App.Platform.Droid.Utils;
 using App.Platform.Forms.Controls;
 using System.ComponentModel;
 using Xamarin.Forms.Platform.Android;
 using Canvas = Android.Graphics.Canvas;
+
+[assembly: Xamarin.Forms.ExportRenderer(typeof(App.Platform.Forms.Controls.ExtendedStackLayout), typeof(App.Platform.Droid.CustomRenderers.ExtendedStackLayoutRenderer))]
 
 namespace App.Platform.Droid.CustomRenderers
 {

@@ -35,6 +35,8 @@ namespace App.Platform.Droid.CustomRenderers
                 gestureListener = new FlingListener();
                 gestureDetector = new GestureDetector(gestureListener);
             }
+
+            gestureListener.GestureView = e.NewElement as GestureView;
         }
 
         public class FlingListener : GestureDetector.SimpleOnGestureListener

@@ -3,6 +3,8 @@ using App.Platform.Forms.Controls;
 using System;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: Xamarin.Forms.ExportRenderer(typeof(App.Platform.Forms.Controls.EmbeddedVideoWebView), typeof(App.Platform.Droid.CustomRenderers.NonScrollingWebViewRenderer))]
+
 namespace App.Platform.Droid.CustomRenderers
 {
     /// <summary>

@@ -6,6 +6,8 @@ using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: ExportRenderer(typeof(App.Platform.Forms.Overlay), typeof(App.Platform.Droid.CustomRenderers.OverlayRenderer))]
+
 namespace App.Platform.Droid.CustomRenderers
 {
     /// <summary>

@@ -7,6 +7,8 @@ using Xamarin.Forms.Platform.Android;
 using AView = Android.Views.View;
 using Color = Android.Graphics.Color;
 
+[assembly: ExportRenderer(typeof(App.Platform.Forms.Controls.SearchBar), typeof(App.Platform.Droid.CustomRenderers.SearchBarRenderer))]
+
 namespace App.Platform.Droid.CustomRenderers
 {
     /// <summary>

@@ -8,6 +8,8 @@ using AndroidApplication = Android.App.Application;
 using Color = Android.Graphics.Color;
 using TableView = App.Platform.Forms.Controls.TableView;
 
+[assembly: ExportRenderer(typeof(App.Platform.Forms.Controls.TableView), typeof(App.Platform.Droid.CustomRenderers.TableViewRenderer))]
+
 namespace App.Platform.Droid.CustomRenderers
 {
     /// <summary>

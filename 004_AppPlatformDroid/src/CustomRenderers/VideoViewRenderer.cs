@@ -4,7 +4,6 @@ using Android.Views;
 using Android.Widget;
 using App.Platform.Droid.Platform;
 using App.Platform.Forms.Controls;
-using App.Platform.Forms.Impl;
 using App.Platform.Forms.Resources;
 using App.Platform.Ioc;
 using System;
@@ -18,6 +17,8 @@ using XFApplication = App.Platform.Forms.Application;
 using Color = Android.Graphics.Color;
 using Net = Android.Net;
 using VideoView = App.Platform.Forms.Controls.VideoView;
+
+[assembly: ExportRenderer(typeof(App.Platform.Forms.Controls.VideoView), typeof(App.Platform.Droid.CustomRenderers.VideoViewRenderer))]
 
 namespace App.Platform.Droid.CustomRenderers
 {

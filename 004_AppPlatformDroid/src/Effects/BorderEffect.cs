@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using App.Platform.Forms.Controls;
-using App.Platform.Forms.Controls.Segment;
 using App.Platform.Forms.Effects;
 using App.Platform.Ioc;
 using Xamarin.Forms;

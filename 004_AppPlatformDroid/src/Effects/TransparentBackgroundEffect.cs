@@ -1,5 +1,4 @@
 using Android.Graphics;
-using App.Platform.Forms.Controls.Segment;
 using App.Platform.Forms.Effects;
 using System;
 using App.Platform.Ioc;

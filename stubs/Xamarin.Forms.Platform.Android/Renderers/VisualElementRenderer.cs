@@ -20,6 +20,8 @@ namespace Xamarin.Forms.Platform.Android
 
         public AView View => this;
 
+        public ViewGroup ViewGroup => this;
+
         /// <summary>
         /// The view that effects act on: the native control where there is one.
         /// </summary>

@@ -9,6 +9,7 @@ using Member.Base.Api.Models.Serialize.AnnouncementCategory;
 using Member.Base.Api.Models.Stars.Touch;
 using Member.Base.Views;
 using Xamarin.Forms;
+using Index = Member.Base.Api.Models.Serialize.AnnouncementCategory.Index;
 
 namespace Member.Base.Cells.CollectionCells
 {
@@ -79,10 +80,10 @@ namespace Member.Base.Cells.CollectionCells
 		{
 		    if (!(Model is Index index)) return;
 		    // The request asks for the opposite of the current state. Starred flips and the button
-		    // restyles only on a Success status, so a failed call leaves the cell unchanged.
+		    // restyles only on a Completed status, so a failed call leaves the cell unchanged.
 		    var response = await LoadingLayout.WaitFor(new StarsController().StarAnnouncementCategory(index.Id, !index.Starred));
 
-		    if(response.StatusCode == Brasalia.Core.Api.StatusCode.Success)
+		    if(response.StatusCode == Brasalia.Core.Api.StatusCode.Completed)
 		    {
 		        index.Starred = !index.Starred;
 		        UpdateStyles(index);

@@ -9,6 +9,7 @@ using Member.Base.Api.Models.Serialize.Announcement;
 using Member.Base.Api.Models.Stars.Touch;
 using Member.Base.Views;
 using Xamarin.Forms;
+using Index = Member.Base.Api.Models.Serialize.Announcement.Index;
 
 namespace Member.Base.Cells.CollectionCells
 {

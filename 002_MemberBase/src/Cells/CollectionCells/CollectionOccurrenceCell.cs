@@ -12,16 +12,19 @@ namespace Member.Base.Cells.CollectionCells
     using System;
     using System.Collections.Generic;
     using Xamarin.Forms;
+    using Index = Member.Base.Api.Models.Serialize.Occurrence.Index;
 
     #endregion
 
     [Provides(typeof(CollectionOccurrenceCell))]
     public class CollectionOccurrenceCell : CollectionViewCell
     {
-        protected Label TimeLabel;
-        protected Label ServiceTitleLabel;
-        protected Label LocationLabel;
-        protected Label SpacesLabel;
+        // Built in field initializers, which run before the base constructor calls SetupUI, so
+        // the labels exist when SetupUI adds them to the grid.
+        protected Label TimeLabel = new Label { StyleClass = new[] { "OccurrenceCellStackLayoutContentsLabelTime" } };
+        protected Label ServiceTitleLabel = new Label { StyleClass = new[] { "OccurrenceCellStackLayoutContentsStackLayoutDescriptionLabel" } };
+        protected Label LocationLabel = new Label { StyleClass = new[] { "OccurrenceCellStackLayoutContentsStackLayoutDescriptionLabel" } };
+        protected Label SpacesLabel = new Label { StyleClass = new[] { "OccurrenceCellStackLayoutContentsLabelSpaces" } };
 
         protected TintImage BackgroundImage;
 
@@ -165,17 +168,6 @@ namespace Member.Base.Cells.CollectionCells
             this.SpacesLabel.IsVisible = occurrence.ShowFreeSpaces;
             this.LocationLabel.IsVisible = occurrence.ShowFreeSpaces;
             this.BackgroundImage.SetStyleClass(styles);
-        }
-
-        /// <summary>
-        /// Labels are built here so they exist before SetupUI adds them to the grid.
-        /// </summary>
-        public CollectionOccurrenceCell()
-        {
-            this.TimeLabel = new Label { StyleClass = new[] { "OccurrenceCellStackLayoutContentsLabelTime" } };
-            this.ServiceTitleLabel = new Label { StyleClass = new[] { "OccurrenceCellStackLayoutContentsStackLayoutDescriptionLabel" } };
-            this.LocationLabel = new Label { StyleClass = new[] { "OccurrenceCellStackLayoutContentsStackLayoutDescriptionLabel" } };
-            this.SpacesLabel = new Label { StyleClass = new[] { "OccurrenceCellStackLayoutContentsLabelSpaces" } };
         }
     }
 

@@ -5,7 +5,6 @@ using System.Threading.Tasks;
 using Member.Base.Api.Models.MobileApplications;
 using Newtonsoft.Json;
 using App.Platform.Ioc;
-using App.Platform.Api.Tasks;
 using System.Linq.Expressions;
 using IRepository = App.Platform.Services.DatabaseService.IRepository;
 

@@ -51,7 +51,7 @@ namespace Member.Base.Services.DatabaseService
                 }
             }
 
-            if (SynchronousConnection.TableIsExist(typeof(Stopwatch)))
+            if (SynchronousConnection.TableIsExist(typeof(Models.Settings.Stopwatch)))
             {
                 var stopwatchCountdown = _repository.GetAll<Models.Settings.Stopwatch>().FirstOrDefault();
                 if (stopwatchCountdown != null)

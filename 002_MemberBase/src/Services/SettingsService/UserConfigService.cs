@@ -119,7 +119,7 @@ namespace Member.Base.Services.SettingsService
                     UserId = userId
                 });
 
-                if (response.StatusCode == Brasalia.Core.Api.StatusCode.Success)
+                if (response.StatusCode == Brasalia.Core.Api.StatusCode.Completed)
                 {
                     await SyncAppSettings(response, collectStats);
                 }

@@ -2,9 +2,6 @@ using Newtonsoft.Json;
 using App.Platform.Api;
 using App.Platform.Ioc;
 using Member.Base.Api;
-using Member.Base.Api.Classes;
-using Member.Base.Api.Integration;
-using Member.Base.Api.Models.Browse.Appointment.Request;
 using Member.Base.Services;
 
 namespace Member.Base.ViewModels.Cells

@@ -2,7 +2,7 @@ using System;
 using System.Linq;
 using System.Collections.Generic;
 using Xamarin.Forms;
-using static Submenu;
+using static Member.Base.Views.Submenu;
 using App.Platform.Ioc;
 using App.Platform.Utils;
 using Member.Base.Commands;

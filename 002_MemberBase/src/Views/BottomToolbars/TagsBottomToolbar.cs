@@ -1,13 +1,10 @@
 using System;
 using System.Linq;
 using Xamarin.Forms;
-using static Submenu;
+using static Member.Base.Views.Submenu;
 using App.Platform.Ioc;
 using App.Platform.Utils;
-using App.Platform.Views;
 using static Member.Base.Api.Tags;
-using Member.Base.Styles;
-using Member.Base.Behaviors;
 using Member.Base.Commands;
 using Member.Base.Pages.Schedule;
 using Member.Base.Services;

@@ -341,7 +341,7 @@ namespace Member.Base.Views.Filter
 			var navigation = Resolver.Resolve<INavigationService>();
 			// Applied filters and the Compleated callback are updated only on Ok; any other result
 			// leaves the badge unchanged.
-			if (await _popup.Show(navigation.TopPage) == App.Platform.Forms.Popups.PopupResult.Ok)
+			if (await _popup.Show(navigation.TopPage) == App.Platform.Forms.Popups.PopupResult.OK)
 			{
 				UpdateAppliedFilters(_popup.AppliedFilters);
 				Compleated?.Invoke();

@@ -219,7 +219,7 @@ namespace Member.Base.Views.Schedule
             }
             catch (Exception e)
             {
-                Resolver.Resolve<ILoggingServiceProvider>().Error(e.Message, e, routinePath: subPath);
+                Resolver.Resolve<ILoggingServiceProvider>().Error(e.Message, e);
             }
         }
 

@@ -49,6 +49,27 @@ namespace Member.Base.Api.Controllers.Stats
             Track(FeatureNameEnum.Application, "log_in", loginSucceeded ? "success" : "failure", null);
         }
 
+        public static void TrackAppOpen()
+        {
+            Track(FeatureNameEnum.Application, EnumExtension.ToEnumString(OperationNameEnum.Open), null, null);
+        }
+
+        /// <summary>
+        /// Posts a "log_out" tick with status "system" or "user"; the diagnostic text goes to the
+        /// analytics provider with the event "LogOut".
+        /// </summary>
+        public static void TrackLogoutEvent(bool systemLogout, string diagnosticText = null)
+        {
+            var data = new Dictionary<string, string> { ["SystemLogout"] = systemLogout.ToString() };
+            if (diagnosticText != null)
+            {
+                data["Message"] = diagnosticText;
+            }
+            Resolver.Resolve<IAnalyticsServiceProvider>().TrackEvent("LogOut", data);
+
+            Track(FeatureNameEnum.Application, "log_out", systemLogout ? "system" : "user", null);
+        }
+
         private static void Track(FeatureNameEnum feature, string operation, string status, int? exerciseOrder, params DataItem[] dataItems)
         {
             var request = new Request

@@ -1,4 +1,4 @@
-// Stands in for Mono.Android's Android.Content.Res.Resources: the resource tables and the display's metrics.
+// Stands in for Mono.Android's Android.Content.Res.Resources: the resource tables, the display's metrics and the configuration.
 using System;
 using System.Collections.Generic;
 using Android.Content;
@@ -38,6 +38,8 @@ namespace Android.Content.Res
         /// A 1080 x 1920 pixel phone screen at density 3, the display Xamarin.Essentials reports.
         /// </summary>
         public DisplayMetrics DisplayMetrics { get; } = new DisplayMetrics { Density = 3f, WidthPixels = 1080, HeightPixels = 1920 };
+
+        public Configuration Configuration { get; } = new Configuration();
 
         /// <summary>
         /// name is "package:type/entry", and a part it leaves out comes from defType or defPackage.

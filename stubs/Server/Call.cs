@@ -1,0 +1,27 @@
+// Stands in for one request to the club back end: the request model the app sent, the signed-in
+// member behind its token and the values in its path.
+using Microsoft.AspNetCore.Routing;
+using Newtonsoft.Json.Linq;
+
+namespace Server
+{
+    public sealed class Call<T>
+    {
+        private readonly RouteValueDictionary _route;
+
+        public Call(T body, RouteValueDictionary route, string token, JObject me)
+        {
+            Body = body;
+            _route = route;
+            Token = token;
+            Me = me;
+        }
+
+        public T Body { get; }
+        public string Token { get; }
+        public JObject Me { get; }
+        public long MyId => (long)Me["id"];
+        public long Id => long.Parse((string)_route["id"]);
+        public string Action => (string)_route["action"];
+    }
+}

@@ -1,0 +1,161 @@
+// Stands in for the club back end's sessions and accounts: sign-in by e-mail and password or by a
+// saved token, switching to a linked account, password reset, sign-out, the profile and its
+// permissions, linked clients, pending confirmations and the wallet.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Brasalia.Core.Api;
+using Newtonsoft.Json.Linq;
+using ErrorType = Brasalia.Core.Api.Models.Serialize.Error.Index.TypeEnum;
+using M = Member.Base.Api.Models;
+using Money = App.Platform.Api.Fields.Money;
+using S = Member.Base.Api.Models.Serialize;
+
+namespace Server
+{
+    public static class UserEndpoints
+    {
+        /// <summary>
+        /// Profile fields a member cannot change through a profile update.
+        /// </summary>
+        private static readonly string[] Fixed =
+        {
+            "id", "email", "credit_card", "gocardless_mandates", "linked_clients", "hashed_permissions", "is_booking_banned",
+            "strike_out_till", "strike_count", "image", "cover_photo", "errors"
+        };
+
+        public static void Map(Api api)
+        {
+            var state = api.State;
+            api.Post<M.Sessions.Auth.Request>("/api/unified/sessions/auth.json", c =>
+            {
+                var member = c.Body.BrasaliaToken != null ? state.Member(c.Body.BrasaliaToken)
+                    : ByEmail(state, c.Body.Email) is JObject m && (string)m["password"] == c.Body.Password ? m : null;
+                if (member == null)
+                {
+                    return new Reply(401, new M.Sessions.SwitchAccount.Response { Exception = "Wrong e-mail or password" });
+                }
+                var user = User(state, member);
+                return new M.Sessions.Auth.Response
+                {
+                    User = user, Users = new List<S.User.Auth> { user }, Club = state.Data["club"].As<S.Club.Auth>(),
+                    Identity = new S.Identity.Auth { BrasaliaToken = state.SignIn(member) }
+                };
+            }, open: true);
+            api.Post<M.Sessions.SwitchAccount.Request>("/api/unified/sessions/switch_account.json", c =>
+            {
+                var member = state.Client(c.Me, c.Body.UserId);
+                if (member == null)
+                {
+                    return new Reply(403, new M.Sessions.SwitchAccount.Response { Exception = "Not an account of yours" });
+                }
+                var user = User(state, member);
+                return new M.Sessions.SwitchAccount.Response
+                {
+                    User = user, Users = new List<S.User.Auth> { user }, Club = state.Data["club"].As<S.Club.Auth>(),
+                    Identity = new S.Identity.Auth { BrasaliaToken = state.SignIn(member) }
+                };
+            });
+            api.Post<M.Sessions.ForgotPassword.Request>("/api/unified/sessions/forgot_password.json", c =>
+            {
+                var member = ByEmail(state, c.Body.User?.Email);
+                if (member == null)
+                {
+                    return new Reply(404);
+                }
+                state.Add("password_resets", new JObject { ["user_id"] = member["id"], ["at"] = state.Now });
+                return new M.Sessions.ForgotPassword.Response();
+            }, open: true);
+            api.Delete("/api/unified/sessions.json", c =>
+            {
+                state.SignOut(c.Token);
+                return new ResponseMessage();
+            }, open: true);
+
+            api.Get<M.Profile.Show.Request>("/api/unified/users/profile.json", c => new M.Profile.Show.Response { User = Profile(state, c.Me) });
+            api.Put<M.Profile.Update.Request>("/api/unified/users/profile.json", c =>
+            {
+                var changes = (c.Body.User ?? new S.Profile.Form()).Json();
+                foreach (var key in Fixed)
+                {
+                    changes.Remove(key);
+                }
+                if (changes["name"] != null && string.IsNullOrWhiteSpace((string)changes["name"]))
+                {
+                    var errors = new List<Brasalia.Core.Api.Models.Serialize.Error.Index> { Reply.Error("name", ErrorType.Presence) };
+                    return new Reply(422, new M.Profile.Update.Response { User = new S.Profile.Form { Errors = errors } });
+                }
+                c.Me.Merge(changes);
+                return new M.Profile.Update.Response { User = Profile(state, c.Me) };
+            });
+            api.Put<M.Profile.Permissions.Request>("/api/unified/users/profile/permissions.json", c =>
+            {
+                var user = state.Client(c.Me, c.Body.User?.Id);
+                if (user == null)
+                {
+                    return new Reply(404);
+                }
+                user["hashed_permissions"] = (JToken)c.Body.User?.HashedPermissions?.Client?.Json() ?? new JObject();
+                return new M.Profile.Permissions.Response { User = Profile(state, user) };
+            });
+            api.Get<M.Clients.Linked.Request>("/api/unified/users/clients/linked.json", c =>
+            {
+                var clients = (c.Body.IncludeSelf ? new[] { c.Me } : new JObject[0]).Concat(Linked(state, c.Me)).Select(m => m.As<S.Client.Index>()).ToList();
+                return new M.Clients.Linked.Response { Clients = Api.Page(clients, c.Body.Limit?.Start, c.Body.Limit?.Count), Count = clients.Count };
+            });
+
+            api.Get<M.Confirmations.Index.Request>("/api/unified/users/confirmations.json", c => new M.Confirmations.Index.Response
+            {
+                Confirmations = state.Mine("confirmations", c.MyId).Select(r => r.As<S.Confirmation.Index>()).ToList()
+            });
+            // No controller of the app sends this yet; the path follows the Confirm models' namespace.
+            api.Post<M.Confirmations.Confirm.Request>("/api/unified/users/confirmations/confirm.json", c =>
+            {
+                var asked = c.Body.Confirmation ?? new M.Confirmations.Confirm.Request.ConfirmationHash();
+                var row = state.Mine("confirmations", c.MyId).FirstOrDefault(r => asked.Id != null
+                    ? (long)r["id"] == asked.Id
+                    : r.As<S.Confirmation.Index>().Type.ToString() == asked.Type.ToString());
+                if (row == null)
+                {
+                    return new Reply(404);
+                }
+                row.Remove();
+                return new M.Confirmations.Confirm.Response();
+            });
+
+            api.Get<JObject>("/api/unified/users/wallets.json", c =>
+            {
+                var balance = c.Me["wallet_balance"].As<Money>();
+                var wallet = new S.Wallet.Index
+                {
+                    Id = c.MyId, UserId = c.MyId, Name = (string)state.Data["settings"]["wallet_settings"]["wallet_name"],
+                    Amount = balance.Amount / 100f, WalletBalance = balance, Disabled = !(bool)c.Me["wallet_enabled"]
+                };
+                return new S.Users.Wallets.Response { Wallets = new List<S.Wallet.Index> { wallet } };
+            });
+        }
+
+        private static JObject ByEmail(ClubState state, string email)
+        {
+            return state.Rows("members").FirstOrDefault(m => string.Equals((string)m["email"], email?.Trim(), StringComparison.OrdinalIgnoreCase));
+        }
+
+        private static IEnumerable<JObject> Linked(ClubState state, JObject member) => member["linked"].Values<long>().Select(id => state.Row("members", id));
+
+        private static S.User.Auth User(ClubState state, JObject member)
+        {
+            var user = member.As<S.User.Auth>();
+            user.Type = S.User.Auth.TypeEnum.Client;
+            user.ClubId = (long)state.Data["club"]["id"];
+            user.ClubName = (string)state.Data["club"]["name"];
+            return user;
+        }
+
+        private static S.Profile.Form Profile(ClubState state, JObject member)
+        {
+            var profile = member.As<S.Profile.Form>();
+            profile.LinkedClients = Linked(state, member).Select(m => m.As<S.Client.Index>()).ToList();
+            return profile;
+        }
+    }
+}
