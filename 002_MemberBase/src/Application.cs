@@ -1,7 +1,6 @@
 using App.Platform.Api.Network;
 using App.Platform.Forms;
 using App.Platform.Forms.Pages;
-using App.Platform.Helpers.Entensions;
 using App.Platform.Ioc;
 using App.Platform.Ioc.SimpleDI;
 using App.Platform.Providers;
@@ -39,6 +38,7 @@ using Xamarin.Essentials;
 using Xamarin.Forms;
 using ContentPage = App.Platform.Forms.Pages.ContentPage;
 using NavigationPage = App.Platform.Forms.Pages.NavigationPage;
+using NavigationService = Member.Base.Services.NavigationService;
 using Index = Member.Base.Api.Models.Serialize.Confirmation.Index;
 using Section = Member.Base.Api.Models.Serialize.MobileApplicationSection.Section;
 using Button = Member.Base.Api.Models.Serialize.MobileApplicationWorkout.Button;
@@ -91,6 +91,7 @@ namespace Member.Base
             container.RegisterSingle<IRuntimeSettingsService, RuntimeSettingsService>();
             
             container.RegisterSingle<IServiceClient, ModernJsonClient>();
+            container.Register<App.Platform.Forms.Pages.Documents.PreviewPage, App.Platform.Forms.Pages.Documents.QuickLookPreviewPage>();
             SetupPageOverrides(container);
             
             Resolver.ResetResolver();
@@ -123,7 +124,7 @@ namespace Member.Base
             callback?.Invoke(page);
             
             page.UpdateView();
-            MasterPage.Detail = new NavigationPage(page, NavigationBarLeftButton.Custom);
+            MasterPage.Detail = new NavigationPage(page, NavigationBarLeftButton.Back);
             MasterPage.IsPresented = false;
             page.UpdateTabBar();
 
@@ -163,7 +164,7 @@ namespace Member.Base
                 ? (ContentPage)Resolver.Resolve(startHomePage)
                 : Resolver.Resolve<HomePage>();
   
-            MasterPage = new FlyoutPage {Flyout = menuPage, Detail = new NavigationPage(homePage, NavigationBarLeftButton.Custom)};
+            MasterPage = new FlyoutPage {Flyout = menuPage, Detail = new NavigationPage(homePage, NavigationBarLeftButton.Back)};
             MasterPage.PropertyChanged += MasterPageOnPropertyChanged;
 
             SetMainPage(MasterPage);

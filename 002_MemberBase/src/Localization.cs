@@ -106,7 +106,7 @@ namespace Member.Base
         public ListPageLocalization AnnouncementsPage { get; } = new ListPageLocalization { Title = "News", SearchPlaceholder = "Search news" };
         public ListPageLocalization AnnouncementCategoriesPage { get; } = new ListPageLocalization { Title = "Media", SearchPlaceholder = "Search categories" };
         public PageTitleLocalization AnnouncementCategoryPage { get; } = new PageTitleLocalization { Title = "Category" };
-        public PageTitleLocalization StopwatchPage { get; } = new PageTitleLocalization { Title = "Stopwatch" };
+        public StopwatchPageLocalization StopwatchPage { get; } = new StopwatchPageLocalization();
         public ShopCategoriesPageLocalization ShopCategoriesPage { get; } = new ShopCategoriesPageLocalization();
         public GenerateQRCodePageLocalization GenerateQRCodePage { get; } = new GenerateQRCodePageLocalization();
         public FeedbackPageLocalization FeedbackPage { get; } = new FeedbackPageLocalization();
@@ -116,6 +116,10 @@ namespace Member.Base
         public SettingsWalletPageLocalization SettingsWalletPage { get; } = new SettingsWalletPageLocalization();
         public SettingsPermissionsPageLocalization SettingsPermissionsPage { get; } = new SettingsPermissionsPageLocalization();
         public TransactionsHistoryPageLocalization TransactionsHistoryPage { get; } = new TransactionsHistoryPageLocalization();
+        public CommitmentPageLocalization CommitmentPage { get; } = new CommitmentPageLocalization();
+        public ChangePasswordPageLocalization ChangePasswordPage { get; } = new ChangePasswordPageLocalization();
+        public JoinPageLocalization JoinPage { get; } = new JoinPageLocalization();
+        public SettingsPreferencesPageLocalization SettingsPreferencesPage { get; } = new SettingsPreferencesPageLocalization();
 
         /// <summary>
         /// A language the member can pick in the profile.
@@ -543,6 +547,17 @@ namespace Member.Base
             public string TitleVideo { get; set; } = "Videos";
         }
 
+        public class StopwatchPageLocalization
+        {
+            public string Title { get; set; } = "Stopwatch";
+            public string StartButton { get; set; } = "Start";
+            public string StopButton { get; set; } = "Stop";
+            public string LapButton { get; set; } = "Lap";
+            public string ResetButton { get; set; } = "Reset";
+            public string CountdownLabel { get; set; } = "5 s countdown";
+            public string LapFormat { get; set; } = "Lap {0}: {1}";
+        }
+
         public class GenerateQRCodePageLocalization
         {
             public string ClubAccess { get; set; } = "Club access";
@@ -553,6 +568,10 @@ namespace Member.Base
 
         public class FeedbackPageLocalization
         {
+            public string Title { get; set; } = "Message";
+            public string TextPlaceholder { get; set; } = "Your message";
+            public string SendButton { get; set; } = "Send";
+            public string SuccessMessage { get; set; } = "Your message has been sent.";
             public BottomMenuLocalization BottomMenu { get; } = new BottomMenuLocalization();
 
             public class BottomMenuLocalization
@@ -666,6 +685,56 @@ namespace Member.Base
             public string ReceiptTitle { get; set; } = "Receipt";
             public string Quantity { get; set; } = "Quantity:";
             public string Total { get; set; } = "Total:";
+        }
+
+        public class CommitmentPageLocalization
+        {
+            public string AcceptButton { get; set; } = "Accept";
+        }
+
+        public class ChangePasswordPageLocalization
+        {
+            public string CurrentPasswordLabel { get; set; } = "Current password";
+            public string NewPasswordLabel { get; set; } = "New password";
+            public string PasswordConfirmationLabel { get; set; } = "Repeat new password";
+            public string SuccessMessage { get; set; } = "Your password has been changed.";
+
+            /// <summary>
+            /// Password error texts by field and then by error type.
+            /// </summary>
+            public Dictionary<string, Dictionary<ErrorType, string>> Errors { get; } = new Dictionary<string, Dictionary<ErrorType, string>>
+            {
+                ["current_password"] = new Dictionary<ErrorType, string>
+                {
+                    [ErrorType.Presence] = "Please enter your current password.",
+                    [ErrorType.Invalid] = "The current password is incorrect.",
+                    [ErrorType.IsIncorrect] = "The current password is incorrect.",
+                },
+                ["password"] = new Dictionary<ErrorType, string>
+                {
+                    [ErrorType.Presence] = "Please enter a new password.",
+                    [ErrorType.Length] = "The new password is too short.",
+                },
+                ["password_confirmation"] = new Dictionary<ErrorType, string>
+                {
+                    [ErrorType.Confirmation] = "The new passwords do not match.",
+                },
+            };
+        }
+
+        public class JoinPageLocalization
+        {
+            public string FirstNamePlaceholder { get; set; } = "First name";
+            public string SurnamePlaceholder { get; set; } = "Surname";
+            public string HomeLocationLabel { get; set; } = "Home club";
+            public string SuccessTitle { get; set; } = "Welcome!";
+            public string SuccessText { get; set; } = "Your account has been created. You can log in now.";
+        }
+
+        public class SettingsPreferencesPageLocalization
+        {
+            public string DefaultLocationLabel { get; set; } = "Default club";
+            public string SuccessMessage { get; set; } = "Your preferences have been saved.";
         }
     }
 }

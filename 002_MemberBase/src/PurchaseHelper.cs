@@ -461,7 +461,7 @@ namespace Member.Base
             {
                 UnifiedFilters = new Request.UnifiedFiltersHash
                 {
-                    CreditServiceIds = NullOrArray(serviceId)
+                    CreditServiceIds = App.Platform.Api.RequestHelper.NullOrArray(serviceId)
                 },
                 UnifiedSorting = new Request.UnifiedSortingHash
                 {

@@ -61,19 +61,47 @@ namespace AndroidHost
                 _textScreen = new TextScreen(Activity);
                 _instrumentation.CallActivityOnCreate(Activity, null);
                 _instrumentation.CallActivityOnResume(Activity);
+                PointStripeAtServer();
             });
             WaitIdle();
         }
 
+        /// <summary>
+        /// The device's network reaches the Stripe stand-in on the club server (port 5080, or the
+        /// port DEVICE_PORT_FORWARD sends it on to). The app's Stripe service sets its key when
+        /// it is made, which resets Stripe.net's client, so it is made first.
+        /// </summary>
+        private static void PointStripeAtServer()
+        {
+            App.Platform.Ioc.Resolver.Resolve<App.Platform.Services.PaymentsService.IStripe>();
+            var forward = Environment.GetEnvironmentVariable("DEVICE_PORT_FORWARD")?.Split(':');
+            var port = forward?.Length == 2 ? forward[1] : "5080";
+            Stripe.StripeConfiguration.StripeClient = new Stripe.StripeClient(
+                Stripe.StripeConfiguration.ApiKey, null, null, $"http://127.0.0.1:{port}/stripe");
+        }
+
+        /// <summary>
+        /// The app's class of that full name, from the assembly its namespace names.
+        /// </summary>
         private static Type FindType(string name)
         {
             if (string.IsNullOrEmpty(name))
                 return null;
 
-            return AppDomain.CurrentDomain.GetAssemblies()
-                .Select(a => a.GetType(name))
-                .FirstOrDefault(t => t != null)
-                ?? throw new InvalidOperationException($"No class {name} in the app.");
+            for (var end = name.LastIndexOf('.'); end > 0; end = name.LastIndexOf('.', end - 1))
+            {
+                try
+                {
+                    var type = Assembly.Load(name.Substring(0, end)).GetType(name);
+                    if (type != null)
+                        return type;
+                }
+                catch (FileNotFoundException)
+                {
+                }
+            }
+
+            throw new InvalidOperationException($"No class {name} in the app.");
         }
 
         public void WaitIdle() => Loop.WaitIdle(Quiet, Limit);

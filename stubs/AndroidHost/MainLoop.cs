@@ -26,9 +26,18 @@ namespace AndroidHost
         /// </summary>
         public List<Exception> Errors { get; } = new List<Exception>();
 
+        /// <summary>
+        /// What is posted after the device is switched off never runs.
+        /// </summary>
         public override void Post(SendOrPostCallback d, object state)
         {
-            _queue.Add(() => d(state));
+            try
+            {
+                _queue.Add(() => d(state));
+            }
+            catch (InvalidOperationException)
+            {
+            }
         }
 
         public override void Send(SendOrPostCallback d, object state)
@@ -54,7 +63,7 @@ namespace AndroidHost
                 return;
             }
 
-            Exception error = null;
+            System.Runtime.ExceptionServices.ExceptionDispatchInfo error = null;
             using (var done = new ManualResetEventSlim())
             {
                 _queue.Add(() =>
@@ -65,7 +74,7 @@ namespace AndroidHost
                     }
                     catch (Exception e)
                     {
-                        error = e;
+                        error = System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e);
                     }
                     finally
                     {
@@ -75,8 +84,7 @@ namespace AndroidHost
                 done.Wait();
             }
 
-            if (error != null)
-                throw error;
+            error?.Throw();
         }
 
         /// <summary>

@@ -8,6 +8,10 @@ namespace AndroidHost
     {
         public static int Main(string[] args)
         {
+            // The device log (logcat): what the app writes to its debug output, when asked for.
+            if (Environment.GetEnvironmentVariable("HOST_LOG") == "1")
+                System.Diagnostics.Trace.Listeners.Add(new System.Diagnostics.TextWriterTraceListener(Console.Error));
+
             using (var device = new AndroidDevice())
             {
                 device.Start();

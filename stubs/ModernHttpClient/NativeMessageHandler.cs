@@ -1,4 +1,6 @@
 // Stands in for ModernHttpClient's NativeMessageHandler: the platform's own HttpClientHandler sends the requests.
+// Like `adb reverse` on a device, DEVICE_PORT_FORWARD ("5080:43211") sends what the app addresses to
+// a loopback port on to another one, so a test's server on a free port answers the app's settings.
 using System;
 using System.Net.Http;
 using System.Net.Http.Headers;
@@ -21,6 +23,11 @@ namespace ModernHttpClient
 
         protected override async Task<HttpResponseMessage> SendAsync(HttpRequestMessage request, CancellationToken cancellationToken)
         {
+            var forward = Environment.GetEnvironmentVariable("DEVICE_PORT_FORWARD")?.Split(':');
+            if (forward?.Length == 2 && request.RequestUri.IsLoopback && request.RequestUri.Port.ToString() == forward[0])
+            {
+                request.RequestUri = new UriBuilder(request.RequestUri) { Port = int.Parse(forward[1]) }.Uri;
+            }
             if (DisableCaching)
             {
                 request.Headers.CacheControl = new CacheControlHeaderValue { NoCache = true };

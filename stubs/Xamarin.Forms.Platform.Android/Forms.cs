@@ -1,5 +1,7 @@
 // Stands in for Xamarin.Forms.Platform.Android's Forms class: sets Xamarin.Forms up for this machine.
+using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using System.Threading;
 using Android.Content;
@@ -35,6 +37,16 @@ namespace Xamarin.Forms
                 typeof(ExportCellAttribute),
                 typeof(ExportImageSourceHandlerAttribute)
             });
+
+            // As on a device, the app's own [assembly: Dependency] types are found even when
+            // DependencyService was first asked before the app's assemblies were loaded.
+            var register = typeof(DependencyService).GetMethod(nameof(DependencyService.Register), 1, Type.EmptyTypes);
+            var dependencies = AppDomain.CurrentDomain.GetAssemblies()
+                .SelectMany(a => a.GetCustomAttributesData())
+                .Where(d => d.AttributeType == typeof(DependencyAttribute))
+                .Select(d => (Type)d.ConstructorArguments[0].Value);
+            foreach (var dependency in dependencies)
+                register.MakeGenericMethod(dependency).Invoke(null, null);
 
             IsInitialized = true;
         }

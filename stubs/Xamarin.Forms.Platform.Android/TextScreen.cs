@@ -107,10 +107,21 @@ namespace Xamarin.Forms.Platform.Android
             {
                 EnsureRenderers(current);
                 current.Layout(new Rectangle(0, 0, ScreenWidth, ScreenHeight));
-                text.AppendLine($"== {current.Title} ==");
+                text.AppendLine($"== {(string.IsNullOrEmpty(current.Title) ? current.GetType().Name : current.Title)} ==");
                 foreach (var item in current.ToolbarItems)
                     Add(item, $"<{item.Text}>", () => ((IMenuItemController)item).Activate());
                 Walk(current, null);
+            }
+
+            // Views the app shows in dialogs of their own, such as overlays.
+            foreach (var dialog in global::Android.App.Dialog.Showing.ToList())
+            {
+                if (dialog.ContentView is IVisualElementRenderer renderer && renderer.Element != null)
+                {
+                    EnsureRenderers(renderer.Element);
+                    renderer.Element.Layout(new Rectangle(0, 0, ScreenWidth, ScreenHeight));
+                    Walk(renderer.Element, null);
+                }
             }
 
             foreach (var node in _nodes)
@@ -515,6 +526,13 @@ namespace Xamarin.Forms.Platform.Android
         /// </summary>
         public bool CancelDialog()
         {
+            var window = global::Android.App.Dialog.Showing.LastOrDefault();
+            if (_dialogs.Count == 0 && window != null && window.Cancelable)
+            {
+                window.Hide();
+                return true;
+            }
+
             var dialog = _dialogs.LastOrDefault();
             if (dialog == null)
                 return false;

@@ -87,6 +87,7 @@ namespace Member.Tests
             ViewSupport.Start(DateTime.Now);
             try
             {
+                EscapeTitleLabel.ForceLineBreakOnSpace = true;
                 Assert.Equal("HIIT\nAND\nCORE", new EscapeTitleLabel { Text = "HIIT AND CORE" }.Text);
 
                 EscapeTitleLabel.ForceLineBreakOnSpace = false;

@@ -3,13 +3,13 @@ using System.Collections.Generic;
 
 namespace App.Platform.Api
 {
-    public class RequestHelper
+    public static class RequestHelper
     {
         /// <summary>
         /// Collapses an empty sequence to null as well as a null one, so callers can pass the
         /// result straight into a request field that serializers omit when null.
         /// </summary>
-        public static long[] NullOrArray(IEnumerable<long> ids)
+        public static long[] NullOrArray(this IEnumerable<long> ids)
         {
             if (ids == null)
             {
@@ -30,7 +30,7 @@ namespace App.Platform.Api
         /// Wraps a single optional id as a one-element array; a null id yields null rather than an
         /// empty array.
         /// </summary>
-        public static long[] NullOrArray(long? ids)
+        public static long[] NullOrArray(this long? ids)
         {
             if (ids == null)
             {

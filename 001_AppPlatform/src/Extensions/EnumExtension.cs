@@ -3,12 +3,12 @@ using System.Linq;
 using System.Runtime.Serialization;
 
 namespace App.Platform.Extensions {
-    public class EnumExtension {
+    public static class EnumExtension {
 
         /// <summary>
         /// The enum member must have exactly one EnumMember attribute, otherwise Single throws.
         /// </summary>
-        public static string ToEnumString<T>(T type) where T : Enum {
+        public static string ToEnumString<T>(this T type) where T : Enum {
             var type1 = typeof(T);
             var name = Enum.GetName(type1, type);
             return ((EnumMemberAttribute[])type1.GetField(name).GetCustomAttributes(typeof(EnumMemberAttribute), true)).Single().Value;

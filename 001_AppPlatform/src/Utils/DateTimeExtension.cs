@@ -13,5 +13,13 @@ namespace App.Platform.Utils
         {
             return TimeZoneInfo.ConvertTime(time, Resolver.Resolve<Clock>().TimeZone);
         }
+
+        /// <summary>
+        /// A time on the club's clock as UTC.
+        /// </summary>
+        public static DateTime ToUtc(this DateTime time)
+        {
+            return TimeZoneInfo.ConvertTimeToUtc(DateTime.SpecifyKind(time, DateTimeKind.Unspecified), Resolver.Resolve<Clock>().TimeZone);
+        }
     }
 }

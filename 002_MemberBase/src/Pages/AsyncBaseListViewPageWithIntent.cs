@@ -7,6 +7,7 @@ using System.Threading.Tasks;
 using App.Platform.Forms;
 using App.Platform.Forms.Controls;
 using App.Platform.Forms.Effects;
+using App.Platform.Forms.Helpers;
 using App.Platform.Forms.Pages;
 using App.Platform.Ioc;
 using App.Platform.Utils;

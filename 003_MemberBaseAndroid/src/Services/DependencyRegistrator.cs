@@ -1,4 +1,3 @@
-using App.Platform.Droid.Device;
 using App.Platform.Ioc.SimpleDI;
 
 namespace Member.Base.Android.Services

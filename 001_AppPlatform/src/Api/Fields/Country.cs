@@ -18,5 +18,8 @@ namespace App.Platform.Api.Fields
 
         [JsonProperty("dialing_code")]
         public string DialingCode { get; set; }
+
+        [JsonProperty("description")]
+        public string Description { get; set; }
     }
 }

@@ -18,6 +18,8 @@ namespace App.Platform.Commands.Navigation {
         protected INavigation navigation;
         protected Action<TPage> lambda;
         protected bool animated = true;
+        protected bool forward = true;
+        protected bool showLoading;
 
         /// <summary>
         /// When true, a fresh page is resolved on every execution and the constructor's page is
@@ -27,10 +29,16 @@ namespace App.Platform.Commands.Navigation {
 
         public event EventHandler CanExecuteChanged = (a,b) => {};
 
-        public NavigationCommand(INavigation navigation, TPage page = null, bool animated = true) {
+        /// <summary>
+        /// forward pushes the page onto the stack; otherwise it takes the place of the top page.
+        /// showLoading marks the page navigated from as busy until the new page is shown.
+        /// </summary>
+        public NavigationCommand(INavigation navigation, TPage page = null, bool animated = true, bool forward = true, bool showLoading = false) {
             this.page = page;
             this.navigation = navigation;
             this.animated = animated;
+            this.forward = forward;
+            this.showLoading = showLoading;
             CanExecuteChanged(this, new EventArgs());
         }       
 
@@ -56,10 +64,26 @@ namespace App.Platform.Commands.Navigation {
             // The lambda runs before SetIntent, so intent handling sees whatever it configured.
             lambda?.Invoke(page);
 
+            var current = navigation.NavigationStack.LastOrDefault();
+
+            if (showLoading && current != null)
+                current.IsBusy = true;
+
             this.page.SetIntent(intent);
 
             // async void: exceptions from the push cannot be awaited by the caller.
-            await NavigationHelper.PushWithActionAsync(navigation, this.page, animated);
+            if (forward || current == null)
+            {
+                await NavigationHelper.PushWithActionAsync(navigation, this.page, animated);
+            }
+            else
+            {
+                navigation.InsertPageBefore(this.page, current);
+                await navigation.PopAsync(false);
+            }
+
+            if (showLoading && current != null)
+                current.IsBusy = false;
         }
     }
 }

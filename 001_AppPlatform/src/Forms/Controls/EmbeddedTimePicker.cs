@@ -1,3 +1,4 @@
+using System;
 using Xamarin.Forms;
 
 namespace App.Platform.Forms.Controls
@@ -17,6 +18,44 @@ namespace App.Platform.Forms.Controls
         {
             get => (int)GetValue(MinuteIntervalProperty);
             set => SetValue(MinuteIntervalProperty, value);
+        }
+
+        public static readonly BindableProperty MinimumTimeProperty =
+            BindableProperty.Create(nameof(MinimumTime), typeof(TimeSpan), typeof(EmbeddedTimePicker), TimeSpan.Zero);
+
+        public static readonly BindableProperty MaximumTimeProperty =
+            BindableProperty.Create(nameof(MaximumTime), typeof(TimeSpan), typeof(EmbeddedTimePicker), new TimeSpan(23, 59, 59));
+
+        public TimeSpan MinimumTime
+        {
+            get => (TimeSpan)GetValue(MinimumTimeProperty);
+            set => SetValue(MinimumTimeProperty, value);
+        }
+
+        public TimeSpan MaximumTime
+        {
+            get => (TimeSpan)GetValue(MaximumTimeProperty);
+            set => SetValue(MaximumTimeProperty, value);
+        }
+
+        /// <summary>
+        /// Keeps Time between MinimumTime and MaximumTime whenever one of them changes.
+        /// </summary>
+        protected override void OnPropertyChanged(string propertyName = null)
+        {
+            base.OnPropertyChanged(propertyName);
+
+            if (propertyName == TimeProperty.PropertyName || propertyName == nameof(MinimumTime) || propertyName == nameof(MaximumTime))
+            {
+                if (Time < MinimumTime)
+                {
+                    Time = MinimumTime;
+                }
+                else if (Time > MaximumTime && MaximumTime >= MinimumTime)
+                {
+                    Time = MaximumTime;
+                }
+            }
         }
     }
 }

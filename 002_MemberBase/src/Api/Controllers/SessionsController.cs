@@ -21,6 +21,24 @@ namespace Member.Base.Api.Controllers
             return response;
         }
 
+        public async Task<Models.Sessions.ChangePassword.Response> ChangePasswordAsync(Models.Sessions.ChangePassword.Request request)
+        {
+            request = request ?? new Models.Sessions.ChangePassword.Request();
+
+            var response = await ServiceClient.SendAsync<Models.Sessions.ChangePassword.Request, Models.Sessions.ChangePassword.Response>(Path + "/change_password.json", HttpMethod.Post, request);
+
+            return response;
+        }
+
+        public async Task<Models.Sessions.SignUp.Response> SignUpAsync(Models.Sessions.SignUp.Request request)
+        {
+            request = request ?? new Models.Sessions.SignUp.Request();
+
+            var response = await ServiceClient.SendAsync<Models.Sessions.SignUp.Request, Models.Sessions.SignUp.Response>(Path + "/sign_up.json", HttpMethod.Post, request);
+
+            return response;
+        }
+
         public async Task<Models.Sessions.ForgotPassword.Response> ForgotPasswordAsync(Models.Sessions.ForgotPassword.Request request)
         {
             request = request ?? new Models.Sessions.ForgotPassword.Request();

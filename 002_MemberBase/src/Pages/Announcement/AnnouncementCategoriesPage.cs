@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using App.Platform.Commands.Navigation;
-using App.Platform.Forms.Commands.Scroll;
 using App.Platform.Forms.Helpers;
 using App.Platform.Ioc;
 using App.Platform.Services.DatabaseService;
@@ -12,12 +11,12 @@ using Brasalia.Core.Api;
 using Member.Base.Api.Controllers.Media;
 using Member.Base.Api.Models.AnnouncementCategories.Index;
 using Member.Base.Api.Models.Serialize.AnnouncementCategory;
+using Index = Member.Base.Api.Models.Serialize.AnnouncementCategory.Index;
 using Member.Base.Api.Models.Serialize.Club;
 using Member.Base.Cells.CollectionCells;
 using Member.Base.Services;
 using App.Platform.Services;
 using Xamarin.Forms;
-using App.Platform.Viewports;
 
 namespace Member.Base.Pages.Announcement
 {
@@ -111,7 +110,7 @@ namespace Member.Base.Pages.Announcement
             var request = PrepareRequest();
             var response = await new AnnouncementCategoriesController().IndexAsync(request);
 
-            if (response.StatusCode == StatusCode.Ok)
+            if (response.StatusCode == StatusCode.Completed)
             {
                 AnnouncementCategories = response.AnnouncementCategories;
 

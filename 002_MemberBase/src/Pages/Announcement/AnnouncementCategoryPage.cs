@@ -6,8 +6,9 @@ using Member.Base.Api.Controllers.Media;
 using Member.Base.Api.Controllers.Tags;
 using Member.Base.Api.Models.AnnouncementCategories.Index;
 using Member.Base.Api.Models.Serialize.AnnouncementCategory;
+using Index = Member.Base.Api.Models.Serialize.AnnouncementCategory.Index;
 using Member.Base.Api.Models.Tags.Index;
-using Member.Base.Api.Tags;
+using static Member.Base.Api.Tags;
 using Member.Base.Services;
 using Xamarin.Essentials;
 using Xamarin.Forms;
@@ -21,7 +22,6 @@ using App.Platform.Ioc;
 using App.Platform.Services.DatabaseService;
 using App.Platform.Commands.Navigation;
 using App.Platform.Forms.Helpers;
-using App.Platform.Forms.Commands.Scroll;
 using Brasalia.Core;
 using App.Platform.Forms.Controls;
 using App.Platform.Forms;
@@ -74,7 +74,7 @@ namespace Member.Base.Pages.Announcement
             };
             var response = await this.FetchTags(request);
 
-            if (response.StatusCode == StatusCode.Ok)
+            if (response.StatusCode == StatusCode.Completed)
             {
                 Tags = response.Tags;
                 // Link each tag back to this category so the offline lookup can later find it by

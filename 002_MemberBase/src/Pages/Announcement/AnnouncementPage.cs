@@ -96,7 +96,7 @@ namespace Member.Base.Pages.Announcement
             var repo = Resolver.Resolve<IRepository>();
             var response = await new AnnouncementsController().ShowAsync(Intent.Id);
 
-            if (response.StatusCode == StatusCode.Ok)
+            if (response.StatusCode == StatusCode.Completed)
             {
                 Model = response.Announcement;
                 // The last loaded announcement is stored so it can be shown offline.
@@ -205,7 +205,7 @@ namespace Member.Base.Pages.Announcement
                 ToolbarStarButtonLoadingStackLayout.IsLoading = false;
             }
 
-            if (response.StatusCode == StatusCode.Ok)
+            if (response.StatusCode == StatusCode.Completed)
             {
                 Model.Starred = !Model.Starred;
                 // Running OnPageLoaded again refreshes the star styles. It also rebuilds the web

@@ -43,7 +43,7 @@ namespace Member.Base.Pages.Announcement
         {
             var request = PrepareRequest();
             var response = await new AnnouncementsController().IndexAsync(request);
-            if (response.StatusCode == Brasalia.Core.Api.StatusCode.Ok)
+            if (response.StatusCode == Brasalia.Core.Api.StatusCode.Completed)
             {
                 // GroupBy keeps the first announcement of each subtitle as its representative. A
                 // null subtitle forms its own group. On failure ItemsSource is left unchanged.

@@ -115,7 +115,7 @@ namespace Member.Base.Pages.Announcement
             // A fresh copy from the server is saved for offline use. On any other status the
             // cached copy is used, which may be null if it was never saved.
             var response = await new AnnouncementsController().ShowAsync(model.Id);
-            if (response.StatusCode == Brasalia.Core.Api.StatusCode.Ok)
+            if (response.StatusCode == Brasalia.Core.Api.StatusCode.Completed)
             {
                 showModel = response.Announcement;
                 repo.Save(showModel);
@@ -165,7 +165,7 @@ namespace Member.Base.Pages.Announcement
             var request = PrepareRequest();
             var response = await new AnnouncementsController().IndexAsync(request);
 
-            if (response.StatusCode == Brasalia.Core.Api.StatusCode.Ok)
+            if (response.StatusCode == Brasalia.Core.Api.StatusCode.Completed)
             {
                 Announcements = response.Announcements;
                 // Only the first tag of the current selection stores the result as its offline

@@ -4,7 +4,6 @@ using App.Platform.Ioc;
 using App.Platform.Forms;
 using System.Net.Http;
 using Member.Base.Api.Controllers.Media;
-using App.Platform.Forms.Pages.Media;
 
 namespace Member.Base.Pages.Announcement
 {

@@ -10,13 +10,11 @@ using FFImageLoading.Transformations;
 using Brasalia.Core.Api;
 using Member.Base.Api.Controllers;
 using Member.Base.Api.Controllers.Stats;
-using Member.Base.Managers;
-using Member.Base.Models.Database.User.Authentication;
 using Member.Base.Services.SettingsService;
-using Member.Base.Resources;
 using System.Threading.Tasks;
 using System.Collections.Generic;
 using Xamarin.Forms;
+using NavigationPage = Xamarin.Forms.NavigationPage;
 using App.Platform.Forms.Effects;
 using App.Platform.Forms.Helpers;
 using AuthRequest = Member.Base.Api.Models.Sessions.Auth.Request;
@@ -294,7 +292,7 @@ namespace Member.Base.Pages.Auth
             await Resolver.Resolve<UserConfigService>().CleanAccountAsync();
 
             var response = await new SessionsController().AuthAsync(request);
-            if (response.StatusCode == StatusCode.Success)
+            if (response.StatusCode == StatusCode.Completed)
             {
                 // The success path returns without UnlockScreen, so OnLoginSucceeded is left to
                 // move on from this screen or release the loading state itself.
@@ -367,7 +365,7 @@ namespace Member.Base.Pages.Auth
             // The reset request carries the entry text as typed. A server prefix is removed only
             // when LogIn runs.
             var response = await new SessionsController().ForgotPasswordAsync(forgotRequest);
-            if (response.StatusCode == StatusCode.Success)
+            if (response.StatusCode == StatusCode.Completed)
             {
                 await DisplayAlert(Localization.LoginPage.SuccessfullPasswordResetAlert);
             }

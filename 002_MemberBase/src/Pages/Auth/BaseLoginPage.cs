@@ -7,7 +7,6 @@ using Member.Base.Api.Controllers;
 using Member.Base.Api.Controllers.Stats;
 using Member.Base.Api.Models.Sessions.Auth;
 using Member.Base.Api.Models.Sessions.SwitchAccount;
-using Member.Base.Models.Auth;
 using Member.Base.Models.Settings;
 using Member.Base.Services;
 using Member.Base.Services.SettingsService;
@@ -17,6 +16,8 @@ using System.Linq;
 using System.Threading.Tasks;
 using Xamarin.Essentials;
 using Xamarin.Forms;
+using Request = Member.Base.Api.Models.Sessions.Auth.Request;
+using Response = Member.Base.Api.Models.Sessions.SwitchAccount.Response;
 
 namespace Member.Base.Pages.Auth
 {
@@ -66,7 +67,7 @@ namespace Member.Base.Pages.Auth
 
             // Settings are synced before the home page is shown, and the tutorial flag and login
             // event are recorded only if that page is actually shown.
-            if (response.StatusCode == StatusCode.Ok)
+            if (response.StatusCode == StatusCode.Completed)
             {
                 await userConfigService.SyncAppSettings(response, true);
 
@@ -124,13 +125,13 @@ namespace Member.Base.Pages.Auth
 
             LockScreen();
 
-            var authResponse = await new SessionsController().AuthAsync(new Request
+            Response authResponse = await new SessionsController().AuthAsync(new Request
             {
                 BrasaliaToken = rememberMe.BrasaliaToken
             });
 
             if (
-                    (authResponse.StatusCode == StatusCode.Ok)
+                    (authResponse.StatusCode == StatusCode.Completed)
             )
             {
                 await OnLoginSucceeded(authResponse);

@@ -3,7 +3,6 @@ using App.Platform.Ioc;
 using Member.Base.Api.Models.Serialize.Region;
 using Member.Base.Commands;
 using Member.Base.Cells;
-using Member.Base.Pages.Regions;
 using Member.Base.Services;
 using System;
 using System.Linq;
@@ -39,7 +38,7 @@ namespace Member.Base.Pages.Club
         {
             // Tapping a region opens the clubs page for it. If the tapped item is not a region
             // Index, the intent carries a null region.
-            new PushNavigationCommand<DirectoryClubsPage>(Navigation, setupAction: (page) =>
+            new PushNavigationCommand<DirectoryClubsPage>(Navigation, lambda: (page) =>
             {
                 page.SetIntent(new ClubDirectoryIntent
                 {

@@ -1,6 +1,5 @@
 using App.Platform.Forms.Pages;
 using App.Platform.Ioc;
-using Member.Base.Models.Auth;
 using Member.Base.Views;
 using Xamarin.Essentials;
 using Xamarin.Forms;

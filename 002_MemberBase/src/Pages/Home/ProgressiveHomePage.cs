@@ -251,7 +251,7 @@ namespace Member.Base.Pages.Home
 
                 // Only an OK response replaces Model and the session profile. Otherwise, or if the
                 // call throws, the cached profile stays and the error is only logged.
-                if (response.StatusCode == StatusCode.OK)
+                if (response.StatusCode == StatusCode.Completed)
                 {
                     Model = response.User;
                     // Storing the fresh profile in the session lets later pages and reloads read

@@ -1,5 +1,6 @@
 using App.Platform.Ioc;
 using Member.Base.Cells;
+using Member.Base.Commands;
 using App.Platform.Utils;
 using Member.Base.Pages.Settings;
 using Member.Base.Services.SettingsService;
@@ -9,9 +10,7 @@ using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
-using App.Platform.CustomControls;
 
-using Member.Base.CustomControls;
 using Member.Base.Services;
 #pragma warning disable 4014
 

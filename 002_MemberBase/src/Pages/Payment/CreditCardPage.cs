@@ -1,5 +1,3 @@
-using App.Platform.Api.Models;
-using App.Platform.Api.Models.PaymentLayout;
 using App.Platform.Commands.Navigation;
 using App.Platform.Forms.Controls;
 using App.Platform.Ioc;
@@ -217,7 +215,7 @@ namespace Member.Base.Pages.Payment
                 {
                     // A Stripe card error means the card needs 3D Secure confirmation. Any other
                     // failure is logged and the method returns without showing an alert.
-                    var stripeCardError = response.Errors?.FirstOrDefault(index => index.Type == Brasalia.Core.Api.Models.Serialize.Error.Index.TypeEnum.StripeCardError);
+                    var stripeCardError = response.Errors?.FirstOrDefault(index => index.Type == Brasalia.Core.Api.Models.Serialize.Error.Index.TypeEnum.RequiresAction);
 
                     if (stripeCardError != null)
                     {

@@ -151,7 +151,7 @@ namespace Member.Base.Pages.Payment
                 // A card that needs 3-D Secure comes back as a failed status with a redirect
                 // error. The redirect URL and intent token are read from the first error, so that
                 // error is assumed to be the redirect one.
-                if (response.StatusCode != StatusCode.Success && response.Errors.Any((index) => index.Type == StripeErrorIndex.TypeEnum.RedictMoreDataNeeded))
+                if (response.StatusCode != StatusCode.Completed && response.Errors.Any((index) => index.Type == StripeErrorIndex.TypeEnum.RequiresAction))
                 {
                     var options = response.Errors.First().Options;
 
@@ -185,7 +185,7 @@ namespace Member.Base.Pages.Payment
                                 }
                             });
 
-                            if (confirmResponse.StatusCode == StatusCode.Success)
+                            if (confirmResponse.StatusCode == StatusCode.Completed)
                             {
                                 await DisplayAlert(Localization.CreditCardPage.CheckoutSuccessfullAlertTitle, Localization.CreditCardPage.CheckoutSuccessfullAlertText, Localization.SettingsEditBillingAddressPage.Ok);
                                 await Navigation.PopAsync();
@@ -205,7 +205,7 @@ namespace Member.Base.Pages.Payment
                     new ModalNavigationCommand<PaymentPageIntent, WebViewPaymentPage>(Navigation, webPage).Execute(paymentIntent);
 
                 }
-                else if (response.StatusCode == StatusCode.Success)
+                else if (response.StatusCode == StatusCode.Completed)
                 {
                     await DisplayAlert(Localization.EditCreditCardPage.UpdateSuccessfullAlertTitle, Localization.EditCreditCardPage.UpdateSuccessfullAlertText, Localization.EditCreditCardPage.Ok);
                     await Navigation.PopAsync();

@@ -7,15 +7,12 @@ using App.Platform.Forms.Pages;
 using App.Platform.Ioc;
 using App.Platform.Providers;
 using Member.Base.Api.Controllers.Shop.Payments;
-using Member.Base.Api.Fields.Shop.Payments;
 using Member.Base.Api.Models;
 using Brasalia.Core.Api;
-using Brasalia.Core.Api.Fields;
 using Member.Base.Api.Models.Serialize.ServicePackage;
 using App.Platform.Forms.Controls;
 using App.Platform.Services.PaymentsService;
 using Newtonsoft.Json;
-using Member.Base.Api.Models.Shop.Apple.CreatePaymentRecord;
 using Member.Base.Api.Models.Serialize.Purchase;
 using App.Platform.Forms.Helpers;
 

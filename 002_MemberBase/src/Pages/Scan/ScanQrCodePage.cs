@@ -1,5 +1,4 @@
 using Member.Base.Api.Models.Gates.Unlock;
-using Member.Base.Pages.Users;
 using App.Platform.Forms.Pages;
 using App.Platform.Ioc;
 using App.Platform.Utils;
@@ -234,7 +233,7 @@ namespace Member.Base.Pages.Scan
                 ResultFrame.IsVisible = true;
                 // The server's reason is appended on its own line only when it holds visible text.
                 // A null, empty or whitespace reason leaves the generic message alone.
-                ResultLabel.Text = response.StatusCode == StatusCode.Ok ? "Simulator unlocked" : "There was a problem unlocking the simulator. Please contact the team." + (!string.IsNullOrWhiteSpace(response.Text) ? Environment.NewLine + "Reason: " + response.Text: string.Empty);
+                ResultLabel.Text = response.StatusCode == StatusCode.Completed ? "Simulator unlocked" : "There was a problem unlocking the simulator. Please contact the team." + (!string.IsNullOrWhiteSpace(response.Text) ? Environment.NewLine + "Reason: " + response.Text: string.Empty);
             });
         }
     }

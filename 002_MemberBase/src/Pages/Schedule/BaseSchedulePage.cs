@@ -6,6 +6,13 @@ using App.Platform.Utils;
 using App.Platform.ViewModels;
 using Brasalia.Core.Api;
 using ErrorIndex = Brasalia.Core.Api.Models.Serialize.Error.Index;
+using ActivityCategory = Member.Base.Api.Models.Serialize.ActivityCategory;
+using Client = Member.Base.Api.Models.Serialize.Client;
+using MobileApplicationSection = Member.Base.Api.Models.Serialize.MobileApplicationSection;
+using Occurrence = Member.Base.Api.Models.Serialize.Occurrence;
+using Service = Member.Base.Api.Models.Serialize.Service;
+using ServiceCategory = Member.Base.Api.Models.Serialize.ServiceCategory;
+using Trainer = Member.Base.Api.Models.Serialize.Trainer;
 using Member.Base.Api.Controllers.Schedule;
 using Member.Base.Api.Controllers.Services;
 using Member.Base.Api.Controllers.Users;
@@ -16,13 +23,10 @@ using Member.Base.Api.Models.Serialize.Client;
 using Member.Base.Api.Models.Serialize.Occurrence;
 using Member.Base.Api.Models.Serialize.Service;
 using Member.Base.Api.Models.Serialize.ServiceCategory;
-using Member.Base.Api.Models.Service.Wrappers;
 using Member.Base.Commands;
 using Member.Base.Cells;
 using Member.Base.Cells.CollectionCells;
-using Member.Base.Configuration;
 using Member.Base.Headers;
-using Member.Base.Modules.BookingFlows;
 using Member.Base.Pages.ServicePackage;
 using Member.Base.Services;
 using Member.Base.Views;
@@ -39,7 +43,7 @@ using Xamarin.Forms;
 namespace Member.Base.Pages.Schedule
 {
     [XamlRef("BaseSchedulePage")]
-    public abstract class BaseSchedulePage : AsyncStarredListViewPage<OccurrenceCell>
+    public abstract class BaseSchedulePage : AsyncStarredListViewPage<CollectionOccurrenceCell>
     {
         #region Public Properties
 
@@ -72,7 +76,7 @@ namespace Member.Base.Pages.Schedule
         protected WeekSelector WeekSelector;
 
         protected ActionView<Occurrence.Index> OccurrenceActionView =
-            new ActionView<Occurrence.Index>(isIndexablePage: false);
+            new ActionView<Occurrence.Index>(isOnDetailPage: false);
 
         protected List<Occurrence.Index> Occurrences;
 
@@ -182,6 +186,18 @@ namespace Member.Base.Pages.Schedule
             };
         }
 
+        /// <summary>
+        /// With the progressive bottom bar, the rollers take the location (all clubs allowed) and
+        /// linked-client filters; a change reloads the schedule.
+        /// </summary>
+        protected void TryApplyProgressiveBottomFilters()
+        {
+            if (BottomToolbar is RollersBottomToolbar rollers)
+            {
+                rollers.WithLocations(false, Reload, null, null, true).WithLinkedClients(Reload).Build();
+            }
+        }
+
         protected virtual View SetupTopBar()
         {
             PeriodView = new PeriodView();
@@ -198,12 +214,12 @@ namespace Member.Base.Pages.Schedule
             CollectionList.SelectionMode = SelectionMode.None;
             CollectionList.ItemTemplate = new TemplateSelector(model =>
             {
-                model = model.GetModel();
+                model = model.GetModelFromObject<Occurrence.Index>();
                 OccurrenceActionView.UpdateView(model as Occurrence.Index);
                 return OccurrenceActionView;
             }, model =>
             {
-                model = model.GetModel();
+                model = model.GetModelFromObject<Occurrence.Index>();
                 new PushNavigationCommand<OccurrencePage>(Navigation, page =>
                 {
                     page.ModelId = ((Occurrence.Index) model).Id;
@@ -617,7 +633,7 @@ namespace Member.Base.Pages.Schedule
                 // the generic cannot-join message is kept.
                 try
                 {
-                    Message = Localization.BookTimeslotPage.Errors["client_ids"][ErrorIndex.TypeEnum.NoCreditsToBook];
+                    Message = Localization.BookTimeslotPage.Errors["client_ids"][ErrorIndex.TypeEnum.NotEnoughCredits];
                 }
                 catch
                 {
@@ -701,7 +717,7 @@ namespace Member.Base.Pages.Schedule
 					}
 				};
 				var result = await new TrainersController().IndexAsync(req, null);
-				if (result.StatusCode == StatusCode.Ok)
+				if (result.StatusCode == StatusCode.Completed)
 					Trainer = result.Trainers?.FirstOrDefault(x => x.Id == trainerId);
 			}
 
@@ -726,7 +742,7 @@ namespace Member.Base.Pages.Schedule
 					}
 				};
 				var result = await new ActivityCategoriesController().IndexAsync(req);
-				if (result.StatusCode == StatusCode.Ok)
+				if (result.StatusCode == StatusCode.Completed)
 					ActivityCategory = result.ActivityCategories?.FirstOrDefault(x => x.Id == activityCategoryIdd);
 			}
 

@@ -14,6 +14,7 @@ using Member.Base.Pages.ServicePackage;
 using Xamarin.Essentials;
 using Member.Base.Api.Controllers.Users;
 using Brasalia.Core.Api;
+using Ioc = App.Platform.Ioc;
 
 namespace Member.Base.Pages.Schedule
 {
@@ -245,7 +246,7 @@ namespace Member.Base.Pages.Schedule
         {
 			var request = PrepareRequest();
 			var response = await new AppointmentsController().CreateAsync(request);
-			if (response.StatusCode != StatusCode.OK)
+			if (response.StatusCode != StatusCode.Completed)
 			{
 				var error =  response?.Appointment?.Errors?.FirstOrDefault();
 				if(error == null)
@@ -274,7 +275,7 @@ namespace Member.Base.Pages.Schedule
 							// This branch reads Trainer.Id, so it relies on a trainer being set,
 							// which holds when called from BookButtonCommand.
 							var trainerResp = await new TrainersController().ShowAsync(this.TimeSlot.TrainerActivity.Trainer.Id, null);
-							if (trainerResp.StatusCode == StatusCode.OK)
+							if (trainerResp.StatusCode == StatusCode.Completed)
 							{
 								var navigationCommand = new PushNavigationCommand<TrainerServicePackagesPage>(this.Navigation, page =>
 								{

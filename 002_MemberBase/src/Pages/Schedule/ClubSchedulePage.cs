@@ -1,18 +1,11 @@
 using Xamarin.Forms;
-using Member.Base.Api.Controllers.Bundles;
 using Member.Base.Api.Models.Occurrences.Index;
-using Member.Base.Api.Models.Serialize.DailyWods;
-using Member.Base.Pages.Bundles.Buy;
 using Member.Base.Services;
-using Brasalia.Core.Extensions;
 using System.Linq;
 using Xamarin.Essentials;
-using Member.Base.Pages.ServiceCategories.Buy;
 using Member.Base.Api.Controllers.Services;
-using Brasalia.Core.Api.Models.Serialize.Service;
-using Member.Base.VisualElements;
-using Brasalia.Core.Api.Models.Serialize.User;
 using App.Platform.Ioc;
+using Ioc = App.Platform.Ioc;
 using App.Platform.Utils;
 
 namespace Member.Base.Pages.Schedule

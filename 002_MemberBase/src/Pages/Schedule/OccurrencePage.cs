@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using App.Platform.Forms.Pages;
-using Member.Base.Api.Models.Occurrences.Actions;
 using Member.Base.Commands;
 using Member.Base.Views;
 using Member.Base.Views.Schedule;

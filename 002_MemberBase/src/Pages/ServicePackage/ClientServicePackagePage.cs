@@ -77,7 +77,7 @@ namespace Member.Base.Pages.ServicePackage
           {
             ClassId = "Buy",
             Text = Localization.ClientServicePackagePage.BuyButtonTitle,
-            Command = new Command(async delegate
+            Command = new Command(async () =>
             {
               await BuyServicePackage();
             })

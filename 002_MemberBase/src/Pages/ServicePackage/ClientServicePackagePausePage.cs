@@ -1,12 +1,10 @@
 using System;
 using System.Linq;
-using App.Platform.Constants;
 using App.Platform.Forms.Controls.PickerView;
 using App.Platform.Forms.Helpers;
 using App.Platform.Ioc;
 using App.Platform.Utils;
 using Member.Base.Api.Models.Serialize.ClientServicePackage;
-using Member.Base.Graphics;
 using Xamarin.Forms;
 using EmbeddedPicker = App.Platform.Forms.Controls.PickerView.EmbeddedPicker;
 

@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using System.Threading.Tasks;
-using App.Platform.Forms.Cells;
 using App.Platform.Forms.Helpers;
 using App.Platform.Ioc;
 using App.Platform.Utils;
@@ -11,12 +10,13 @@ using Member.Base.Api.Models;
 using Member.Base.Api.Models.Serialize.ClientServicePackage;
 using Member.Base.Cells;
 using Member.Base.Commands;
-using Member.Base.Graphics;
 using Member.Base.Headers;
 using Member.Base.Headers.GroupingCollections;
-using static Member.Base.Api.Models.ClientServicePackages.Index;
+using Member.Base.Api.Models.ClientServicePackages.Index;
 using static Member.Base.Api.Models.ClientServicePackages.Index.Request;
 using static Member.Base.Api.Models.ClientServicePackages.Index.Request.UnifiedFiltersHash;
+using Xamarin.Forms;
+using Index = Member.Base.Api.Models.Serialize.ClientServicePackage.Index;
 
 namespace Member.Base.Pages.ServicePackage
 {
@@ -59,7 +59,7 @@ namespace Member.Base.Pages.ServicePackage
         {
             var request = PrepareRequest();
             var response = await new ClientServicePackagesController().IndexAsync(request);
-            if (response.StatusCode == StatusCode.Success)
+            if (response.StatusCode == StatusCode.Completed)
             {
                 // Newest first: sort ascending by AssignedAt then reverse. Grouping keeps that
                 // order, so days and the packages inside each day are both newest first.

@@ -8,7 +8,6 @@ using Member.Base.Api.Models;
 using Member.Base.Api.Models.Serialize.ServicePackage;
 using App.Platform.Ioc;
 using App.Platform.Services.Navigation;
-using Member.Base.Command.Filters.Base;
 using Member.Base.Commands;
 using Member.Base.Services;
 

@@ -9,7 +9,6 @@ using Member.Base.Api.Models.ServicePackages;
 using Member.Base.Api.Models.Serialize;
 using App.Platform;
 using App.Platform.Ioc;
-using App.Platform.Services.Barcode;
 using App.Platform.Services.Navigation;
 using Member.Base.Services;
 using Member.Base.Views;

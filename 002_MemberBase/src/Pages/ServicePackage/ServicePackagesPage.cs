@@ -8,22 +8,15 @@ using App.Platform.Forms.Controls;
 using Member.Base.Api.Controllers;
 using Member.Base.Api.Models;
 using Member.Base.Api.Models.Serialize;
-using Member.Base.Pages.ServicePackage.Cells;
-using Member.Base.Services.API;
 using Member.Base.Services;
 using Member.Base.Views;
 using Member.Base.Api.Models.Serialize.Club;
 using Member.Base.Api.Models.ServicePackages;
-using Brasalia.Core.Extensions;
 using App.Platform.Ioc;
 using App.Platform.Services.Navigation;
 using Member.Base.Commands;
-using Member.Base.Pages.Collections.Cells;
-using Member.Base.Pages.Shared.Cells;
 using Member.Base.Pages.Trainers;
-using Member.Base.Services.Billing;
 using Member.Base.Views.BottomToolbars;
-using AsyncContentPage = Member.Base.Pages.Shared.AsyncContentPage;
 
 namespace Member.Base.Pages.ServicePackage
 {

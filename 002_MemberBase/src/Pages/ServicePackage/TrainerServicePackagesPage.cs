@@ -9,18 +9,11 @@ using Member.Base.Api.Models.Serialize;
 using App.Platform.Ioc;
 using App.Platform.Services.Navigation;
 using App.Platform.Forms.Controls;
-using Member.Base.Pages.ServicePackage.Cells;
 using Member.Base.Services;
-using Member.Base.Services.API;
 using Member.Base.Views;
-using Member.Base.Api.Models.Public;
 using Member.Base.Api.Models.Serialize.Club;
 using Xamarin.Forms.Xaml;
-using Member.Base.Pages.Collections.Cells;
-using Member.Base.Services.Billing;
-using Member.Base.Services.Menu;
 using Member.Base.Views.BottomToolbars;
-using AsyncContentPage = Member.Base.Pages.Shared.AsyncContentPage;
 
 namespace Member.Base.Pages.ServicePackage
 {

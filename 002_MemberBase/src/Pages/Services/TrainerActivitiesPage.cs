@@ -98,7 +98,7 @@ namespace Member.Base.Pages.Services
       };
       Api.Models.TrainerActivities.Index.Response response = await new Api.Controllers.Services.TrainerActivitiesController().IndexAsyncMobile(request);
       // On a non-Ok status the previous items stay; the page is not marked failed here.
-      if (response.StatusCode == Brasalia.Core.Api.StatusCode.Ok)
+      if (response.StatusCode == Brasalia.Core.Api.StatusCode.Completed)
         ItemsSource = response.TrainerActivities.OrderBy(x => x.Service.ServiceTitle).ToList();
     }
 

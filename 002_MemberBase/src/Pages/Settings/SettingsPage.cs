@@ -3,7 +3,6 @@ using App.Platform.Forms.Controls;
 using App.Platform.Forms.Pages;
 using App.Platform.Ioc;
 using Member.Base.Cells;
-using Member.Base.Forms.Interfaces;
 using Member.Base.Pages.Commitment;
 using Member.Base.Services;
 using Member.Base.Services.SettingsService;

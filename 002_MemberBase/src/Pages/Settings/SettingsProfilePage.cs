@@ -13,7 +13,6 @@ using Member.Base.Api.Models.Serialize.Profile;
 using Member.Base.Api.Models.Profile.Update;
 using Member.Base.Cells;
 using Member.Base.Services;
-using Localization;
 using Xamarin.Forms;
 using Application = Xamarin.Forms.Application;
 using TableView = App.Platform.Forms.Controls.TableView;
@@ -194,7 +193,7 @@ namespace Member.Base.Pages.Settings
 			CountryCell.View.StyleId = "Country Cell";
 			CountryCell.SetBinding(SelectOptionCell<Country>.SelectedOptionProperty, "CountryId");
 
-			var localization = Resolver.Resolve<Localization.Localization>();
+			var localization = Resolver.Resolve<Member.Base.Localization>();
 
 			var languageCell = new SelectOptionCell<object>(Navigation)
 			{

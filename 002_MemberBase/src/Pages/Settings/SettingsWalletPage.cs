@@ -80,7 +80,7 @@ namespace Member.Base.Pages.Settings
         {
             var response = await new WalletsController().IndexAsync();
 
-            if (response.StatusCode == StatusCode.OK)
+            if (response.StatusCode == StatusCode.Completed)
             {
                 // On a failed response _wallet stays as it was, so the labels keep their defaults.
                 _wallet = response.Wallets.FirstOrDefault();
@@ -137,7 +137,7 @@ namespace Member.Base.Pages.Settings
 
             var response = await new ProfileController().UpdateAsync(req, _cts);
 
-            if (response.StatusCode != StatusCode.OK)
+            if (response.StatusCode != StatusCode.Completed)
             {
                 // On failure, only the profile flag is reverted to its previous value.
                 _runtimeSettings.Session.CurrentUserProfile.WalletEnabled = !value;

@@ -9,6 +9,7 @@ using App.Platform.Ioc;
 using App.Platform.Forms.Pages;
 using Brasalia.Core.Api;
 using Xamarin.Forms;
+using GroupingCollections = Member.Base.Headers.GroupingCollections;
 
 namespace Member.Base.Pages.Settings
 {
@@ -31,7 +32,7 @@ namespace Member.Base.Pages.Settings
             var req = PrepareRequest();
             var res = await new TransactionsController().MoneyAsync(req);
 
-            if (res.StatusCode != StatusCode.OK)
+            if (res.StatusCode != StatusCode.Completed)
             {
                 OnPageFailed();
                 return;

@@ -13,6 +13,7 @@ using Xamarin.Forms;
 using System;
 using App.Platform;
 using App.Platform.Ioc;
+using Ioc = App.Platform.Ioc;
 using App.Platform.Forms.Pages;
 using App.Platform.Api;
 using Member.Base.Commands;
@@ -93,7 +94,7 @@ namespace Member.Base.Pages.Tags
                     page.SearchBar.Placeholder = SearchBar.Placeholder;
                     page.Title = tag.Name;
                     page.Tag = tag;
-                }).Execute();
+                }).Execute(null);
             }
             return base.OnItemTapped(item);
         }

@@ -183,7 +183,7 @@ namespace Member.Base.Pages.Trainers
 
 			// On a failed load Model stays unset and OnPageLoaded leaves the labels and images
 			// empty.
-			if (trainerResp.StatusCode == Brasalia.Core.Api.StatusCode.Success)
+			if (trainerResp.StatusCode == Brasalia.Core.Api.StatusCode.Completed)
 				Model = trainerResp.Trainer;
 		}
 
@@ -242,7 +242,7 @@ namespace Member.Base.Pages.Trainers
 			// appointment starting at the slot's start time.
 			var resp = await new AppointmentsController().CreateAsync(request);
 
-			if (resp.StatusCode != Brasalia.Core.Api.StatusCode.Success)
+			if (resp.StatusCode != Brasalia.Core.Api.StatusCode.Completed)
 			{
 				// On failure only the first error decides the message and the follow-up; any
 				// further errors are ignored.
@@ -266,7 +266,7 @@ namespace Member.Base.Pages.Trainers
 				catch { }
 
 				// Show "Not enough credits alert" (available except packages)
-				if (ShouldShowBuyAlertIfNotEnoughCredits && firstError.Type == Brasalia.Core.Api.Models.Serialize.Error.Index.TypeEnum.ValidatorNotEnoughPersonalCredits)
+				if (ShouldShowBuyAlertIfNotEnoughCredits && firstError.Type == Brasalia.Core.Api.Models.Serialize.Error.Index.TypeEnum.NotEnoughCredits)
 				{
 					var shouldBuy = await DisplayAlert(Localization.BookTimeslotPage.FailedBookingAlert.Title, message, Localization.BookTimeslotPage.BuyButton, Localization.BookTimeslotPage.FailedBookingAlert.ConfirmButton);
 					
@@ -276,7 +276,7 @@ namespace Member.Base.Pages.Trainers
 						// This check always holds inside this branch, since the outer condition
 						// already required the same error type, so declining always leads to the
 						// trainers page.
-						if (firstError.Type == Brasalia.Core.Api.Models.Serialize.Error.Index.TypeEnum.ValidatorNotEnoughPersonalCredits)
+						if (firstError.Type == Brasalia.Core.Api.Models.Serialize.Error.Index.TypeEnum.NotEnoughCredits)
 							new DetailNavigationCommand<TrainersPage>().Execute(null);
 
 						return;
@@ -285,7 +285,7 @@ namespace Member.Base.Pages.Trainers
 					// initialize trainer
 					var trainerResp = await new TrainersController().ShowAsync(TimeSlot.TrainerActivity.Trainer.Id);
 
-					if (trainerResp.StatusCode != Brasalia.Core.Api.StatusCode.Success)
+					if (trainerResp.StatusCode != Brasalia.Core.Api.StatusCode.Completed)
 						return;
 
 					new PushNavigationCommand<TrainerServicePackagesPage>(Navigation, page => 
@@ -308,7 +308,7 @@ namespace Member.Base.Pages.Trainers
 				await DisplayAlert(Localization.BookTimeslotPage.FailedBookingAlert.Title, message, Localization.BookTimeslotPage.FailedBookingAlert.ConfirmButton);
 
 				// go to trainers page
-				if (firstError.Type == Brasalia.Core.Api.Models.Serialize.Error.Index.TypeEnum.ValidatorNotEnoughPersonalCredits)
+				if (firstError.Type == Brasalia.Core.Api.Models.Serialize.Error.Index.TypeEnum.NotEnoughCredits)
 					new DetailNavigationCommand<TrainersPage>().Execute(null);
 			}
 			else

@@ -19,7 +19,7 @@ using Member.Base.Api.Controllers.Schedule;
 namespace Member.Base.Pages.Trainers
 {
 	[Provides(typeof(BookingTrainersPage))]
-	public class BookingTrainersPage : Member.Base.Pages.Base.AsyncBaseListViewPage<TrainerCell>
+	public class BookingTrainersPage : AsyncBaseListViewPage<TrainerCell>
 	{
 		public Member.Base.Api.Models.Serialize.TimeSlot.Index TimeSlot { get; set; }
 
@@ -98,7 +98,7 @@ namespace Member.Base.Pages.Trainers
 
 			var resp = await new AppointmentsController().TimeSlotsAsync(request);
 
-			if (resp.StatusCode == Brasalia.Core.Api.StatusCode.Success)
+			if (resp.StatusCode == Brasalia.Core.Api.StatusCode.Completed)
 			{
 				TimeSlots = resp.TimeSlots;
 				// A trainer offering several slots in the range appears once; the first slot per

@@ -3,7 +3,6 @@ using Member.Base.Services;
 using App.Platform.Ioc;
 using System;
 using App.Platform.Forms.Controls;
-using Brasalia.Core.Api.Models.Serialize.Room;
 using Xamarin.Forms;
 
 namespace Member.Base.Pages.Trainers
@@ -52,7 +51,7 @@ namespace Member.Base.Pages.Trainers
             ProfileImage.Children.Remove(ProfileImage.PhotoImage);
             layout.Children.Add
             (
-                child: ProfileImage,
+                view: ProfileImage,
                 xConstraint: Constraint.RelativeToParent(p => (p.Width - profileImageSizeGetter(p)) / 2),
                 yConstraint: Constraint.RelativeToParent(p => p.Width / 16 * 9 - profileImageSizeGetter(p) / 2),
                 widthConstraint: Constraint.RelativeToParent(profileImageSizeGetter),

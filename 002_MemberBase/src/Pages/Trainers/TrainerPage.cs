@@ -11,6 +11,7 @@ using Xamarin.Forms;
 using App.Platform;
 using App.Platform.Forms.Pages;
 using App.Platform.Ioc;
+using Ioc = App.Platform.Ioc;
 using App.Platform.Forms.Helpers;
 using System.Threading.Tasks;
 
@@ -182,7 +183,7 @@ namespace Member.Base.Pages.Trainers
             // Model stays as it was when the status is not Okay, and OnPageLoaded reads Model.Name
             // without a null check.
             Api.Models.Trainers.Show.Response TrainerResponse = await(new TrainersController()).ShowAsync(ModelId);
-            if(TrainerResponse.StatusCode == Brasalia.Core.Api.StatusCode.Okay)
+            if(TrainerResponse.StatusCode == Brasalia.Core.Api.StatusCode.Completed)
             {
                 Model = TrainerResponse.Trainer;
             }

@@ -15,6 +15,7 @@ using System.Threading.Tasks;
 using Xamarin.Forms;
 using App.Platform;
 using App.Platform.Ioc;
+using Ioc = App.Platform.Ioc;
 using App.Platform.Api;
 
 namespace Member.Base.Pages.Trainers
@@ -51,7 +52,7 @@ namespace Member.Base.Pages.Trainers
             {
                 ToolbarLocationsButton = null;
                 BottomToolbar = new RollersBottomToolbar()
-                    .WithLocations(isMultiple: false, (Action)Reload)
+                    .WithLocations(isLocked: false, (Action)Reload)
                     .WithLinkedClients(((Action)Reload))
                     .Build();
             }
@@ -69,7 +70,7 @@ namespace Member.Base.Pages.Trainers
                     page.ModelIndex = content;
                     page.ModelId = content.Id;
                 }
-            }).Execute();
+            }).Execute(null);
             return base.OnItemTapped(item);
         }
 
@@ -83,7 +84,7 @@ namespace Member.Base.Pages.Trainers
             Request request = PrepareRequest();
             var response = await new TrainersController().IndexAsync(request);
 
-            if (response.StatusCode == Brasalia.Core.Api.StatusCode.Okay)
+            if (response.StatusCode == Brasalia.Core.Api.StatusCode.Completed)
             {
                 // A single result skips the list and opens that trainer directly. With a stack
                 // deeper than one the current page is switched; otherwise the trainer page becomes
@@ -94,11 +95,11 @@ namespace Member.Base.Pages.Trainers
                         new SwitchNavigationCommand<TrainerPage>(Navigation, (page) =>
                         {
                             page.ModelId = response.Trainers.First().Id;
-                        }).Execute();
+                        }).Execute(null);
                     else new DetailNavigationCommand<TrainerPage>((page) =>
                         {
                             page.ModelId = response.Trainers.First().Id;
-                        }).Execute();
+                        }).Execute(null);
                 } 
                 else ItemsSource = response.Trainers.OrderBy(x => x.Name).ToList();                
             }

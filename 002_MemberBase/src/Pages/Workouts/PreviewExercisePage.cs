@@ -1,4 +1,3 @@
-using App.Platform.Api.Controllers.Contact;
 using App.Platform.Services.ResourceService;
 using Brasalia.Core.Api;
 using System.Threading.Tasks;
@@ -15,8 +14,7 @@ using Member.Base.Api.Models.Workouts.Show;
 using System.Linq;
 using Member.Base.Cells.CollectionCells;
 using App.Platform.ViewModels;
-using Member.Base.Api.Models.Stats.Create.Request;
-using App.Platform.Forms.Element;
+using static Member.Base.Api.Models.Stats.Create.Request;
 using App.Platform.Forms.Controls;
 using App.Platform.Utils;
 using App.Platform.Forms.Helpers;
@@ -54,6 +52,12 @@ namespace Member.Base.Pages.Workouts
         public Grid BottomLayout { get; set; }
 
         protected Api.Models.Serialize.Excercise.Show _nextExercise;
+
+        /// <summary>
+        /// Whether UpdateView fills the page from Model; a page that shows the exercise its own way
+        /// turns it off.
+        /// </summary>
+        protected virtual bool UseParentLogic => true;
 
 
         /// <summary>

@@ -7,29 +7,23 @@ using Xamarin.Forms;
 using System.Linq;
 using Member.Base.Api.Models.Workouts.Show;
 using App.Platform.ViewModels;
-using App.Platform.Commands.Contact;
 using Member.Base.Api.Controllers.Media;
 using Member.Base.Api.Models.Serialize.Excercise;
-using App.Platform.Api.Controllers.Chat;
 using Member.Base.Cells.CollectionCells;
-using App.Platform.Forms.Headers;
 using App.Platform.Forms.Controls;
-using AppEmbededResources;
 using Xamarin.Essentials;
-using App.Platform.Api.Controllers.Category;
 using App.Platform.Commands;
 using App.Platform.Ioc;
 using Member.Base.Commands;
 using Member.Base.Api.Models.Serialize.Workout;
 using Member.Base.Headers;
-using App.Platform.Api.Controllers.Workflow;
 using Member.Base.Api.Controllers.Stats;
-using Member.Base.Api.Models.Stats.Create.Request;
+using static Member.Base.Api.Models.Stats.Create.Request;
 
 namespace Member.Base.Pages.Workouts
 {
     [Provides(typeof(PreviewExercisesPage))]
-    public class PreviewExercisesPage : AsyncBaseListViewPageWithIntent<PreviewExercisesPage.IntentType, Member.Base.Cells.PreviewExercisesCell>
+    public class PreviewExercisesPage : AsyncBaseListViewPageWithIntent<PreviewExercisesPage.IntentType, Member.Base.Cells.CollectionCells.CollectionPreviewExerciseCell>
     {
 
         /// <summary>
@@ -86,7 +80,7 @@ namespace Member.Base.Pages.Workouts
             {
                 Api.Models.Workouts.Show.Response workoutResponse = await new WorkoutsController().ShowAsync(Intent.WorkoutId);
 
-                if (workoutResponse.StatusCode != StatusCode.Ok)
+                if (workoutResponse.StatusCode != StatusCode.Completed)
                 {
                     return;
                 }

@@ -2,9 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using App.Platform.Forms.Views.Cells;
 using App.Platform.Ioc;
-using App.Platform.Models.Serialize.Workout;
 using Member.Base.Api.Controllers.Media;
 using Member.Base.Api.Models;
 using Member.Base.Api.Models.Serialize.Workout;
@@ -12,9 +10,6 @@ using Member.Base.Api.Models.Serialize.WorkoutCategory;
 using Member.Base.Api.Models.Workouts.Index;
 using Member.Base.Cells.CollectionCells;
 using Member.Base.Commands;
-using Member.Base.Models.Media;
-using Member.Base.Models.Service.Workouts;
-using Member.Base.Values;
 using Xamarin.Forms;
 
 namespace Member.Base.Pages.Workouts

@@ -39,7 +39,7 @@ namespace Member.Base.Views.BottomToolbars
 
         #region Filter item builders
 
-        public RollersBottomToolbar WithLocations(bool isLocked, Action onUpdate = null, Func<Brasalia.Core.Api.Models.Serialize.Location.Index, string> labelSelector = null, LayoutOptions? layoutOptions = null, bool isNullLocationAllowed = false)
+        public RollersBottomToolbar WithLocations(bool isLocked = false, Action onUpdate = null, Func<Brasalia.Core.Api.Models.Serialize.Location.Index, string> labelSelector = null, LayoutOptions? layoutOptions = null, bool isNullLocationAllowed = false)
         {
             _entryCreators.Add(() =>
             {

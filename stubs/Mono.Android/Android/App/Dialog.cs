@@ -1,4 +1,5 @@
 // Stands in for Mono.Android's Android.App.Dialog: a window of its own over the activity; showing it only marks it shown.
+using System.Collections.Generic;
 using Android.Content;
 using Android.Views;
 
@@ -6,7 +7,18 @@ namespace Android.App
 {
     public class Dialog : Java.Lang.Object
     {
+        private static readonly List<Dialog> showing = new List<Dialog>();
         private bool cancelable = true;
+        private View content;
+
+        /// <summary>
+        /// The dialogs on the screen, the last on top; the device's screen shows them.
+        /// </summary>
+        public static IReadOnlyList<Dialog> Showing => showing;
+
+        public View ContentView => content;
+
+        public bool Cancelable => cancelable;
 
         public Dialog(Context context, int themeResId)
         {
@@ -26,6 +38,7 @@ namespace Android.App
 
         public void SetContentView(View view)
         {
+            content = view;
             Window.SetContentView(view);
         }
 
@@ -37,11 +50,14 @@ namespace Android.App
         public void Show()
         {
             IsShowing = true;
+            showing.Remove(this);
+            showing.Add(this);
         }
 
         public void Hide()
         {
             IsShowing = false;
+            showing.Remove(this);
         }
     }
 }

@@ -18,5 +18,18 @@ namespace Member.Base.Api.Controllers.Users
 
             return response;
         }
+
+        /// <summary>
+        /// Confirms one pending item: by its type, and the id where the type needs one.
+        /// </summary>
+        public async Task<Models.Confirmations.Confirm.Response> ConfirmAsync(Models.Confirmations.Confirm.Request request)
+        {
+            request = request ?? new Models.Confirmations.Confirm.Request();
+
+            var path = "/api/unified/users/confirmations/confirm.json";
+            var response = await ServiceClient.SendAsync<Models.Confirmations.Confirm.Request, Models.Confirmations.Confirm.Response>(path, HttpMethod.Post, request);
+
+            return response;
+        }
     }
 }

@@ -116,7 +116,13 @@ namespace Brasalia.Core.Api.Models.Serialize.Error
             BookingPerDayLimitExceeded,
 
             [EnumMember(Value = "booking_per_day_limit_exceeded_for_service_category")]
-            BookingPerDayLimitExceededForServiceCategory
+            BookingPerDayLimitExceededForServiceCategory,
+
+            [EnumMember(Value = "no_active_plan")]
+            NoActivePlan,
+
+            [EnumMember(Value = "subscription_limit")]
+            SubscriptionLimit
         }
 
         /// <summary>

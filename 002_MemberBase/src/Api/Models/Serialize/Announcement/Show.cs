@@ -76,11 +76,11 @@ namespace Member.Base.Api.Models.Serialize.Announcement
         /// Writes the flag under the same Id in the local table, overwriting any earlier value for
         /// this announcement.
         /// </summary>
-        public void SetOpened (bool isOpen)
+        public void SetOpened (bool opened = true)
         {
             var Repo = Resolver.Resolve<IRepository> ();
 
-            Repo.Save (new AnnouncementLocal { Id = Id, Opened = isOpen }, false);
+            Repo.Save (new AnnouncementLocal { Id = Id, Opened = opened }, false);
         }
 
         /// <summary>

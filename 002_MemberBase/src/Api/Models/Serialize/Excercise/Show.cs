@@ -33,6 +33,12 @@ namespace Member.Base.Api.Models.Serialize.Excercise
         [JsonProperty("note")]
         public string Note { get; set; }
 
+        /// <summary>
+        /// Heading of the part of the workout this exercise starts; blank inside a part.
+        /// </summary>
+        [JsonProperty("section_title")]
+        public string SectionTitle { get; set; }
+
         [JsonProperty("notes")]
         public string Notes { get; set; }
 

@@ -1,3 +1,4 @@
+using App.Platform.Api.Fields;
 using Newtonsoft.Json;
 
 namespace Member.Base.Api.Models.Serialize.Feedback
@@ -9,5 +10,17 @@ namespace Member.Base.Api.Models.Serialize.Feedback
     {
         [JsonProperty("id")]
         public long Id { get; set; }
+
+        [JsonProperty("trainer_id")]
+        public long? TrainerId { get; set; }
+
+        [JsonProperty("text")]
+        public string Text { get; set; }
+
+        /// <summary>
+        /// A photo the member attaches; sent as a multipart part.
+        /// </summary>
+        [JsonProperty("image")]
+        public Attachment Image { get; set; }
     }
 }

@@ -18,6 +18,9 @@ namespace Member.Base.Api.Models.Serialize.MobileApplicationButton
         [JsonProperty("area_section")]
         public AreaSection? AreaSection { get; set; }
 
+        [JsonProperty("name")]
+        public string Name { get; set; }
+
         [JsonProperty("title")]
         public string Title { get; set; }
 

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Newtonsoft.Json;
 
 namespace Member.Base.Api.Models.Serialize.NormSet
@@ -9,5 +10,26 @@ namespace Member.Base.Api.Models.Serialize.NormSet
     {
         [JsonProperty("id")]
         public long Id { get; set; }
+
+        [JsonProperty("name")]
+        public string Name { get; set; }
+
+        /// <summary>
+        /// The questions of the set; one answered by picking has its choices in Options.
+        /// </summary>
+        [JsonProperty("norms")]
+        public List<Norm> Norms { get; set; }
+
+        public class Norm
+        {
+            [JsonProperty("id")]
+            public long Id { get; set; }
+
+            [JsonProperty("name")]
+            public string Name { get; set; }
+
+            [JsonProperty("options")]
+            public BenchmarkValue.Index.OptionsHash Options { get; set; }
+        }
     }
 }

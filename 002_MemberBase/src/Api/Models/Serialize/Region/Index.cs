@@ -12,5 +12,8 @@ namespace Member.Base.Api.Models.Serialize.Region
 
         [JsonProperty("name")]
         public string Name { get; set; }
+
+        [JsonProperty("disabled")]
+        public bool Disabled { get; set; }
     }
 }

@@ -1,37 +1,10 @@
-using Brasalia.Core.Api;
-using Member.Base.Api.Models.Serialize.User;
-using Newtonsoft.Json;
-using System.Collections.Generic;
-
 namespace Member.Base.Api.Models.Sessions.Auth
 {
 	/// <summary>
-	/// Response.
+	/// Response: the same user, club, identity and users as a switch-account response, so a
+	/// sign-in and an account switch are handled alike.
 	/// </summary>
-	public partial class Response : ResponseMessage
+	public partial class Response : SwitchAccount.Response
 	{
-		/// <summary>
-		/// User.
-		/// </summary>
-		[JsonProperty(PropertyName = "user")]
-		public Serialize.User.Auth User { get; set; }
-
-		/// <summary>
-		/// Club.
-		/// </summary>
-		[JsonProperty(PropertyName = "club")]
-		public Serialize.Club.Auth Club { get; set; }
-
-		/// <summary>
-		/// Identity.
-		/// </summary>
-		[JsonProperty(PropertyName = "identity")]
-		public Serialize.Identity.Auth Identity { get; set; }
-
-		/// <summary>
-		/// Users.
-		/// </summary>
-		[JsonProperty(PropertyName = "users")]
-		public List<Serialize.User.Auth> Users { get; set; }
 	}
 }
