@@ -138,6 +138,9 @@ namespace AndroidHost
                         if (!_textScreen.CancelDialog())
                             Activity.OnBackPressed();
                         break;
+                    case "swipe":
+                        error = _textScreen.Swipe(argument);
+                        break;
                     case "menu":
                         error = _textScreen.Menu();
                         break;

@@ -46,7 +46,11 @@ namespace Server
                 foreach (int day in timetable["days"])
                 {
                     var capacity = (long)Row("services", (long)timetable["service_id"])["group_size"];
-                    AddOccurrence(timetable, At(day, (string)timetable["time"]), capacity, false)["attendees"] = timetable["attendees"].DeepClone();
+                    var occurrence = AddOccurrence(timetable, At(day, (string)timetable["time"]), capacity, false);
+                    foreach (var key in new[] { "attendees", "requested", "spots", "book_in_advance_hours" })
+                    {
+                        occurrence[key] = timetable[key]?.DeepClone() ?? occurrence[key];
+                    }
                 }
             }
         }
@@ -140,7 +144,7 @@ namespace Server
                 ["starts_at"] = startsAt,
                 ["ends_at"] = startsAt.AddHours((long)service["duration_in_hours"]).AddMinutes((long)service["duration_in_minutes"]),
                 ["capacity"] = capacity, ["individual"] = individual,
-                ["attendees"] = new JArray(), ["waiting"] = new JArray(), ["charged"] = new JObject()
+                ["attendees"] = new JArray(), ["waiting"] = new JArray(), ["requested"] = new JArray(), ["charged"] = new JObject()
             });
         }
 
@@ -162,15 +166,16 @@ namespace Server
         }
 
         /// <summary>
-        /// Frees the client's spot and gives back the credit it took; the first waiting client
-        /// with a credit takes the spot.
+        /// Frees the client's place (and room spot) and, unless the cancel is late, gives back
+        /// the credit it took; the first waiting client with a credit takes the place.
         /// </summary>
-        public void Unbook(JObject occurrence, long clientId)
+        public void Unbook(JObject occurrence, long clientId, bool refund = true)
         {
             Drop(occurrence["attendees"], clientId);
+            (occurrence["spots"]?.FirstOrDefault(spot => (long?)spot["client_id"] == clientId) as JObject)?.Remove("client_id");
             var charged = (JObject)occurrence["charged"];
             var package = Row("client_service_packages", (long?)charged[clientId.ToString()]);
-            if (package != null)
+            if (package != null && refund)
             {
                 package["used_credits"] = (long)package["used_credits"] - 1;
                 charged.Remove(clientId.ToString());

@@ -1,6 +1,7 @@
 // Stands in for the club back end's timetable: classes in a date range (the club's or my own
-// bookings), one class, its room map, booking actions (join takes a spot and a credit or answers
-// full / no credits, wait joins the wait list, cancel and leave free the spot), and personal
+// bookings), one class, its room map, booking actions (join takes a place, a room spot and a
+// credit or answers full / no credits / not open yet, wait joins the wait list, cancel and leave
+// free the place, a late cancel keeps the credit, decline turns down an invitation), and personal
 // training: free time slots of trainers and booking one as an appointment.
 using System;
 using System.Collections.Generic;
@@ -26,8 +27,8 @@ namespace Server
                 var f = c.Body.UnifiedFilters ?? new M.Occurrences.Index.Request.UnifiedFiltersHash();
                 var viewer = state.Client(c.Me, c.Body.ClientId ?? f.ClientId) ?? c.Me;
                 var booker = f.ClientId == null ? null : state.Client(c.Me, f.ClientId) ?? new JObject { ["id"] = 0 };
-                var since = f.Since.ToUniversalTime();
-                var till = f.Till == default ? DateTime.MaxValue : f.Till.ToUniversalTime();
+                var since = Utc(state, f.Since);
+                var till = f.Till == default ? DateTime.MaxValue : Utc(state, f.Till);
                 var list = state.Rows("occurrences").Where(o =>
                 {
                     var service = state.Row("services", (long)o["service_id"]);
@@ -53,9 +54,16 @@ namespace Server
                 var viewer = state.Client(c.Me, c.Body.ClientId);
                 return occurrence == null || viewer == null ? new Reply(404) : new M.Occurrences.Show.Response { Occurrence = Form(state, occurrence, (long)viewer["id"]) };
             });
-            api.Get<M.Occurrences.RoomMap.Request>(Path + "/{id:long}/room_map.json", c => state.Row("occurrences", c.Id) == null
-                ? new Reply(404)
-                : new M.Occurrences.RoomMap.Response { Occurrence = new S.Occurrence.RoomMap { Id = c.Id } });
+            api.Get<M.Occurrences.RoomMap.Request>(Path + "/{id:long}/room_map.json", c => state.Row("occurrences", c.Id) is JObject occurrence
+                ? new M.Occurrences.RoomMap.Response
+                {
+                    Occurrence = new S.Occurrence.RoomMap
+                    {
+                        Id = c.Id,
+                        Spots = occurrence["spots"]?.Select(s => new S.Occurrence.RoomMap.Spot { Id = (long)s["id"], Name = (string)s["name"], Available = s["client_id"] == null }).ToList()
+                    }
+                }
+                : new Reply(404));
             api.Post<M.Occurrences.Join.Request>(Path + "/{id:long}/{action}.json", c => Perform(state, c));
 
             api.Get<M.Appointments.TimeSlots.Request>("/api/unified/schedule/appointments/time_slots.json", c =>
@@ -93,9 +101,9 @@ namespace Server
                 var error = activity == null ? Reply.Error("trainer_activity_id", ErrorType.Invalid)
                     : client == null ? Reply.Error("client_ids", ErrorType.Invalid)
                     : start <= state.Now || local.TimeOfDay < TimeSpan.Parse((string)activity["from"]) || (local + length).Date != local.Date
-                        || (local + length).TimeOfDay > TimeSpan.Parse((string)activity["till"]) ? Reply.Error("starts_at", ErrorType.WorkingHoursViolation)
-                    : !state.TrainerFree((long)activity["trainer_id"], start, start + length) ? Reply.Error("starts_at", ErrorType.Conflicts)
-                    : state.Credit((long)client["id"], (long)activity["service_id"]) == null ? Reply.Error("base", ErrorType.NotEnoughCredits)
+                        || (local + length).TimeOfDay > TimeSpan.Parse((string)activity["till"]) ? Reply.Error("since", ErrorType.WorkingHoursViolation)
+                    : !state.TrainerFree((long)activity["trainer_id"], start, start + length) ? Reply.Error("since", ErrorType.SpareScheduleViolation)
+                    : state.Credit((long)client["id"], (long)activity["service_id"]) == null ? Reply.Error("client_ids", UsedUp(state, (long)client["id"], (long)activity["service_id"]) ? ErrorType.SubscriptionLimit : ErrorType.NotEnoughCredits)
                     : null;
                 var answer = new M.Appointments.Create.Response { Appointment = new M.Appointments.Create.Response.AppointmentHash { Errors = new List<Brasalia.Core.Api.Models.Serialize.Error.Index>() } };
                 if (error != null)
@@ -120,8 +128,13 @@ namespace Server
             var place = occurrence["waiting"].Values<long>().ToList().IndexOf(clientId) + 1;
             var startsAt = (DateTime)occurrence["starts_at"];
             var joined = attendees.Contains(clientId);
+            var requested = occurrence["requested"].Values<long>().Contains(clientId);
             var past = startsAt <= state.Now;
-            var action = joined ? Act.Cancel : place > 0 ? Act.Leave : attendees.Count < (long)occurrence["capacity"] ? Act.Join : Act.Wait;
+            var readOnly = past || (bool)occurrence["individual"];
+            var late = startsAt - state.Now < TimeSpan.FromHours((double?)state.Data["settings"]["late_cancel_hours"] ?? 0);
+            var opensIn = OpensIn(state, occurrence);
+            var action = joined ? (late ? Act.LateCancel : Act.Cancel) : requested ? Act.Decline : place > 0 ? Act.Leave : attendees.Count < (long)occurrence["capacity"] ? Act.Join : Act.Wait;
+            var closed = readOnly || (opensIn > 0 && (action == Act.Join || action == Act.Wait));
             return new S.Occurrence.Form
             {
                 Id = (long)occurrence["id"], OccursAt = startsAt, Duration = (DateTime)occurrence["ends_at"] - startsAt,
@@ -129,8 +142,10 @@ namespace Server
                 ServiceDescription = (string)service["declaration"], ServiceLogoUrl = (string)service["logo_url"],
                 ServiceGroupSize = (long)occurrence["capacity"], AttendedClientsCount = attendees.Count, ShowFreeSpaces = true,
                 LocationName = location, SubLocationName = location, TrainerName = (string)state.Row("trainers", (long)occurrence["trainer_id"])["name"],
-                IsJoined = joined, IsWaiting = place > 0, PositionOnWaitingList = place, IsPast = past, IsReadonly = past,
-                Actions = past ? new List<Act>() : new List<Act> { action }, Warnings = new List<string>()
+                IsJoined = joined, IsRequested = requested, IsWaiting = place > 0, PositionOnWaitingList = place, IsPast = past, IsReadonly = readOnly,
+                WithRoomMap = occurrence["spots"] != null, RestrictToBookInAdvanceTimeInHours = (long?)occurrence["book_in_advance_hours"],
+                SecondsUntilBookingOpen = opensIn > 0 ? opensIn : (int?)null,
+                Actions = closed ? new List<Act>() : new List<Act> { action }, Warnings = new List<string>()
             };
         }
 
@@ -154,13 +169,20 @@ namespace Server
             }
             else if (c.Action == "join" || c.Action == "precheck")
             {
+                var spot = occurrence["spots"]?.FirstOrDefault(s => (long)s["id"] == c.Body.RoomMapSpotId);
                 refuse = joined ? f => f.AlreadyBookedViolated = true
+                    : OpensIn(state, occurrence) > 0 ? f => f.TimeFrameViolated = true
                     : attendees.Count >= (long)occurrence["capacity"] ? f => f.AttendeesCountViolated = true
                     : state.Credit(id, (long)occurrence["service_id"]) == null ? f => f.CreditsViolated = true
+                    : c.Action == "join" && occurrence["spots"] != null && (spot == null || spot["client_id"] != null) ? f => f.SpotUnavailable = true
                     : null;
                 if (refuse == null && c.Action == "join")
                 {
                     state.Book(occurrence, id);
+                    if (spot != null)
+                    {
+                        spot["client_id"] = id;
+                    }
                 }
             }
             else if (c.Action == "wait")
@@ -173,12 +195,14 @@ namespace Server
             }
             else if (c.Action == "cancel" || c.Action == "late_cancel" || c.Action == "leave" || c.Action == "decline")
             {
-                refuse = joined || waits ? null : f => f.AlreadyCancelled = true;
+                var invited = occurrence["requested"].Values<long>().Contains(id);
+                refuse = joined || waits || invited ? null : f => f.AlreadyCancelled = true;
                 if (joined)
                 {
-                    state.Unbook(occurrence, id);
+                    state.Unbook(occurrence, id, c.Action != "late_cancel");
                 }
                 ClubState.Drop(waiting, id);
+                ClubState.Drop(occurrence["requested"], id);
             }
             else
             {
@@ -187,6 +211,34 @@ namespace Server
             var answer = new M.Occurrences.Join.Response { Occurrence = Form(state, occurrence, id) };
             refuse?.Invoke(answer.Occurrence);
             return refuse == null ? answer : new Reply(422, answer);
+        }
+
+        /// <summary>
+        /// Seconds until booking opens, for a class that opens a number of hours before it starts.
+        /// </summary>
+        private static int OpensIn(ClubState state, JObject occurrence)
+        {
+            var hours = (long?)occurrence["book_in_advance_hours"];
+            return hours == null ? 0 : (int)Math.Ceiling((((DateTime)occurrence["starts_at"]).AddHours(-hours.Value) - state.Now).TotalSeconds);
+        }
+
+        /// <summary>
+        /// The client holds a package for the service, but none with a credit left.
+        /// </summary>
+        private static bool UsedUp(ClubState state, long clientId, long serviceId)
+        {
+            return state.Rows("client_service_packages").Any(p => (long)p["client_id"] == clientId
+                && ClubState.Covers(state.Row("service_packages", (long)p["service_package_id"]), serviceId));
+        }
+
+        /// <summary>
+        /// A time the app sends without a zone is the club's local time.
+        /// </summary>
+        private static DateTime Utc(ClubState state, DateTime time)
+        {
+            return time.Kind == DateTimeKind.Unspecified
+                ? TimeZoneInfo.ConvertTimeToUtc(time, TimeZoneInfo.FindSystemTimeZoneById((string)state.Data["club"]["time_zone"]))
+                : time.ToUniversalTime();
         }
 
         private static TimeSpan Length(ClubState state, JObject activity)

@@ -20,6 +20,7 @@ namespace Xamarin.Forms.Platform.Android
         private readonly List<object> _dialogs = new List<object>();
         private readonly ConditionalWeakTable<ItemsView, Dictionary<object, View>> _itemViews = new ConditionalWeakTable<ItemsView, Dictionary<object, View>>();
         private readonly ConditionalWeakTable<ItemsView, object> _thresholdCounts = new ConditionalWeakTable<ItemsView, object>();
+        private readonly ConditionalWeakTable<Picker, object> _pickers = new ConditionalWeakTable<Picker, object>();
         private List<Page> _shownPages = new List<Page>();
         private List<Node> _nodes = new List<Node>();
 
@@ -188,7 +189,8 @@ namespace Xamarin.Forms.Platform.Android
                     Add(check, $"[{(check.IsChecked ? "x" : " ")}] {Name(check)}", () => check.IsChecked = !check.IsChecked);
                     return;
                 case Picker picker:
-                    Add(picker, $"[{Name(picker) ?? picker.Title}: {picker.SelectedItem}]", null);
+                    OpenOnFocus(picker);
+                    Add(picker, $"[{Name(picker) ?? picker.Title}: {(picker.SelectedIndex >= 0 ? picker.Items[picker.SelectedIndex] : null)}]", null);
                     return;
                 case DatePicker date:
                     Add(date, $"[{Name(date)}: {date.Date.ToString(date.Format)}]", null);
@@ -229,6 +231,25 @@ namespace Xamarin.Forms.Platform.Android
             // A tappable thing with nothing to read inside, such as an icon.
             if (_nodes.Count == before && element is View view && view.GestureRecognizers.OfType<TapGestureRecognizer>().Any())
                 Add(view, $"<#{Name(view)}>", TapOf(view, itemTap));
+        }
+
+        /// <summary>
+        /// As on Android, a picker asked to take focus opens its list as a dialog; picking an item
+        /// or cancelling closes it and the picker loses focus.
+        /// </summary>
+        private void OpenOnFocus(Picker picker)
+        {
+            if (_pickers.TryGetValue(picker, out _))
+                return;
+            _pickers.Add(picker, null);
+            ((IVisualElementController)picker).FocusChangeRequested += (sender, args) =>
+            {
+                if (!args.Focus || _dialogs.Contains(picker))
+                    return;
+                args.Result = true;
+                picker.SetValueFromRenderer(VisualElement.IsFocusedPropertyKey, true);
+                _dialogs.Add(picker);
+            };
         }
 
         private static string Name(Element element)
@@ -427,6 +448,8 @@ namespace Xamarin.Forms.Platform.Android
                     return $"[choose] {sheet.Title}\n" + string.Join(" ", sheet.Buttons.Append(sheet.Destruction).Append(sheet.Cancel).Where(b => b != null).Select(b => $"<{b}>")) + "\n";
                 case PromptArguments prompt:
                     return $"[prompt] {prompt.Title}\n{prompt.Message}\n[prompt: ]\n<{prompt.Accept}> <{prompt.Cancel}>\n";
+                case Picker picker:
+                    return $"[choose] {picker.Title}\n" + string.Join(" ", picker.Items.Select(i => $"<{i}>")) + "\n";
             }
             return "";
         }
@@ -449,6 +472,26 @@ namespace Xamarin.Forms.Platform.Android
 
             node.Tap();
             return null;
+        }
+
+        /// <summary>
+        /// A swipe to the left across what a text belongs to: the nearest swipe gesture for that
+        /// direction from it up to the page.
+        /// </summary>
+        public string Swipe(string target)
+        {
+            var node = _nodes.FirstOrDefault(n => Matches(n.Text, target))
+                       ?? _nodes.FirstOrDefault(n => n.Text.Contains(target, StringComparison.OrdinalIgnoreCase));
+            for (var e = node?.Element; e != null && !(e is Page); e = e.Parent)
+            {
+                var swipe = (e as View)?.GestureRecognizers.OfType<SwipeGestureRecognizer>().FirstOrDefault(g => g.Direction.HasFlag(SwipeDirection.Left));
+                if (swipe != null)
+                {
+                    swipe.SendSwiped((View)e, SwipeDirection.Left);
+                    return null;
+                }
+            }
+            return $"nothing to swipe: {target}";
         }
 
         private static bool Matches(string text, string target)
@@ -475,6 +518,11 @@ namespace Xamarin.Forms.Platform.Android
                 case PromptArguments prompt when Is(prompt.Accept) || Is(prompt.Cancel):
                     _dialogs.Remove(dialog);
                     prompt.SetResult(Is(prompt.Accept) ? _promptText : null);
+                    return null;
+                case Picker picker when picker.Items.Any(Is):
+                    _dialogs.Remove(dialog);
+                    picker.SelectedIndex = picker.Items.IndexOf(picker.Items.First(Is));
+                    picker.SetValueFromRenderer(VisualElement.IsFocusedPropertyKey, false);
                     return null;
             }
             return $"the dialog has no button {button}";
@@ -548,6 +596,9 @@ namespace Xamarin.Forms.Platform.Android
                     break;
                 case PromptArguments prompt:
                     prompt.SetResult(null);
+                    break;
+                case Picker picker:
+                    picker.SetValueFromRenderer(VisualElement.IsFocusedPropertyKey, false);
                     break;
             }
             return true;

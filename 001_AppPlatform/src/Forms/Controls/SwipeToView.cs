@@ -4,8 +4,8 @@ using Xamarin.Forms;
 namespace App.Platform.Forms.Controls
 {
     /// <summary>
-    /// Shows its content; a swipe to the left reveals the actions view beside it, a swipe to the
-    /// right hides it again.
+    /// Shows its content, which opens on a tap; a swipe to the left reveals the actions view beside
+    /// it, a swipe to the right hides it again.
     /// </summary>
     public class SwipeToView : ContentView
     {
@@ -28,6 +28,10 @@ namespace App.Platform.Forms.Controls
                 }
             };
             _grid.Children.Add(content);
+            content.GestureRecognizers.Add(new TapGestureRecognizer
+            {
+                Command = new Command(() => ActionViewTapped?.Invoke())
+            });
 
             var reveal = new SwipeGestureRecognizer { Direction = SwipeDirection.Left };
             reveal.Swiped += (sender, e) => ShowActionView();
@@ -57,10 +61,6 @@ namespace App.Platform.Forms.Controls
             if (_actionView == null)
                 return;
 
-            _actionView.GestureRecognizers.Add(new TapGestureRecognizer
-            {
-                Command = new Command(() => ActionViewTapped?.Invoke())
-            });
             _grid.Children.Add(_actionView, 1, 0);
         }
     }

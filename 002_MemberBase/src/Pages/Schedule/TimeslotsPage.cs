@@ -43,6 +43,18 @@ namespace Member.Base.Pages.Schedule
             return Task.FromResult(false);
         }
 
+        protected override void SetupControls()
+        {
+            base.SetupControls();
+
+            ListView.IsGroupingEnabled = true;
+            ListView.GroupHeaderTemplate = new DataTemplate(() => new TextHeader());
+
+            PeriodView = Resolver.Resolve<PeriodView>();
+            PeriodView.CurrentWeekChanged += OnViewOnOnDateSelected;
+            PeriodView.TodayClicked += OnPeriodViewOnOnTodayClick;
+        }
+
         protected override void SetupLayout()
         {
             base.SetupLayout();

@@ -40,8 +40,8 @@ namespace Member.Base.Pages.Trainers
         public override void UpdateView()
         {
             Title = Resolver.Resolve<IRuntimeSettingsService>().ServiceCategories.Current?.NameInMemberApp ?? Localization.TrainersPage.Title;
-            SearchBar.Placeholder = Localization.TrainersPage.SearchPlaceholder;
             base.UpdateView();
+            SearchBar.Placeholder = Localization.TrainersPage.SearchPlaceholder;
         }
 
         protected override void SetupLayout()
