@@ -47,9 +47,9 @@ namespace Server
                 {
                     var capacity = (long)Row("services", (long)timetable["service_id"])["group_size"];
                     var occurrence = AddOccurrence(timetable, At(day, (string)timetable["time"]), capacity, false);
-                    foreach (var key in new[] { "attendees", "requested", "spots", "book_in_advance_hours" })
+                    foreach (var key in new[] { "attendees", "requested", "spots", "book_in_advance_hours" }.Where(key => timetable[key] != null))
                     {
-                        occurrence[key] = timetable[key]?.DeepClone() ?? occurrence[key];
+                        occurrence[key] = timetable[key].DeepClone();
                     }
                 }
             }

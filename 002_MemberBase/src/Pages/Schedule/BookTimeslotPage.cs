@@ -277,12 +277,16 @@ namespace Member.Base.Pages.Schedule
 							var trainerResp = await new TrainersController().ShowAsync(this.TimeSlot.TrainerActivity.Trainer.Id, null);
 							if (trainerResp.StatusCode == StatusCode.Completed)
 							{
+								TrainerServicePackagesPage packagesPage = null;
 								var navigationCommand = new PushNavigationCommand<TrainerServicePackagesPage>(this.Navigation, page =>
 								{
 									page.Trainer = trainerResp.Trainer;
-									page.SearchBar.Text = TimeSlot.TrainerActivity.Service.ServiceTitle;
+									packagesPage = page;
 								});
 								navigationCommand.Execute(null);
+								// The page builds its search bar on its first update, so the text
+								// goes in once it is shown.
+								packagesPage.SearchBar.Text = TimeSlot.TrainerActivity.Service.ServiceTitle;
 							}
 						}
 						else if(error.Type == Brasalia.Core.Api.Models.Serialize.Error.Index.TypeEnum.SubscriptionLimit)
