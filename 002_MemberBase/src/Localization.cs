@@ -33,6 +33,7 @@ namespace Member.Base
         public List<Language> SupportedLanguages { get; } = new List<Language>
         {
             new Language { Code = DefaultLanguageCode, Name = "English" },
+            new Language { Code = "nl", Name = "Nederlands" },
         };
 
         public string PriceCurrencyValuePattern { get; set; } = "{0}{1}";

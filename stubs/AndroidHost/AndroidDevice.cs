@@ -131,8 +131,7 @@ namespace AndroidHost
                         error = _textScreen.Tap(argument);
                         break;
                     case "type":
-                        var typed = argument.Split(' ', 2);
-                        error = _textScreen.Type(typed[0], typed.Length > 1 ? typed[1] : "");
+                        error = _textScreen.Type(argument);
                         break;
                     case "back":
                         if (!_textScreen.CancelDialog())

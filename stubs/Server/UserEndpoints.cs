@@ -1,5 +1,5 @@
 // Stands in for the club back end's sessions and accounts: sign-in by e-mail and password or by a
-// saved token, switching to a linked account, password reset, sign-out, the profile and its
+// saved token, switching to a linked account, password reset and change, sign-out, the profile and its
 // permissions, linked clients, pending confirmations and the wallet.
 using System;
 using System.Collections.Generic;
@@ -23,6 +23,8 @@ namespace Server
             "id", "email", "credit_card", "gocardless_mandates", "linked_clients", "hashed_permissions", "is_booking_banned",
             "strike_out_till", "strike_count", "image", "cover_photo", "errors"
         };
+
+        private const int MinimumPasswordLength = 8;
 
         public static void Map(Api api)
         {
@@ -66,6 +68,37 @@ namespace Server
                 state.Add("password_resets", new JObject { ["user_id"] = member["id"], ["at"] = state.Now });
                 return new M.Sessions.ForgotPassword.Response();
             }, open: true);
+            api.Post<M.Sessions.ChangePassword.Request>("/api/unified/sessions/change_password.json", c =>
+            {
+                var asked = c.Body.User ?? new S.User.Password();
+                var errors = new List<Brasalia.Core.Api.Models.Serialize.Error.Index>();
+                if (string.IsNullOrEmpty(asked.CurrentPassword))
+                {
+                    errors.Add(Reply.Error("current_password", ErrorType.Presence));
+                }
+                else if (asked.CurrentPassword != (string)c.Me["password"])
+                {
+                    errors.Add(Reply.Error("current_password", ErrorType.IsIncorrect));
+                }
+                if (string.IsNullOrEmpty(asked.NewPassword))
+                {
+                    errors.Add(Reply.Error("password", ErrorType.Presence));
+                }
+                else if (asked.NewPassword.Length < MinimumPasswordLength)
+                {
+                    errors.Add(Reply.Error("password", ErrorType.Length));
+                }
+                if (asked.PasswordConfirmation != asked.NewPassword)
+                {
+                    errors.Add(Reply.Error("password_confirmation", ErrorType.Confirmation));
+                }
+                if (errors.Count > 0)
+                {
+                    return new Reply(422, new M.Sessions.ChangePassword.Response { User = new S.User.Password { Errors = errors } });
+                }
+                c.Me["password"] = asked.NewPassword;
+                return new M.Sessions.ChangePassword.Response();
+            });
             api.Delete("/api/unified/sessions.json", c =>
             {
                 state.SignOut(c.Token);
@@ -154,8 +187,23 @@ namespace Server
         private static S.Profile.Form Profile(ClubState state, JObject member)
         {
             var profile = member.As<S.Profile.Form>();
-            profile.LinkedClients = Linked(state, member).Select(m => m.As<S.Client.Index>()).ToList();
+            profile.HashedPermissions = Permissions(member);
+            profile.LinkedClients = Linked(state, member).Select(m =>
+            {
+                var client = m.As<S.Client.Index>();
+                client.HashedPermissions = Permissions(m);
+                return client;
+            }).ToList();
             return profile;
+        }
+
+        /// <summary>
+        /// Whom the member may book for and get e-mails of; no one until the member sets it.
+        /// </summary>
+        private static S.Client.Index.HashedPermissionsHash Permissions(JObject member)
+        {
+            return member["hashed_permissions"]?.As<S.Client.Index.HashedPermissionsHash>()
+                ?? new S.Client.Index.HashedPermissionsHash { BookFor = new List<long>(), EmailRedirectionFor = new List<long>() };
         }
     }
 }

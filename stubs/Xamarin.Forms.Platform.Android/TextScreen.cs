@@ -182,7 +182,9 @@ namespace Xamarin.Forms.Platform.Android
                     Add(imageButton, $"<#{Name(imageButton)}>", () => imageButton.SendClicked());
                     return;
                 case Switch toggle:
-                    Add(toggle, $"[{(toggle.IsToggled ? "x" : " ")}] {Name(toggle)}", () => toggle.IsToggled = !toggle.IsToggled);
+                    // A switch without a name goes by the label shown before it, its caption.
+                    var caption = Name(toggle) ?? (_nodes.LastOrDefault()?.Element as Label)?.Text;
+                    Add(toggle, $"[{(toggle.IsToggled ? "x" : " ")}] {caption}", () => toggle.IsToggled = !toggle.IsToggled);
                     return;
                 case CheckBox check:
                     Add(check, $"[{(check.IsChecked ? "x" : " ")}] {Name(check)}", () => check.IsChecked = !check.IsChecked);
@@ -483,6 +485,28 @@ namespace Xamarin.Forms.Platform.Android
         private string _promptText;
 
         /// <summary>
+        /// Types the rest of the line into what its first words name: the fewest words that name
+        /// something, so a placeholder of several words (such as "New password") can be used.
+        /// </summary>
+        public string Type(string line)
+        {
+            var words = line.Split(' ');
+            for (var count = 1; count <= words.Length; count++)
+            {
+                var name = string.Join(" ", words.Take(count));
+                if (Find(name) != null)
+                    return Type(name, string.Join(" ", words.Skip(count)));
+            }
+            return Type(words[0], string.Join(" ", words.Skip(1)));
+        }
+
+        private Element Find(string name)
+        {
+            return _nodes.Select(n => n.Element).FirstOrDefault(e => e.AutomationId == name)
+                   ?? _nodes.Select(n => n.Element).FirstOrDefault(e => (e as InputView)?.Placeholder == name || (e as SearchBar)?.Placeholder == name || (e as Picker)?.Title == name || Name(e) == name);
+        }
+
+        /// <summary>
         /// Types into the entry, editor or search bar of that name (AutomationId or placeholder),
         /// or picks the item of that text in a picker.
         /// </summary>
@@ -494,8 +518,7 @@ namespace Xamarin.Forms.Platform.Android
                 return null;
             }
 
-            var element = _nodes.Select(n => n.Element).FirstOrDefault(e => e.AutomationId == name)
-                          ?? _nodes.Select(n => n.Element).FirstOrDefault(e => (e as InputView)?.Placeholder == name || (e as SearchBar)?.Placeholder == name || (e as Picker)?.Title == name || Name(e) == name);
+            var element = Find(name);
             switch (element)
             {
                 case SearchBar search:

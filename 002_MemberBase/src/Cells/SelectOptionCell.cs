@@ -35,6 +35,7 @@ namespace Member.Base.Cells
         private readonly string _title;
         private readonly Func<T, string> _nameSelector;
         private IEnumerable<object> _optionList;
+        private string _valuePropertyName;
 
         public Label TitleLabel { get; set; }
 
@@ -44,7 +45,18 @@ namespace Member.Base.Cells
 
         public string DescriptionPropertyName { get; set; }
 
-        public string ValuePropertyName { get; set; }
+        /// <summary>
+        /// Setting it shows the option again, as initialisers may set the list first.
+        /// </summary>
+        public string ValuePropertyName
+        {
+            get => _valuePropertyName;
+            set
+            {
+                _valuePropertyName = value;
+                UpdateValue();
+            }
+        }
 
         public SelectOptionCell(INavigation navigation, string title = null, Func<T, string> nameSelector = null)
         {

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.ComponentModel;
 using App.Platform.Api.Fields;
 using Newtonsoft.Json;
 
@@ -169,10 +170,13 @@ namespace Member.Base.Api.Models.Serialize.Profile
         }
 
         /// <summary>
-        /// An address edited with the same fields as the billing part of the profile.
+        /// An address edited with the same fields as the billing part of the profile; copying
+        /// into it tells the form bound to it.
         /// </summary>
-        public class Address
+        public class Address : INotifyPropertyChanged
         {
+            public event PropertyChangedEventHandler PropertyChanged;
+
             [JsonProperty("name")]
             public string Name { get; set; }
 
@@ -212,6 +216,7 @@ namespace Member.Base.Api.Models.Serialize.Profile
                 Town = other.Town;
                 Postcode = other.Postcode;
                 CountryId = other.CountryId;
+                PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(null));
             }
 
             public bool SameAs(Address other)
