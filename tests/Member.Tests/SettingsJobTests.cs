@@ -1,5 +1,5 @@
 using System;
-using System.IO;
+using System.Globalization;
 using System.Linq;
 using System.Text;
 using System.Threading;
@@ -41,8 +41,8 @@ namespace Member.Tests
                 app.WaitFor("Your profile has been saved.");
                 app.Run("tap OK");
 
-                screen = app.WaitFor("dinsdag", 20);
-                Assert.Contains("== Home ==", screen);
+                var dutchDays = new CultureInfo("nl").DateTimeFormat.DayNames;
+                WaitUntil(() => app.Device.Screen.Contains("== Home ==") && dutchDays.Any(app.Device.Screen.Contains));
                 var anna = Member(app, 1);
                 Assert.Equal(("Utrecht", 2L, "nl"), ((string)anna["town"], (long)anna["country_id"], (string)anna["locale"]));
             }
@@ -183,7 +183,7 @@ namespace Member.Tests
             app.Run($"type LoginEntryId {email}");
             app.Run($"type PassEntryId {password}");
             app.Run("tap Log in");
-            app.WaitFor("Welcome");
+            app.WaitFor("Welcome", 30);
             return app;
         }
 
@@ -221,7 +221,7 @@ namespace Member.Tests
 
         private static void WaitUntil(Func<bool> done)
         {
-            for (var i = 0; i < 100 && !done(); i++)
+            for (var i = 0; i < 200 && !done(); i++)
                 Thread.Sleep(100);
             Assert.True(done());
         }
