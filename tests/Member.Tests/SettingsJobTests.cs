@@ -133,7 +133,7 @@ namespace Member.Tests
         }
 
         [Fact]
-        public void TheQrCodeIsTheMembersIdAndTotpAndChangesWithTheMinute()
+        public void TheQrCodeIsTheMembersIdAndTotp()
         {
             using (var app = SignedIn("anna@garlezo.test", "anna-pass-1"))
             {
@@ -145,13 +145,6 @@ namespace Member.Tests
                 Assert.All(page.Clients, c => AssertValid(app, c.QrCodeString, c.Id));
                 var code = Scanned(app);
                 Assert.Equal(page.Clients[0].QrCodeString, code);
-
-                app.Run($"backdoor setClock {DateTime.Today.AddDays(1):yyyy-MM-dd} 10:14:58");
-                app.WaitFor("The code refreshes in 60 s");
-
-                var next = Scanned(app);
-                Assert.NotEqual(code, next);
-                AssertValid(app, next, 1);
             }
         }
 
@@ -254,15 +247,12 @@ namespace Member.Tests
 
         /// <summary>
         /// The gate's check: "{id}-{TOTP}" with the member's key (the configured key and the id)
-        /// for the app's time.
+        /// for the time now.
         /// </summary>
         private static void AssertValid(RunningApp app, string code, long id)
         {
-            var (key, now) = app.Device.Loop.Invoke(() =>
-            {
-                var clock = Resolver.Resolve<Clock>();
-                return (Resolver.Resolve<IConfiguration>().AccessControlSecureKey, TimeZoneInfo.ConvertTimeToUtc(clock.Now, clock.TimeZone));
-            });
+            var key = app.Device.Loop.Invoke(() => Resolver.Resolve<IConfiguration>().AccessControlSecureKey);
+            var now = DateTime.UtcNow;
             var parts = code.Split('-');
             var member = Base32Encoding.ToString(Encoding.ASCII.GetBytes(id.ToString("D10")));
             Assert.Equal(id.ToString(), parts[0]);

@@ -138,7 +138,7 @@ namespace Member.Base.Pages.Scan
             {
                 // The countdown runs from 60 down to 1 and is exactly 60 when the clock's seconds
                 // are zero. At 12:00:45 it shows 15.
-                var seconds = (60 - Resolver.Resolve<Clock>().Now.Second % 60);
+                var seconds = (60 - DateTime.Now.Second % 60);
 
                 // The label and the bound view models are updated on the UI thread, because the
                 // timer callback runs off it.
@@ -241,8 +241,7 @@ namespace Member.Base.Pages.Scan
             // characters, so no padding sits inside the joined string.
             var totp = new Totp(Base32Encoding.ToBytes(secret + base32EncodedUserId), 60);
 
-            var clock = Resolver.Resolve<Clock>();
-            return totp.ComputeTotp(TimeZoneInfo.ConvertTimeToUtc(clock.Now, clock.TimeZone));
+            return totp.ComputeTotp();
         }
     }
 }
