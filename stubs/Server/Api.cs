@@ -64,7 +64,7 @@ namespace Server
                 object answer;
                 lock (State)
                 {
-                    var call = new Call<T>(body, request.RouteValues, token, State.Member(token));
+                    var call = new Call<T>(body, request.RouteValues, token, State.Member(token), request.Host.Value);
                     answer = call.Me == null && !open ? new Reply(401) : handle(call);
                 }
                 var reply = answer as Reply ?? new Reply(200, answer);

@@ -1,5 +1,5 @@
 // Stands in for one request to the club back end: the request model the app sent, the signed-in
-// member behind its token and the values in its path.
+// member behind its token, the values in its path and the host it was sent to.
 using Microsoft.AspNetCore.Routing;
 using Newtonsoft.Json.Linq;
 
@@ -9,9 +9,10 @@ namespace Server
     {
         private readonly RouteValueDictionary _route;
 
-        public Call(T body, RouteValueDictionary route, string token, JObject me)
+        public Call(T body, RouteValueDictionary route, string token, JObject me, string host)
         {
             Body = body;
+            Host = host;
             _route = route;
             Token = token;
             Me = me;
@@ -19,6 +20,7 @@ namespace Server
 
         public T Body { get; }
         public string Token { get; }
+        public string Host { get; }
         public JObject Me { get; }
         public long MyId => (long)Me["id"];
         public long Id => long.Parse((string)_route["id"]);

@@ -1,10 +1,13 @@
 // Stands in for the club back end's content: announcement categories and announcements with their
 // tags, workout categories and workouts with their exercises (private ones only for their owner),
-// tags, the member's stars on any of them, and the member's diary.
+// tags, the member's stars on any of them, the member's diary, and the files their links point at
+// (documents, sound cues, images) from the seed.
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using Brasalia.Core.Api;
+using Microsoft.AspNetCore.Builder;
+using Microsoft.AspNetCore.Http;
 using Newtonsoft.Json.Linq;
 using Diaries = Brasalia.Core.Api.Models.Diaries;
 using Diary = Brasalia.Core.Api.Models.Serialize.Diary.Index;
@@ -36,7 +39,7 @@ namespace Server
                         && (f.ClubId == null || f.ClubId == (long)a["club_id"]) && (f.Disabled == null || f.Disabled == ((bool?)a["disabled"] ?? false))
                         && (f.IsOverallCategory == null || f.IsOverallCategory == ((bool?)a["is_overall_category"] ?? false))
                         && (f.Starred != true || state.Starred(c.Me, "AnnouncementCategory", (long)a["id"])))
-                        .OrderBy(a => (long)a["priority"]).Select(a => Tagged(state, c.Me, a, "AnnouncementCategory").As<S.AnnouncementCategory.Index>()).ToList()
+                        .OrderBy(a => (long)a["priority"]).Select(a => Tagged(state, c, a, "AnnouncementCategory").As<S.AnnouncementCategory.Index>()).ToList()
                 };
             });
             api.Get<M.Announcements.Index.Request>("/api/unified/media/announcements.json", c =>
@@ -47,11 +50,11 @@ namespace Server
                     Announcements = state.Rows("announcements").Where(a => Api.Any(f.CategoryIds, (long)a["category_id"]) && Api.Any(f.TagIds, a["tag_ids"].Values<long>().ToArray())
                         && (Api.Matches((string)a["name"], f.Fulltext) || Api.Matches((string)a["description"], f.Fulltext))
                         && (f.Kind == null || f.Kind == a.As<S.Announcement.Index>().Kind) && (f.Starred != true || state.Starred(c.Me, "Announcement", (long)a["id"])))
-                        .OrderByDescending(a => (DateTime)a["timestamp"]).Select(a => Tagged(state, c.Me, a, "Announcement").As<S.Announcement.Index>()).ToList()
+                        .OrderByDescending(a => (DateTime)a["timestamp"]).Select(a => Tagged(state, c, a, "Announcement").As<S.Announcement.Index>()).ToList()
                 };
             });
             api.Get<M.Announcements.Show.Request>("/api/unified/media/announcements/{id:long}.json", c => state.Row("announcements", c.Id) is JObject a
-                ? new M.Announcements.Show.Response { Announcement = Tagged(state, c.Me, a, "Announcement").As<S.Announcement.Show>() }
+                ? new M.Announcements.Show.Response { Announcement = Tagged(state, c, a, "Announcement").As<S.Announcement.Show>() }
                 : new Reply(404));
 
             api.Get<M.WorkoutCategories.Index.Request>("/api/unified/media/workout_categories.json", c =>
@@ -60,7 +63,7 @@ namespace Server
                 var list = state.Rows("workout_categories").Where(w => (string.IsNullOrEmpty(f.Id) || f.Id.Split(',').Contains((string)w["id"]))
                     && Api.Matches((string)w["name"], f.Fulltext) && (f.Hidden == null || f.Hidden == (bool)w["hidden"])
                     && (f.Starred != true || state.Starred(c.Me, "WorkoutCategory", (long)w["id"])))
-                    .Select(w => Tagged(state, c.Me, w, "WorkoutCategory").As<S.WorkoutCategory.Index>()).ToList();
+                    .Select(w => Tagged(state, c, w, "WorkoutCategory").As<S.WorkoutCategory.Index>()).ToList();
                 return new M.WorkoutCategories.Index.Response { Data = Api.Page(list, c.Body.Limit?.Start, c.Body.Limit?.Count), Count = list.Count };
             });
             api.Get<M.Workouts.Index.Request>("/api/unified/media/workouts.json", c =>
@@ -70,11 +73,11 @@ namespace Server
                     && Api.Matches((string)w["title"], f.Fulltext) && (f.My != true || (long?)w["owner_id"] == c.MyId)
                     && (f.Disabled == null || f.Disabled == ((bool?)w["disabled"] ?? false)) && (f.Starred != true || state.Starred(c.Me, "Workout", (long)w["id"])));
                 var list = (c.Body.UnifiedSorting?.Title == true ? found.OrderBy(w => (string)w["title"]) : found.OrderByDescending(w => (long)w["id"]))
-                    .Select(w => Tagged(state, c.Me, w, "Workout").As<S.Workout.Index>()).ToList();
+                    .Select(w => Tagged(state, c, w, "Workout").As<S.Workout.Index>()).ToList();
                 return new M.Workouts.Index.Response { Workouts = Api.Page(list, c.Body.Limit?.Start, c.Body.Limit?.Count), Count = list.Count };
             });
             api.Get<M.Workouts.Show.Request>("/api/unified/media/workouts/{id:long}.json", c => Visible(state, c.MyId).FirstOrDefault(w => (long)w["id"] == c.Id) is JObject w
-                ? new M.Workouts.Show.Response { Workout = Tagged(state, c.Me, w, "Workout").As<S.Workout.Show>() }
+                ? new M.Workouts.Show.Response { Workout = Tagged(state, c, w, "Workout").As<S.Workout.Show>() }
                 : new Reply(404));
 
             api.Get<M.Tags.Index.Request>("/api/unified/tags/tags.json", c => Tags(state, c.Body, false));
@@ -94,6 +97,10 @@ namespace Server
                 }
                 return new M.Stars.Touch.Response { Star = star };
             });
+
+            api.App.MapGet("/media/{name}", (string name) => state.Rows("files").FirstOrDefault(f => (string)f["name"] == name) is JObject file
+                ? Results.Bytes(Convert.FromBase64String((string)file["base64"]), (string)file["content_type"])
+                : Results.NotFound());
 
             api.Get<Diaries.Index.Request>("/api/unified/media/diaries.json", c =>
             {
@@ -146,13 +153,18 @@ namespace Server
         }
 
         /// <summary>
-        /// The row with its tags in full and whether the member starred it.
+        /// The row with its tags in full and whether the member starred it; links to the files
+        /// served here (/media/...) point at the host the call was sent to.
         /// </summary>
-        private static JObject Tagged(ClubState state, JObject me, JObject row, string starType)
+        private static JObject Tagged<T>(ClubState state, Call<T> call, JObject row, string starType)
         {
             var answer = (JObject)row.DeepClone();
             answer["tags"] = new JArray((row["tag_ids"] ?? new JArray()).Values<long>().Select(id => Tag(state, id)));
-            answer["starred"] = state.Starred(me, starType, (long)row["id"]);
+            answer["starred"] = state.Starred(call.Me, starType, (long)row["id"]);
+            foreach (var link in answer.Descendants().OfType<JValue>().Where(v => v.Type == JTokenType.String && ((string)v).StartsWith("/media/")))
+            {
+                link.Value = $"http://{call.Host}{link}";
+            }
             return answer;
         }
 

@@ -127,10 +127,23 @@ namespace Xamarin.Forms.Platform.Android
             foreach (var node in _nodes)
                 text.AppendLine(node.Text);
 
+            // What the app lays over the whole window, such as a video played full screen.
+            if (_context is global::Android.App.Activity activity)
+                foreach (var video in Videos(activity.Window.DecorView))
+                    text.AppendLine($"(full screen video: {video.VideoUri})");
+
             foreach (var dialog in _dialogs)
                 text.Append(DialogText(dialog));
 
             return text.ToString();
+        }
+
+        private static IEnumerable<global::Android.Widget.VideoView> Videos(global::Android.Views.View view)
+        {
+            if (view is global::Android.Widget.VideoView video)
+                return new[] { video };
+            var group = view as global::Android.Views.ViewGroup;
+            return Enumerable.Range(0, group?.ChildCount ?? 0).SelectMany(i => Videos(group.GetChildAt(i)));
         }
 
         private void Add(Element element, string text, Action tap)
@@ -496,6 +509,13 @@ namespace Xamarin.Forms.Platform.Android
 
             var element = _nodes.Select(n => n.Element).FirstOrDefault(e => e.AutomationId == name)
                           ?? _nodes.Select(n => n.Element).FirstOrDefault(e => (e as InputView)?.Placeholder == name || (e as SearchBar)?.Placeholder == name || (e as Picker)?.Title == name || Name(e) == name);
+            // A placeholder of several words: "type Search news bikes" types "bikes" into "Search news".
+            var spaced = _nodes.Select(n => n.Element).FirstOrDefault(e => ((e as InputView)?.Placeholder ?? (e as SearchBar)?.Placeholder) is string p && $"{name} {text}".StartsWith(p + " "));
+            if (element == null && spaced != null)
+            {
+                text = $"{name} {text}".Substring(((spaced as InputView)?.Placeholder ?? ((SearchBar)spaced).Placeholder).Length + 1);
+                element = spaced;
+            }
             switch (element)
             {
                 case SearchBar search:

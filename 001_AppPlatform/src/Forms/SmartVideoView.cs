@@ -7,7 +7,7 @@ namespace App.Platform.Forms
     /// <summary>
     /// Plays the video at Url: a Vimeo or YouTube link in their embedded web player, any other
     /// link in the native player. The native player shows ThumbnailUrl until the video plays,
-    /// which starts on a tap.
+    /// which starts on a tap, full screen.
     /// </summary>
     public class SmartVideoView : ContentView
     {
@@ -43,7 +43,7 @@ namespace App.Platform.Forms
 
         private void UpdateContent()
         {
-            var thumbnail = new Image { Source = ThumbnailUrl, Aspect = Aspect.AspectFill };
+            var thumbnail = new Image { ClassId = "Thumbnail", Source = ThumbnailUrl, Aspect = Aspect.AspectFill };
             if (string.IsNullOrEmpty(Url))
             {
                 Content = thumbnail;
@@ -58,7 +58,7 @@ namespace App.Platform.Forms
                 return;
             }
 
-            var video = new VideoView();
+            var video = new VideoView { PlayFullscreen = true };
             var url = Url;
             var loop = IsLoopEnabled;
             video.PlayerReady += () => video.Playback.Playing += () => thumbnail.IsVisible = false;

@@ -29,6 +29,7 @@ namespace App.Platform.Droid.CustomRenderers
                 // Unsubscribed first so the panel of the old element no longer seeks the new
                 // video.
                 _controlBarLayout.SetCurrentPercent -= this.SetCurrentTimeHandler;
+                _embeddedVideo.StatusChanged -= this.StatusChangedHandler;
                 this.Control.SetWebChromeClient(null);
             }
 
@@ -40,6 +41,7 @@ namespace App.Platform.Droid.CustomRenderers
 
                 // The cast throws unless the element is an EmbeddedVideoWebView.
                 _embeddedVideo = (EmbeddedVideoWebView)e.NewElement;
+                _embeddedVideo.StatusChanged += this.StatusChangedHandler;
                 this.Control.SetWebChromeClient(new BrasaliaChromeClient(this.Context as Android.App.Activity, _controlBarLayout));
 
                 this.Control.SetOnTouchListener(this);

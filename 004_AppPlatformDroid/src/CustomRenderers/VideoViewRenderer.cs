@@ -299,11 +299,10 @@ namespace App.Platform.Droid.CustomRenderers
         /// <returns><c>true</c>, if the back key should be consumed, <c>false</c> otherwise.</returns>
         private bool dr()
         {
-            // Consumes the back key even when not in fullscreen, so no other back handling runs
-            // while this callback is registered.
+            // Not in fullscreen: the back key goes on to the app's own back handling.
             if (mFullscreenContainer == null)
             {
-                return true;
+                return false;
             }
 
             DisableFullscreen();

@@ -1,6 +1,8 @@
 using System;
 using System.Linq;
 using App.Platform.Ioc;
+using App.Platform.Services.PreferenceService;
+using Member.Base.Services;
 using Xamarin.Forms;
 using StopwatchSession = Member.Base.Stopwatch.Stopwatch.StopwatchSession;
 using SessionState = Member.Base.Stopwatch.Session.StopwatchSessionState;
@@ -42,8 +44,11 @@ namespace Member.Base.Pages.Stopwatch
             LapTimeLabel = new Label { ClassId = "LapTime" };
             LapsLayout = new StackLayout { ClassId = "Laps" };
 
-            CountdownSwitch = new Switch { AutomationId = "Countdown" };
-            CountdownSwitch.Toggled += (sender, e) => Stopwatch.PreparationCountdownOn = e.Value;
+            // The countdown choice is kept in the preferences for the next visit.
+            var preferences = (BasePreferencesService)Resolver.Resolve<PreferencesService>();
+            CountdownSwitch = new Switch { AutomationId = "Countdown", IsToggled = preferences.StopwatchCountdown };
+            Stopwatch.PreparationCountdownOn = CountdownSwitch.IsToggled;
+            CountdownSwitch.Toggled += (sender, e) => Stopwatch.PreparationCountdownOn = preferences.StopwatchCountdown = e.Value;
             CountdownLayout = new StackLayout
             {
                 ClassId = "Countdown",

@@ -2,9 +2,11 @@ using System;
 using App.Platform.Forms;
 using App.Platform.Ioc;
 using App.Platform.Utils;
+using Member.Base.Api.Controllers.Stats;
 using Member.Base.Utils.Workouts;
 using Xamarin.Forms;
 using Exercise = Member.Base.Api.Models.Serialize.Excercise.Show;
+using TickHash = Member.Base.Api.Models.Stats.Create.Request.TickHash;
 
 namespace Member.Base.Pages.Workouts
 {
@@ -102,6 +104,7 @@ namespace Member.Base.Pages.Workouts
                 prevSubscribedWorkoutPlayer.Paused -= OnPlayerStateChanged;
                 prevSubscribedWorkoutPlayer.Resumed -= OnPlayerStateChanged;
                 prevSubscribedWorkoutPlayer.Stopped -= OnPlayerStopped;
+                prevSubscribedWorkoutPlayer.Completed -= OnWorkoutCompleted;
             }
 
             player.ExerciseStarted += OnExerciseStarted;
@@ -111,6 +114,7 @@ namespace Member.Base.Pages.Workouts
             player.Paused += OnPlayerStateChanged;
             player.Resumed += OnPlayerStateChanged;
             player.Stopped += OnPlayerStopped;
+            player.Completed += OnWorkoutCompleted;
             prevSubscribedWorkoutPlayer = player;
 
             if (MediaQueue != null)
@@ -191,6 +195,15 @@ namespace Member.Base.Pages.Workouts
                 TimerLabel.Text = null;
                 UpdatePlayerButtons();
             });
+        }
+
+        /// <summary>
+        /// A workout done to its end is counted for the stats and for the rating prompt.
+        /// </summary>
+        private void OnWorkoutCompleted()
+        {
+            StatsController.TrackWorkoutEvent(TickHash.OperationNameEnum.WorkoutEnd, Model.Id);
+            Device.BeginInvokeOnMainThread(async () => await Resolver.Resolve<RateMe>().EventWorkoutCompleted());
         }
 
         /// <summary>

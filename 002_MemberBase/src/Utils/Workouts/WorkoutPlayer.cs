@@ -6,8 +6,8 @@ namespace Member.Base.Utils.Workouts
 {
     /// <summary>
     /// Plays a workout's exercises one after another, each through an ExercisePlayer. The page
-    /// calls Tick once a second; the events report what happens. The last exercise's end stops
-    /// the player.
+    /// calls Tick once a second; the events report what happens. The last exercise's end
+    /// completes the workout and stops the player.
     /// </summary>
     public class WorkoutPlayer
     {
@@ -52,6 +52,10 @@ namespace Member.Base.Utils.Workouts
         public event Action Paused;
         public event Action Resumed;
         public event Action Stopped;
+        /// <summary>
+        /// The last exercise ended by itself; Stopped follows.
+        /// </summary>
+        public event Action Completed;
 
         public void Start()
         {
@@ -138,8 +142,11 @@ namespace Member.Base.Utils.Workouts
             // jump is ignored when it finishes.
             player.OnDone = () =>
             {
-                if (_exercisePlayer == player)
-                    NextExercise();
+                if (_exercisePlayer != player)
+                    return;
+                if (UpcomingExercise == null)
+                    Completed?.Invoke();
+                NextExercise();
             };
 
             _exercisePlayer = player;

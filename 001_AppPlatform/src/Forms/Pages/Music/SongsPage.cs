@@ -374,17 +374,17 @@ namespace App.Platform.Forms.Pages.Music
 
         protected override async Task LoadPageAsync()
         {
-            // Intent is dereferenced without a check, so this path needs a non-null intent. An
-            // intent with none of the three fields loads nothing.
-            if (Intent.Artist != null)
+            // The root page has no intent; it, like an intent with none of the three fields,
+            // loads nothing here.
+            if (Intent?.Artist != null)
             {
                 await LoadAlbums();
             }
-            else if (Intent.Album != null)
+            else if (Intent?.Album != null)
             {
                 await LoadSongs();
             }
-            else if (Intent.Playlist != null)
+            else if (Intent?.Playlist != null)
             {
                 await LoadSongs();
             }
