@@ -85,6 +85,22 @@ namespace Member.Tests
             Assert.True(stored.YesPressed);
         }
 
+        [Fact]
+        public async Task NoEndsTheAsking()
+        {
+            var rateMe = new Member.Garlezo.RateMe();
+            _answers.Enqueue(_localization.RateMe.NoButton);
+            await rateMe.EventWorkoutCompleted();
+            for (var i = 0; i < 3; i++)
+            {
+                await rateMe.EventWorkoutCompleted();
+            }
+
+            Assert.Equal(1, _asked);
+            Assert.Empty(_opened);
+            Assert.True(new BasePreferencesService().RateMeSettings.NoPressed);
+        }
+
         Task<string> IExtendedAlert.DisplayAlert(string title, string text, string button0, string button1, string button2)
         {
             _asked++;

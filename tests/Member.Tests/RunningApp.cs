@@ -58,6 +58,11 @@ namespace Member.Tests
 
         public void Dispose()
         {
+            // The database keeps its path for the process; the next app must not share this one's
+            // open cache of a file that is then deleted.
+            var storage = Device.Loop.Invoke(() => App.Platform.Ioc.Resolver.Resolve<App.Platform.Services.DatabaseService.ISqliteStorage>());
+            storage.SynchronousConnection.Close();
+            storage.AsyncConnection.CloseAsync().Wait();
             Device.Dispose();
             Server.Stop();
         }
