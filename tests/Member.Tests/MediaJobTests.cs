@@ -7,7 +7,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using App.Platform.Droid.CustomRenderers;
 using App.Platform.Droid.Media.Audio;
-using App.Platform.Forms.Controls;
 using App.Platform.Ioc;
 using App.Platform.Media.Audio;
 using App.Platform.Services;
