@@ -88,7 +88,9 @@ namespace AndroidHost
         }
 
         /// <summary>
-        /// Waits until nothing has run on the main thread for the quiet time, or the limit passes.
+        /// Waits until the app has settled, or the limit passes: nothing queued or running on the
+        /// main thread, no request under way, and for the quiet time either no work at all on the
+        /// main thread or (while a timer keeps ticking) none on the network.
         /// </summary>
         public void WaitIdle(TimeSpan quiet, TimeSpan limit)
         {
@@ -97,7 +99,9 @@ namespace AndroidHost
             {
                 lock (_sinceLastWork)
                 {
-                    if (_queue.Count == 0 && _running == 0 && _sinceLastWork.Elapsed >= quiet)
+                    var settled = _sinceLastWork.Elapsed >= quiet
+                                  || (waited.Elapsed >= quiet && ModernHttpClient.NativeMessageHandler.SinceLastActivity >= quiet);
+                    if (_queue.Count == 0 && _running == 0 && !ModernHttpClient.NativeMessageHandler.IsBusy && settled)
                         return;
                 }
                 Thread.Sleep(20);

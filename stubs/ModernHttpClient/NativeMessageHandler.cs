@@ -11,6 +11,17 @@ namespace ModernHttpClient
 {
     public class NativeMessageHandler : HttpClientHandler
     {
+        private static int inFlight;
+        private static long lastActivity = Environment.TickCount64;
+
+        /// <summary>
+        /// Whether the app has a request under way, and how long ago its network last started or
+        /// finished one (the device host waits on it).
+        /// </summary>
+        public static bool IsBusy => Volatile.Read(ref inFlight) > 0;
+
+        public static TimeSpan SinceLastActivity => TimeSpan.FromMilliseconds(Environment.TickCount64 - Interlocked.Read(ref lastActivity));
+
         /// <summary>
         /// Asks every cache on the way for a fresh answer (Cache-Control: no-cache).
         /// </summary>
@@ -32,10 +43,20 @@ namespace ModernHttpClient
             {
                 request.Headers.CacheControl = new CacheControlHeaderValue { NoCache = true };
             }
-            using (var cts = CancellationTokenSource.CreateLinkedTokenSource(cancellationToken))
+            Interlocked.Increment(ref inFlight);
+            Interlocked.Exchange(ref lastActivity, Environment.TickCount64);
+            try
             {
-                cts.CancelAfter(Timeout);
-                return await base.SendAsync(request, cts.Token).ConfigureAwait(false);
+                using (var cts = CancellationTokenSource.CreateLinkedTokenSource(cancellationToken))
+                {
+                    cts.CancelAfter(Timeout);
+                    return await base.SendAsync(request, cts.Token).ConfigureAwait(false);
+                }
+            }
+            finally
+            {
+                Interlocked.Exchange(ref lastActivity, Environment.TickCount64);
+                Interlocked.Decrement(ref inFlight);
             }
         }
     }

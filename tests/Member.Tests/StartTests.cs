@@ -43,6 +43,12 @@ namespace Member.Tests
         {
             using (var app = new RunningApp())
             {
+                app.Run("tap Get started");
+                app.Run("type LoginEntryId anna@garlezo.test");
+                app.Run("type PassEntryId anna-pass-1");
+                app.Run("tap Log in");
+                app.WaitFor("Welcome");
+
                 var expected = new (Type Asked, Type Given)[]
                 {
                     (typeof(MenuPage), typeof(Member.Garlezo.Pages.Menu.ExpandableMenuPage)),

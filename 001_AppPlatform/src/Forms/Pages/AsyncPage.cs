@@ -6,15 +6,19 @@ using App.Platform.Providers;
 namespace App.Platform.Forms.Pages
 {
     /// <summary>
-    /// A page that gets its data from an intent: SetIntent builds the UI the first time, hands the
-    /// page its intent (OnIntentSet), then loads the page (OnPageLoading, LoadPageAsync,
-    /// OnPageLoaded, or OnPageFailed on an error). A page shown without an intent builds and
-    /// loads with the one it has when it first appears.
+    /// A page that gets its data from an intent. The page builds its UI when it is made; SetIntent
+    /// hands it its intent (OnIntentSet), then loads it (OnPageLoading, LoadPageAsync,
+    /// OnPageLoaded, or OnPageFailed on an error). A page shown without an intent loads with the
+    /// one it has when it first appears.
     /// </summary>
     public abstract class AsyncPage<TIntent> : ContentPage, IAsyncPage<TIntent>
     {
-        private bool _isUISetUp;
         private bool _hasIntent;
+
+        protected AsyncPage()
+        {
+            SetupUI();
+        }
 
         public TIntent Intent { get; set; }
 
@@ -22,12 +26,6 @@ namespace App.Platform.Forms.Pages
         {
             Intent = intent;
             _hasIntent = true;
-
-            if (!_isUISetUp)
-            {
-                _isUISetUp = true;
-                SetupUI();
-            }
 
             OnIntentSet();
 
