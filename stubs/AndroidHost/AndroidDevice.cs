@@ -145,7 +145,7 @@ namespace AndroidHost
                         error = _textScreen.Navigate(argument);
                         break;
                     case "intent":
-                        _instrumentation.CallActivityOnNewIntent(Activity, new Intent("android.intent.action.VIEW", Android.Net.Uri.Parse(argument)));
+                        _instrumentation.CallActivityOnNewIntent(Activity, NewIntent(argument));
                         break;
                     case "backdoor":
                         error = Backdoor(argument);
@@ -161,6 +161,25 @@ namespace AndroidHost
 
             WaitIdle();
             return (error == null ? "" : $"! {error}\n") + Screen;
+        }
+
+        /// <summary>
+        /// A VIEW intent as `am start` makes one: its data URI, if any, then "--es key value"
+        /// string extras.
+        /// </summary>
+        private static Intent NewIntent(string argument)
+        {
+            var parts = (" " + argument).Split(" --es ");
+            var data = parts[0].Trim();
+            var intent = new Intent("android.intent.action.VIEW", data == "" ? null : Android.Net.Uri.Parse(data));
+            if (parts.Length > 1)
+            {
+                var extras = new Android.OS.Bundle();
+                foreach (var extra in parts.Skip(1).Select(p => p.Split(' ', 2)))
+                    extras.PutString(extra[0], extra.Length > 1 ? extra[1] : "");
+                intent.PutExtras(extras);
+            }
+            return intent;
         }
 
         /// <summary>

@@ -1,6 +1,6 @@
 // Stands in for the club back end's web layer: maps each path the app's controllers call to its
 // handler, reads the request as ModernJsonClient sends it (GET bodies in the "json" query
-// parameter, others as JSON or a multipart "json" part), checks the X-Brasalia-Token session and
+// parameter, others as JSON or a multipart "json" part beside the files), checks the X-Brasalia-Token session and
 // writes the answer as JSON. Handlers run one at a time against the state.
 using System;
 using System.Collections.Generic;
@@ -56,15 +56,16 @@ namespace Server
             App.MapMethods(path, new[] { method }, (RequestDelegate)(async context =>
             {
                 var request = context.Request;
+                var form = request.HasFormContentType ? await request.ReadFormAsync() : null;
                 string text = method == "GET" ? request.Query["json"]
-                    : request.HasFormContentType ? (await request.ReadFormAsync())["json"]
+                    : form != null ? form["json"]
                     : await new StreamReader(request.Body).ReadToEndAsync();
                 var body = string.IsNullOrEmpty(text) ? new T() : JsonConvert.DeserializeObject<T>(text, Wire.Settings) ?? new T();
                 string token = request.Headers["X-Brasalia-Token"];
                 object answer;
                 lock (State)
                 {
-                    var call = new Call<T>(body, request.RouteValues, token, State.Member(token));
+                    var call = new Call<T>(body, request.RouteValues, token, State.Member(token)) { Files = form?.Files };
                     answer = call.Me == null && !open ? new Reply(401) : handle(call);
                 }
                 var reply = answer as Reply ?? new Reply(200, answer);

@@ -1,5 +1,6 @@
 // Stands in for one request to the club back end: the request model the app sent, the signed-in
-// member behind its token and the values in its path.
+// member behind its token, the values in its path and the files sent with it.
+using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Routing;
 using Newtonsoft.Json.Linq;
 
@@ -18,6 +19,11 @@ namespace Server
         }
 
         public T Body { get; }
+
+        /// <summary>
+        /// The multipart parts beside the "json" one, named by the uid of the attachment they fill.
+        /// </summary>
+        public IFormFileCollection Files { get; set; }
         public string Token { get; }
         public JObject Me { get; }
         public long MyId => (long)Me["id"];

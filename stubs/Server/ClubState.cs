@@ -26,7 +26,7 @@ namespace Server
             {
                 Data = JObject.Load(reader);
             }
-            foreach (var name in new[] { "occurrences", "payment_methods", "stars", "stats", "password_resets" })
+            foreach (var name in new[] { "occurrences", "payment_methods", "stars", "stats", "password_resets", "uploads" })
             {
                 Data[name] = new JArray();
             }

@@ -1,6 +1,7 @@
 // Stands in for the club back end's sessions and accounts: sign-in by e-mail and password or by a
-// saved token, switching to a linked account, password reset, sign-out, the profile and its
-// permissions, linked clients, pending confirmations and the wallet.
+// saved token, switching to a linked account, password reset, sign-out, the profile (its photos
+// uploaded as multipart parts) and its permissions, linked clients, pending confirmations and the
+// wallet.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -86,6 +87,8 @@ namespace Server
                     return new Reply(422, new M.Profile.Update.Response { User = new S.Profile.Form { Errors = errors } });
                 }
                 c.Me.Merge(changes);
+                Photo(state, c, c.Body.User?.Image, "image");
+                Photo(state, c, c.Body.User?.CoverPhoto, "cover_photo");
                 return new M.Profile.Update.Response { User = Profile(state, c.Me) };
             });
             api.Put<M.Profile.Permissions.Request>("/api/unified/users/profile/permissions.json", c =>
@@ -133,6 +136,29 @@ namespace Server
                 };
                 return new S.Users.Wallets.Response { Wallets = new List<S.Wallet.Index> { wallet } };
             });
+        }
+
+        /// <summary>
+        /// A photo sent as null is removed; one sent as "multipart://uid" with a part of that name
+        /// is stored and the member's photo becomes its URL (an empty part removes it); one with no
+        /// part stays as it is.
+        /// </summary>
+        private static void Photo<T>(ClubState state, Call<T> c, App.Platform.Api.Fields.Attachment sent, string key)
+        {
+            var file = c.Files?.GetFile(sent?.Url?.Replace("multipart://", "") ?? "");
+            if (sent != null && (sent.Url == null || file?.Length == 0))
+            {
+                c.Me[key] = null;
+            }
+            else if (file != null)
+            {
+                using (var data = new System.IO.MemoryStream())
+                {
+                    file.CopyTo(data);
+                    var upload = state.Add("uploads", new JObject { ["user_id"] = c.MyId, ["content_type"] = file.ContentType, ["data"] = data.ToArray() });
+                    c.Me[key] = $"https://garlezo.example/uploads/{upload["id"]}{System.IO.Path.GetExtension(file.FileName)}";
+                }
+            }
         }
 
         private static JObject ByEmail(ClubState state, string email)

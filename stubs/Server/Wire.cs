@@ -19,7 +19,7 @@ namespace Server
         {
             NullValueHandling = NullValueHandling.Ignore,
             ContractResolver = new StoredOnly(),
-            Converters = { new EnumNames(), new Attachment.Converter() }
+            Converters = { new EnumNames(), new AttachmentUrls() }
         };
 
         public static readonly JsonSerializer Serializer = JsonSerializer.Create(Settings);
@@ -37,6 +37,18 @@ namespace Server
             protected override IList<JsonProperty> CreateProperties(Type type, MemberSerialization memberSerialization)
             {
                 return base.CreateProperties(type, memberSerialization).Where(p => p.Writable).ToList();
+            }
+        }
+
+        /// <summary>
+        /// Attachments are read as the app reads them (the text it sent) and written as their URL,
+        /// as the back end answers them.
+        /// </summary>
+        private sealed class AttachmentUrls : Attachment.Converter
+        {
+            public override void WriteJson(JsonWriter writer, object value, JsonSerializer serializer)
+            {
+                writer.WriteValue(((Attachment)value).Url);
             }
         }
 

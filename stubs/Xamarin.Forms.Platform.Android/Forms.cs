@@ -28,6 +28,9 @@ namespace Xamarin.Forms
             LoadReferences(activity.GetType().Assembly, new HashSet<string>());
 
             Device.PlatformServices = new AndroidPlatformServices(SynchronizationContext.Current);
+            // A ticker left by an earlier start in this process runs on that start's main thread;
+            // animations make a new one for this start.
+            Ticker.SetDefault(null);
             Device.Info = new AndroidDeviceInfo(activity);
             Device.SetIdiom(TargetIdiom.Phone);
             DependencyService.Register<ISystemResourcesProvider, SystemResourcesProvider>();

@@ -121,6 +121,9 @@ namespace Xamarin.Forms.Platform.Android
                     EnsureRenderers(renderer.Element);
                     renderer.Element.Layout(new Rectangle(0, 0, ScreenWidth, ScreenHeight));
                     Walk(renderer.Element, null);
+                    // A tap beside what the dialog shows lands on its root view.
+                    if (renderer.Element is View root && root.GestureRecognizers.OfType<TapGestureRecognizer>().Any())
+                        Add(root, "<#outside>", TapOf(root, null));
                 }
             }
 
@@ -522,14 +525,16 @@ namespace Xamarin.Forms.Platform.Android
         }
 
         /// <summary>
-        /// The back key closes an open dialog as its cancel would.
+        /// The back key closes an open dialog as its cancel would. A dialog window that takes
+        /// focus takes the key even when it cannot be cancelled.
         /// </summary>
         public bool CancelDialog()
         {
             var window = global::Android.App.Dialog.Showing.LastOrDefault();
-            if (_dialogs.Count == 0 && window != null && window.Cancelable)
+            if (_dialogs.Count == 0 && window != null && !window.Window.Attributes.Flags.HasFlag(global::Android.Views.WindowManagerFlags.NotFocusable))
             {
-                window.Hide();
+                if (window.Cancelable)
+                    window.Hide();
                 return true;
             }
 

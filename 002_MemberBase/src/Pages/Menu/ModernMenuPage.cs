@@ -34,7 +34,7 @@ namespace Member.Base.Pages.Menu
             {
                 Text = Localization.MenuPage.LogoutButton,
                 StyleClass = new[] { "LogoutButton" },
-                Command = new Command(() => Resolver.Resolve<UserConfigService>().LogOut())
+                Command = new Command(() => Resolver.Resolve<UserConfigService>().LogOut(false))
             };
             
             SettingsButton = new Button
