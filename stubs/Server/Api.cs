@@ -1,6 +1,6 @@
 // Stands in for the club back end's web layer: maps each path the app's controllers call to its
 // handler, reads the request as ModernJsonClient sends it (GET bodies in the "json" query
-// parameter, others as JSON or a multipart "json" part beside the files), checks the X-Brasalia-Token session and
+// parameter, others as JSON or a multipart "json" part), checks the X-Brasalia-Token session and
 // writes the answer as JSON. Handlers run one at a time against the state.
 using System;
 using System.Collections.Generic;

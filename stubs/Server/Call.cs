@@ -24,6 +24,7 @@ namespace Server
         /// The multipart parts beside the "json" one, named by the uid of the attachment they fill.
         /// </summary>
         public IFormFileCollection Files { get; set; }
+
         public string Token { get; }
         public JObject Me { get; }
         public long MyId => (long)Me["id"];

@@ -63,12 +63,12 @@ namespace Member.Tests
                 Assert.Contains("Strikes: 2\nYou get a strike", screen);
 
                 var till = DateTime.UtcNow.Date.AddDays(9).AddHours(12);
-                app.Device.Loop.Invoke(() =>
+                lock (app.Server.State)
                 {
                     var ben = app.Server.State.Row("members", 2);
                     ben["is_booking_banned"] = true;
                     ben["strike_out_till"] = till;
-                });
+                }
                 app.Run("menu");
                 screen = app.Run("tap Home");
 
