@@ -56,15 +56,16 @@ namespace Server
             App.MapMethods(path, new[] { method }, (RequestDelegate)(async context =>
             {
                 var request = context.Request;
+                var form = request.HasFormContentType ? await request.ReadFormAsync() : null;
                 string text = method == "GET" ? request.Query["json"]
-                    : request.HasFormContentType ? (await request.ReadFormAsync())["json"]
+                    : form != null ? form["json"]
                     : await new StreamReader(request.Body).ReadToEndAsync();
                 var body = string.IsNullOrEmpty(text) ? new T() : JsonConvert.DeserializeObject<T>(text, Wire.Settings) ?? new T();
                 string token = request.Headers["X-Brasalia-Token"];
                 object answer;
                 lock (State)
                 {
-                    var call = new Call<T>(body, request.RouteValues, token, State.Member(token), request.Host.Value);
+                    var call = new Call<T>(body, request.RouteValues, token, State.Member(token), request.Host.Value) { Files = form?.Files };
                     answer = call.Me == null && !open ? new Reply(401) : handle(call);
                 }
                 var reply = answer as Reply ?? new Reply(200, answer);

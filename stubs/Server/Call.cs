@@ -1,5 +1,7 @@
 // Stands in for one request to the club back end: the request model the app sent, the signed-in
-// member behind its token, the values in its path and the host it was sent to.
+// member behind its token, the values in its path, the host it was sent to and the files sent
+// with it.
+using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Routing;
 using Newtonsoft.Json.Linq;
 
@@ -19,6 +21,12 @@ namespace Server
         }
 
         public T Body { get; }
+
+        /// <summary>
+        /// The multipart parts beside the "json" one, named by the uid of the attachment they fill.
+        /// </summary>
+        public IFormFileCollection Files { get; set; }
+
         public string Token { get; }
         public string Host { get; }
         public JObject Me { get; }
