@@ -1,7 +1,8 @@
 // Stands in for the club back end's web layer: maps each path the app's controllers call to its
 // handler, reads the request as ModernJsonClient sends it (GET bodies in the "json" query
-// parameter, others as JSON or a multipart "json" part), checks the X-Brasalia-Token session and
-// writes the answer as JSON. Handlers run one at a time against the state.
+// parameter, others as JSON or a multipart "json" part), checks the X-Brasalia-Token session (or the
+// session cookie a sign-in sets) and writes the answer as JSON. Handlers run one at a time against
+// the state.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -21,6 +22,11 @@ namespace Server
             App = app;
             State = state;
         }
+
+        /// <summary>
+        /// The cookie a sign-in sets, which stands for the token where a call sends no header.
+        /// </summary>
+        public const string Session = "_brasalia_session";
 
         public WebApplication App { get; }
         public ClubState State { get; }
@@ -60,12 +66,14 @@ namespace Server
                     : request.HasFormContentType ? (await request.ReadFormAsync())["json"]
                     : await new StreamReader(request.Body).ReadToEndAsync();
                 var body = string.IsNullOrEmpty(text) ? new T() : JsonConvert.DeserializeObject<T>(text, Wire.Settings) ?? new T();
-                string token = request.Headers["X-Brasalia-Token"];
+                string token = request.Headers["X-Brasalia-Token"].FirstOrDefault() ?? request.Cookies[Session];
                 object answer;
                 lock (State)
                 {
                     var call = new Call<T>(body, request.RouteValues, token, State.Member(token));
                     answer = call.Me == null && !open ? new Reply(401) : handle(call);
+                    if (call.Session != null)
+                        context.Response.Cookies.Append(Session, call.Session);
                 }
                 var reply = answer as Reply ?? new Reply(200, answer);
                 context.Response.StatusCode = reply.Code;

@@ -18,6 +18,11 @@ namespace Server
         }
 
         public T Body { get; }
+
+        /// <summary>
+        /// A token the answer sets as the session cookie.
+        /// </summary>
+        public string Session { get; set; }
         public string Token { get; }
         public JObject Me { get; }
         public long MyId => (long)Me["id"];

@@ -28,7 +28,7 @@ namespace Server
                     && (member == null || (long?)member["home_location_id"] == (long)l["id"]));
                 var list = (c.Body.UnifiedSorting?.Name == true ? found.OrderBy(l => (string)l["name"]) : found).Select(l => l.As<Location>()).ToList();
                 return new M.Locations.Index.Response { Locations = Api.Page(list, c.Body.Limit?.Start, c.Body.Limit?.Count), Count = list.Count };
-            });
+            }, open: true);
             api.Get<M.Regions.Index.Request>("/api/unified/clubs/regions.json", c =>
             {
                 var f = c.Body.UnifiedFilters ?? new M.Regions.Index.Request.UnifiedFiltersHash();

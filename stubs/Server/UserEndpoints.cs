@@ -1,6 +1,7 @@
 // Stands in for the club back end's sessions and accounts: sign-in by e-mail and password or by a
-// saved token, switching to a linked account, password reset, sign-out, the profile and its
-// permissions, linked clients, pending confirmations and the wallet.
+// saved token, switching to a linked account or another account of the e-mail, sign-up, password
+// change and reset, sign-out, the profile and its permissions, linked clients, pending
+// confirmations and the wallet.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -30,7 +31,7 @@ namespace Server
             api.Post<M.Sessions.Auth.Request>("/api/unified/sessions/auth.json", c =>
             {
                 var member = c.Body.BrasaliaToken != null ? state.Member(c.Body.BrasaliaToken)
-                    : ByEmail(state, c.Body.Email) is JObject m && (string)m["password"] == c.Body.Password ? m : null;
+                    : Accounts(state, c.Body.Email).FirstOrDefault(m => (string)m["password"] == c.Body.Password);
                 if (member == null)
                 {
                     return new Reply(401, new M.Sessions.SwitchAccount.Response { Exception = "Wrong e-mail or password" });
@@ -38,13 +39,13 @@ namespace Server
                 var user = User(state, member);
                 return new M.Sessions.Auth.Response
                 {
-                    User = user, Users = new List<S.User.Auth> { user }, Club = state.Data["club"].As<S.Club.Auth>(),
-                    Identity = new S.Identity.Auth { BrasaliaToken = state.SignIn(member) }
+                    User = user, Users = Accounts(state, (string)member["email"]).Select(m => User(state, m)).ToList(), Club = state.Data["club"].As<S.Club.Auth>(),
+                    Identity = new S.Identity.Auth { BrasaliaToken = c.Session = state.SignIn(member) }
                 };
             }, open: true);
             api.Post<M.Sessions.SwitchAccount.Request>("/api/unified/sessions/switch_account.json", c =>
             {
-                var member = state.Client(c.Me, c.Body.UserId);
+                var member = state.Client(c.Me, c.Body.UserId) ?? Accounts(state, (string)c.Me["email"]).FirstOrDefault(m => (long)m["id"] == c.Body.UserId);
                 if (member == null)
                 {
                     return new Reply(403, new M.Sessions.SwitchAccount.Response { Exception = "Not an account of yours" });
@@ -53,7 +54,7 @@ namespace Server
                 return new M.Sessions.SwitchAccount.Response
                 {
                     User = user, Users = new List<S.User.Auth> { user }, Club = state.Data["club"].As<S.Club.Auth>(),
-                    Identity = new S.Identity.Auth { BrasaliaToken = state.SignIn(member) }
+                    Identity = new S.Identity.Auth { BrasaliaToken = c.Session = state.SignIn(member) }
                 };
             });
             api.Post<M.Sessions.ForgotPassword.Request>("/api/unified/sessions/forgot_password.json", c =>
@@ -66,6 +67,39 @@ namespace Server
                 state.Add("password_resets", new JObject { ["user_id"] = member["id"], ["at"] = state.Now });
                 return new M.Sessions.ForgotPassword.Response();
             }, open: true);
+            api.Post<M.Sessions.SignUp.Request>("/api/unified/sessions/sign_up.json", c =>
+            {
+                var asked = c.Body.User ?? new M.Sessions.SignUp.Request.UserHash();
+                var error = string.IsNullOrWhiteSpace(asked.Name) ? Reply.Error("name", ErrorType.Presence)
+                    : string.IsNullOrWhiteSpace(asked.Email) ? Reply.Error("email", ErrorType.Presence)
+                    : !asked.Email.Contains('@') ? Reply.Error("email", ErrorType.Invalid)
+                    : ByEmail(state, asked.Email) != null ? Reply.Error("email", ErrorType.Taken)
+                    : string.IsNullOrEmpty(asked.Password) ? Reply.Error("password", ErrorType.Presence) : null;
+                if (error != null)
+                {
+                    return new Reply(422, new M.Sessions.SignUp.Response { User = new M.Sessions.SignUp.Response.UserHash { Errors = new List<Brasalia.Core.Api.Models.Serialize.Error.Index> { error } } });
+                }
+                state.Add("members", new JObject
+                {
+                    ["email"] = asked.Email.Trim(), ["password"] = asked.Password, ["name"] = asked.Name.Trim(), ["locale"] = state.Data["settings"]["locale"],
+                    ["home_location_id"] = asked.HomeLocationId, ["default_location_id"] = asked.HomeLocationId, ["wallet_enabled"] = false,
+                    ["wallet_balance"] = new JObject { ["amount"] = 0, ["currency_code"] = "EUR" }, ["linked"] = new JArray(), ["gocardless_mandates"] = new JArray()
+                });
+                return new M.Sessions.SignUp.Response();
+            }, open: true);
+            api.Post<M.Sessions.ChangePassword.Request>("/api/unified/sessions/change_password.json", c =>
+            {
+                var asked = c.Body.User ?? new S.User.Password();
+                var error = (string)c.Me["password"] != asked.CurrentPassword ? Reply.Error("current_password", ErrorType.Invalid)
+                    : string.IsNullOrEmpty(asked.NewPassword) ? Reply.Error("password", ErrorType.Presence)
+                    : asked.NewPassword != asked.PasswordConfirmation ? Reply.Error("password_confirmation", ErrorType.Confirmation) : null;
+                if (error != null)
+                {
+                    return new Reply(422, new M.Sessions.ChangePassword.Response { User = new S.User.Password { Errors = new List<Brasalia.Core.Api.Models.Serialize.Error.Index> { error } } });
+                }
+                c.Me["password"] = asked.NewPassword;
+                return new M.Sessions.ChangePassword.Response();
+            });
             api.Delete("/api/unified/sessions.json", c =>
             {
                 state.SignOut(c.Token);
@@ -108,16 +142,22 @@ namespace Server
             {
                 Confirmations = state.Mine("confirmations", c.MyId).Select(r => r.As<S.Confirmation.Index>()).ToList()
             });
-            // No controller of the app sends this yet; the path follows the Confirm models' namespace.
+            // Confirms by id, or by type where none is sent; the club type answers the home location
+            // confirmation, its id being the location picked, which becomes the member's home.
             api.Post<M.Confirmations.Confirm.Request>("/api/unified/users/confirmations/confirm.json", c =>
             {
                 var asked = c.Body.Confirmation ?? new M.Confirmations.Confirm.Request.ConfirmationHash();
-                var row = state.Mine("confirmations", c.MyId).FirstOrDefault(r => asked.Id != null
-                    ? (long)r["id"] == asked.Id
+                var club = asked.Type == M.Confirmations.Confirm.Request.ConfirmationHash.TypeEnum.Club;
+                var row = state.Mine("confirmations", c.MyId).FirstOrDefault(r => club ? (string)r["type"] == "home_location"
+                    : asked.Id != null ? (long)r["id"] == asked.Id
                     : r.As<S.Confirmation.Index>().Type.ToString() == asked.Type.ToString());
-                if (row == null)
+                if (row == null || club && state.Row("locations", asked.Id) == null)
                 {
                     return new Reply(404);
+                }
+                if (club)
+                {
+                    c.Me["home_location_id"] = asked.Id;
                 }
                 row.Remove();
                 return new M.Confirmations.Confirm.Response();
@@ -135,9 +175,14 @@ namespace Server
             });
         }
 
-        private static JObject ByEmail(ClubState state, string email)
+        private static JObject ByEmail(ClubState state, string email) => Accounts(state, email).FirstOrDefault();
+
+        /// <summary>
+        /// The accounts signed in with one e-mail address.
+        /// </summary>
+        private static IEnumerable<JObject> Accounts(ClubState state, string email)
         {
-            return state.Rows("members").FirstOrDefault(m => string.Equals((string)m["email"], email?.Trim(), StringComparison.OrdinalIgnoreCase));
+            return state.Rows("members").Where(m => string.Equals((string)m["email"], email?.Trim(), StringComparison.OrdinalIgnoreCase));
         }
 
         private static IEnumerable<JObject> Linked(ClubState state, JObject member) => member["linked"].Values<long>().Select(id => state.Row("members", id));

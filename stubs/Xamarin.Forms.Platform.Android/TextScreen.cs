@@ -188,7 +188,7 @@ namespace Xamarin.Forms.Platform.Android
                     Add(check, $"[{(check.IsChecked ? "x" : " ")}] {Name(check)}", () => check.IsChecked = !check.IsChecked);
                     return;
                 case Picker picker:
-                    Add(picker, $"[{Name(picker) ?? picker.Title}: {picker.SelectedItem}]", null);
+                    Add(picker, $"[{Name(picker) ?? picker.Title}: {(picker.SelectedIndex >= 0 ? picker.Items[picker.SelectedIndex] : null)}]", null);
                     return;
                 case DatePicker date:
                     Add(date, $"[{Name(date)}: {date.Date.ToString(date.Format)}]", null);

@@ -17,8 +17,23 @@ namespace Member.Tests
     {
         private static readonly string DataFolder = Path.Combine(Path.GetTempPath(), $"member-tests-{Environment.ProcessId}");
 
-        public RunningApp()
+        private bool _handedOn;
+
+        /// <summary>
+        /// With before, the next start of that device: its server and app data folder stay.
+        /// </summary>
+        public RunningApp(RunningApp before = null)
         {
+            if (before != null)
+            {
+                before.Device.Dispose();
+                before._handedOn = true;
+                Server = before.Server;
+                Device = new AndroidDevice();
+                Device.Start();
+                return;
+            }
+
             var listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();
             var port = ((IPEndPoint)listener.LocalEndpoint).Port;
@@ -59,7 +74,8 @@ namespace Member.Tests
         public void Dispose()
         {
             Device.Dispose();
-            Server.Stop();
+            if (!_handedOn)
+                Server.Stop();
         }
     }
 }

@@ -50,15 +50,16 @@ namespace Member.Base.Pages.Auth
         {
             BackgroundImageControl = new Image { StyleClass = new[] { "BackgroundImageControl" } };
 
-            FirstNameEntry = NewEntry(Localization.JoinPage.FirstNamePlaceholder);
-            SurnameEntry = NewEntry(Localization.JoinPage.SurnamePlaceholder);
-            EmailEntry = NewEntry(Localization.LoginPage.UsernamePlaceholder);
+            FirstNameEntry = NewEntry(Localization.JoinPage.FirstNamePlaceholder, "FirstNameEntryId");
+            SurnameEntry = NewEntry(Localization.JoinPage.SurnamePlaceholder, "SurnameEntryId");
+            EmailEntry = NewEntry(Localization.LoginPage.UsernamePlaceholder, "EmailEntryId");
             EmailEntry.Keyboard = Keyboard.Email;
-            PasswordEntry = NewEntry(Localization.LoginPage.PasswordPlaceholder);
+            PasswordEntry = NewEntry(Localization.LoginPage.PasswordPlaceholder, "PassEntryId");
             PasswordEntry.IsPassword = true;
 
             HomeLocationPicker = new Picker
             {
+                AutomationId = "HomeLocationPickerId",
                 Title = Localization.JoinPage.HomeLocationLabel,
                 ItemDisplayBinding = new Binding(nameof(Location.Name)),
             };
@@ -181,10 +182,11 @@ namespace Member.Base.Pages.Auth
             return error.On != null && texts.TryGetValue(error.On, out var byType) && byType.TryGetValue(error.Type, out var text) ? text : null;
         }
 
-        private static ExtendedEntry NewEntry(string placeholder)
+        private static ExtendedEntry NewEntry(string placeholder, string automationId)
         {
             return new ExtendedEntry
             {
+                AutomationId = automationId,
                 StyleClass = new[] { "FormLayoutExtendedEntry" },
                 Placeholder = placeholder,
             };

@@ -29,6 +29,9 @@ namespace Member.Base.Pages.Commitment
             CurrentPasswordCell = SettingsChangePasswordPage.CreatePasswordCell(Localization.ChangePasswordPage.CurrentPasswordLabel);
             NewPasswordCell = SettingsChangePasswordPage.CreatePasswordCell(Localization.ChangePasswordPage.NewPasswordLabel);
             PasswordConfirmationCell = SettingsChangePasswordPage.CreatePasswordCell(Localization.ChangePasswordPage.PasswordConfirmationLabel);
+            CurrentPasswordCell.ValueEntry.AutomationId = "CurrentPasswordEntryId";
+            NewPasswordCell.ValueEntry.AutomationId = "NewPasswordEntryId";
+            PasswordConfirmationCell.ValueEntry.AutomationId = "PasswordConfirmationEntryId";
 
             return new StackLayout
             {
