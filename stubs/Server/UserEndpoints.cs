@@ -72,7 +72,6 @@ namespace Server
                 var asked = c.Body.User ?? new M.Sessions.SignUp.Request.UserHash();
                 var error = string.IsNullOrWhiteSpace(asked.Name) ? Reply.Error("name", ErrorType.Presence)
                     : string.IsNullOrWhiteSpace(asked.Email) ? Reply.Error("email", ErrorType.Presence)
-                    : !asked.Email.Contains('@') ? Reply.Error("email", ErrorType.Invalid)
                     : ByEmail(state, asked.Email) != null ? Reply.Error("email", ErrorType.Taken)
                     : string.IsNullOrEmpty(asked.Password) ? Reply.Error("password", ErrorType.Presence) : null;
                 if (error != null)

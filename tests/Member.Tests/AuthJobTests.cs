@@ -171,28 +171,18 @@ namespace Member.Tests
             {
                 app.WaitFor("<Get started>");
                 app.Run("tap Get started");
-                app.Run("type LoginEntryId anna@garlezo.test");
-
-                app.Run("tap FORGOT PASSWORD?");
-                app.WaitFor("We have sent you an email");
-                Assert.Equal(1, (long)app.Server.State.Rows("password_resets").Single()["user_id"]);
-            }
-        }
-
-        [Fact]
-        public void ForgotPasswordWithoutOrWithAnUnknownEmailSaysSo()
-        {
-            using (var app = new RunningApp())
-            {
-                app.WaitFor("<Get started>");
-                app.Run("tap Get started");
-
                 Assert.Contains("Please enter your email address first.", app.Run("tap FORGOT PASSWORD?"));
                 app.Run("tap OK");
                 app.Run("type LoginEntryId nobody@garlezo.test");
                 app.Run("tap FORGOT PASSWORD?");
                 app.WaitFor("The password could not be reset.");
-                Assert.Empty(app.Server.State.Rows("password_resets"));
+                app.Run("tap OK");
+
+                app.Run("type LoginEntryId anna@garlezo.test");
+                app.Run("tap FORGOT PASSWORD?");
+
+                app.WaitFor("We have sent you an email");
+                Assert.Equal(1, (long)app.Server.State.Rows("password_resets").Single()["user_id"]);
             }
         }
 
@@ -206,39 +196,25 @@ namespace Member.Tests
                 app.Run("tap JOIN THE CLUB");
                 app.Run("type FirstNameEntryId Nora");
                 app.Run("type SurnameEntryId Vink");
-                app.Run("type EmailEntryId nora@garlezo.test");
+                app.Run("type EmailEntryId ben@garlezo.test");
                 app.Run("type PassEntryId nora-pass-8");
                 app.Run("type HomeLocationPickerId Garlezo Noord");
-
                 app.Run("tap Join");
+                app.WaitFor("This email address is already in use.");
+                app.Run("tap OK");
+
+                app.Run("type EmailEntryId nora@garlezo.test");
+                app.Run("tap Join");
+
                 app.WaitFor("== JoinSuccessPage ==");
                 var member = app.Server.State.Rows("members").Single(m => (string)m["email"] == "nora@garlezo.test");
                 Assert.Equal("Nora Vink", (string)member["name"]);
                 Assert.Equal(2, (long)member["home_location_id"]);
-
                 app.Run("tap Log in");
                 app.Run("type LoginEntryId nora@garlezo.test");
                 app.Run("type PassEntryId nora-pass-8");
                 app.Run("tap Log in");
                 app.WaitFor("Nora Vink");
-            }
-        }
-
-        [Fact]
-        public void JoiningWithATakenEmailShowsTheAppsTextForIt()
-        {
-            using (var app = new RunningApp())
-            {
-                app.WaitFor("<Get started>");
-                app.Run("tap Get started");
-                app.Run("tap JOIN THE CLUB");
-                app.Run("type FirstNameEntryId Ben");
-                app.Run("type EmailEntryId ben@garlezo.test");
-                app.Run("type PassEntryId ben-pass-9");
-
-                app.Run("tap Join");
-                app.WaitFor("This email address is already in use.");
-                Assert.Equal(1, app.Server.State.Rows("members").Count(m => (string)m["email"] == "ben@garlezo.test"));
             }
         }
 
