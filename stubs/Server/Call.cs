@@ -27,6 +27,11 @@ namespace Server
         /// </summary>
         public IFormFileCollection Files { get; set; }
 
+        /// <summary>
+        /// A token the answer sets as the session cookie.
+        /// </summary>
+        public string Session { get; set; }
+
         public string Token { get; }
         public string Host { get; }
         public JObject Me { get; }
