@@ -26,7 +26,7 @@ namespace Member.Tests
         {
             if (before != null)
             {
-                before.Device.Dispose();
+                before.SwitchOff();
                 before._handedOn = true;
                 Server = before.Server;
                 Device = new AndroidDevice();
@@ -73,14 +73,23 @@ namespace Member.Tests
 
         public void Dispose()
         {
-            // The database keeps its path for the process; the next app must not share this one's
-            // open cache of a file that is then deleted.
+            if (_handedOn)
+                return;
+
+            SwitchOff();
+            Server.Stop();
+        }
+
+        /// <summary>
+        /// The database keeps its path for the process; the next app must not share this one's
+        /// open cache of a file that is then deleted.
+        /// </summary>
+        private void SwitchOff()
+        {
             var storage = Device.Loop.Invoke(() => App.Platform.Ioc.Resolver.Resolve<App.Platform.Services.DatabaseService.ISqliteStorage>());
             storage.SynchronousConnection.Close();
             storage.AsyncConnection.CloseAsync().Wait();
             Device.Dispose();
-            if (!_handedOn)
-                Server.Stop();
         }
     }
 }

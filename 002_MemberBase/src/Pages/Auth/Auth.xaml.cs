@@ -399,7 +399,20 @@ namespace Member.Base.Pages.Auth
     public class MultipleUserLoginPage : AsyncContentPage
     {
         protected TaskCompletionSource<SwitchAccount.Response> taskSource;
-        protected StackLayout accountsLayout;
+
+        /// <summary>
+        /// Made with the page, before its layout is built, so the scroll view holds the layout that
+        /// SetLogin fills.
+        /// </summary>
+        protected StackLayout accountsLayout = new StackLayout
+        {
+            StyleClass = new[]
+            {
+                "StackLayoutAccountsLayout"
+            },
+            VerticalOptions = LayoutOptions.CenterAndExpand,
+            StyleId = "AccountsLayout"
+        };
 
         protected override bool IsBottomTabBarEnabled => false;
 
@@ -561,16 +574,6 @@ namespace Member.Base.Pages.Auth
             // A single completion source serves the life of the page, so a page yields at most one
             // result.
             taskSource = new TaskCompletionSource<SwitchAccount.Response>();
-
-            accountsLayout = new StackLayout
-            {
-                StyleClass = new[]
-                {
-                    "StackLayoutAccountsLayout"
-                },
-                VerticalOptions = LayoutOptions.CenterAndExpand,
-                StyleId = "AccountsLayout"
-            };
         }
     }
 
