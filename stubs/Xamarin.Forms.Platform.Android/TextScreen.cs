@@ -122,16 +122,32 @@ namespace Xamarin.Forms.Platform.Android
                     EnsureRenderers(renderer.Element);
                     renderer.Element.Layout(new Rectangle(0, 0, ScreenWidth, ScreenHeight));
                     Walk(renderer.Element, null);
+                    // A tap beside what the dialog shows lands on its root view.
+                    if (renderer.Element is View root && root.GestureRecognizers.OfType<TapGestureRecognizer>().Any())
+                        Add(root, "<#outside>", TapOf(root, null));
                 }
             }
 
             foreach (var node in _nodes)
                 text.AppendLine(node.Text);
 
+            // What the app lays over the whole window, such as a video played full screen.
+            if (_context is global::Android.App.Activity activity)
+                foreach (var video in Videos(activity.Window.DecorView))
+                    text.AppendLine($"(full screen video: {video.VideoUri})");
+
             foreach (var dialog in _dialogs)
                 text.Append(DialogText(dialog));
 
             return text.ToString();
+        }
+
+        private static IEnumerable<global::Android.Widget.VideoView> Videos(global::Android.Views.View view)
+        {
+            if (view is global::Android.Widget.VideoView video)
+                return new[] { video };
+            var group = view as global::Android.Views.ViewGroup;
+            return Enumerable.Range(0, group?.ChildCount ?? 0).SelectMany(i => Videos(group.GetChildAt(i)));
         }
 
         private void Add(Element element, string text, Action tap)
@@ -183,7 +199,9 @@ namespace Xamarin.Forms.Platform.Android
                     Add(imageButton, $"<#{Name(imageButton)}>", () => imageButton.SendClicked());
                     return;
                 case Switch toggle:
-                    Add(toggle, $"[{(toggle.IsToggled ? "x" : " ")}] {Name(toggle)}", () => toggle.IsToggled = !toggle.IsToggled);
+                    // A switch without a name goes by the label shown before it, its caption.
+                    var caption = Name(toggle) ?? (_nodes.LastOrDefault()?.Element as Label)?.Text;
+                    Add(toggle, $"[{(toggle.IsToggled ? "x" : " ")}] {caption}", () => toggle.IsToggled = !toggle.IsToggled);
                     return;
                 case CheckBox check:
                     Add(check, $"[{(check.IsChecked ? "x" : " ")}] {Name(check)}", () => check.IsChecked = !check.IsChecked);
@@ -531,6 +549,28 @@ namespace Xamarin.Forms.Platform.Android
         private string _promptText;
 
         /// <summary>
+        /// Types the rest of the line into what its first words name: the fewest words that name
+        /// something, so a placeholder of several words (such as "New password") can be used.
+        /// </summary>
+        public string Type(string line)
+        {
+            var words = line.Split(' ');
+            for (var count = 1; count <= words.Length; count++)
+            {
+                var name = string.Join(" ", words.Take(count));
+                if (Find(name) != null)
+                    return Type(name, string.Join(" ", words.Skip(count)));
+            }
+            return Type(words[0], string.Join(" ", words.Skip(1)));
+        }
+
+        private Element Find(string name)
+        {
+            return _nodes.Select(n => n.Element).FirstOrDefault(e => e.AutomationId == name)
+                   ?? _nodes.Select(n => n.Element).FirstOrDefault(e => (e as InputView)?.Placeholder == name || (e as SearchBar)?.Placeholder == name || (e as Picker)?.Title == name || Name(e) == name);
+        }
+
+        /// <summary>
         /// Types into the entry, editor or search bar of that name (AutomationId or placeholder),
         /// or picks the item of that text in a picker.
         /// </summary>
@@ -542,8 +582,7 @@ namespace Xamarin.Forms.Platform.Android
                 return null;
             }
 
-            var element = _nodes.Select(n => n.Element).FirstOrDefault(e => e.AutomationId == name)
-                          ?? _nodes.Select(n => n.Element).FirstOrDefault(e => (e as InputView)?.Placeholder == name || (e as SearchBar)?.Placeholder == name || (e as Picker)?.Title == name || Name(e) == name);
+            var element = Find(name);
             switch (element)
             {
                 case SearchBar search:
@@ -570,14 +609,16 @@ namespace Xamarin.Forms.Platform.Android
         }
 
         /// <summary>
-        /// The back key closes an open dialog as its cancel would.
+        /// The back key closes an open dialog as its cancel would. A dialog window that takes
+        /// focus takes the key even when it cannot be cancelled.
         /// </summary>
         public bool CancelDialog()
         {
             var window = global::Android.App.Dialog.Showing.LastOrDefault();
-            if (_dialogs.Count == 0 && window != null && window.Cancelable)
+            if (_dialogs.Count == 0 && window != null && !window.Window.Attributes.Flags.HasFlag(global::Android.Views.WindowManagerFlags.NotFocusable))
             {
-                window.Hide();
+                if (window.Cancelable)
+                    window.Hide();
                 return true;
             }
 

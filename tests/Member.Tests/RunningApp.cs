@@ -17,8 +17,23 @@ namespace Member.Tests
     {
         private static readonly string DataFolder = Path.Combine(Path.GetTempPath(), $"member-tests-{Environment.ProcessId}");
 
-        public RunningApp()
+        private bool _handedOn;
+
+        /// <summary>
+        /// With before, the next start of that device: its server and app data folder stay.
+        /// </summary>
+        public RunningApp(RunningApp before = null)
         {
+            if (before != null)
+            {
+                before.SwitchOff();
+                before._handedOn = true;
+                Server = before.Server;
+                Device = new AndroidDevice();
+                Device.Start();
+                return;
+            }
+
             var listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();
             var port = ((IPEndPoint)listener.LocalEndpoint).Port;
@@ -58,8 +73,23 @@ namespace Member.Tests
 
         public void Dispose()
         {
-            Device.Dispose();
+            if (_handedOn)
+                return;
+
+            SwitchOff();
             Server.Stop();
+        }
+
+        /// <summary>
+        /// The database keeps its path for the process; the next app must not share this one's
+        /// open cache of a file that is then deleted.
+        /// </summary>
+        private void SwitchOff()
+        {
+            var storage = Device.Loop.Invoke(() => App.Platform.Ioc.Resolver.Resolve<App.Platform.Services.DatabaseService.ISqliteStorage>());
+            storage.SynchronousConnection.Close();
+            storage.AsyncConnection.CloseAsync().Wait();
+            Device.Dispose();
         }
     }
 }
