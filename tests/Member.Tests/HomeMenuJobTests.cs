@@ -122,6 +122,7 @@ namespace Member.Tests
 
                 var screen = app.Run("menu");
                 Assert.Contains($"Version {app.Device.Loop.Invoke(() => Resolver.Resolve<IConfiguration>().Version)}", screen);
+                app.Run("tap Timetable");
                 screen = app.Run("tap My schedule");
                 Assert.StartsWith("== My schedule ==", screen);
 
@@ -169,6 +170,7 @@ namespace Member.Tests
             {
                 SignIn(app, "anna@garlezo.test anna-pass-1", "Welcome");
                 app.Run("menu");
+                app.Run("tap Timetable");
                 app.Run("tap My schedule");
 
                 Assert.StartsWith("== Home ==", app.Run("back"));
@@ -250,6 +252,7 @@ namespace Member.Tests
                 var day = DateTime.Today.AddDays(45);
                 app.Run($"backdoor setClock {day:yyyy-MM-dd} 10:00");
                 app.Run("menu");
+                app.Run("tap Timetable");
                 var monday = day.AddDays(-(((int)day.DayOfWeek + 6) % 7));
                 Assert.Contains($"Week of {monday:dd/MM/yyyy}", app.Run("tap My schedule"));
             }
