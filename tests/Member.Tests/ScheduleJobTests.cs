@@ -9,13 +9,13 @@ using App.Platform.Services.PreferenceService;
 using Member.Base.Commands;
 using Member.Base.Pages.Schedule;
 using Member.Base.Services;
-using Xamarin.Forms;
-using Service = Member.Base.Api.Models.Serialize.Service;
-using UIConfig = Member.Base.UIConfig;
 using Newtonsoft.Json.Linq;
 using Plugin.Calendars;
 using Server;
+using Xamarin.Forms;
 using Xunit;
+using Service = Member.Base.Api.Models.Serialize.Service;
+using UIConfig = Member.Base.UIConfig;
 
 namespace Member.Tests
 {
@@ -169,7 +169,7 @@ namespace Member.Tests
 
                 var credits = Credits(state, 1);
                 app.Run("tap Book");
-                Assert.Contains("<Cancel>", app.WaitFor("<Cancel>"));
+                app.WaitFor("<Cancel>");
                 lock (state)
                     Assert.Equal(new long[] { 1 }, yoga["attendees"].Values<long>());
                 Assert.Equal(credits + 1, Credits(state, 1));
@@ -200,21 +200,21 @@ namespace Member.Tests
                 app.Run("tap Timetable");
                 app.Run("tap My schedule");
                 WaitForRows(app, 1);
-                var screen = app.Run("tap Yoga Flow at");
-                Assert.Contains("Bring a mat.", app.WaitFor("Bring a mat."));
-                Assert.DoesNotContain("<Cancel>", app.Device.Screen);
+                app.Run("tap Yoga Flow at");
+                Assert.DoesNotContain("<Cancel>", app.WaitFor("Bring a mat."));
 
                 app.Run("back");
                 app.Run("back");
+                var time = TimeZoneInfo.ConvertTimeFromUtc((DateTime)soon["starts_at"], Club);
+                app.Run($"backdoor setClock {time:yyyy-MM-dd}");
                 app.Run("tap Timetable");
                 WaitForRows(app, 1);
-                var time = TimeZoneInfo.ConvertTimeFromUtc((DateTime)soon["starts_at"], Club).ToString("HH:mm");
                 lock (state)
                 {
                     soon["starts_at"] = DateTime.UtcNow.AddHours(1).AddSeconds(4);
                     soon["book_in_advance_hours"] = 1;
                 }
-                app.Run("tap " + time);
+                app.Run($"tap {time:HH:mm}");
                 Assert.Contains("Booking opens in 00m 0", app.WaitFor("Booking opens in"));
                 app.WaitFor("<Book>", 10);
             }
@@ -234,7 +234,7 @@ namespace Member.Tests
                 lock (state)
                     ((JArray)spin["attendees"]).Add(4);
 
-                var screen = app.Run("tap Book");
+                app.Run("tap Book");
                 Assert.Contains("[alert] Added to the wait list\nThe class is full (1 places). You are number 2 in line.", app.WaitFor("[alert]"));
                 app.Run("tap OK");
                 app.WaitFor("<Leave wait list>");
@@ -469,7 +469,7 @@ namespace Member.Tests
                 app.Device.Loop.Invoke(() => new PushNavigationCommand<TimeslotsPage>(navigation, page =>
                     page.Service = new Service.Show { Id = 4, ServiceTitle = "Personal Training", DurationInHours = 1 }).Execute(null));
                 var till = Slot(Monday.Date, (string)state.Row("trainer_activities", 2)["till"]);
-                var screen = app.WaitFor($"- {first:HH:mm} - {till:HH:mm}\n- {Monday.AddDays(1).ToString("dddd d MMMM", English)}");
+                app.WaitFor($"- {first:HH:mm} - {till:HH:mm}\n- {Monday.AddDays(1).ToString("dddd d MMMM", English)}");
 
                 app.Run($"tap {first:HH:mm} - {till:HH:mm}");
                 app.Device.Loop.Invoke(() => ((BookTimeslotPage)navigation.NavigationStack.Last()).EmbeddedFrom.Time = first.TimeOfDay.Add(TimeSpan.FromMinutes(10)));
@@ -478,7 +478,7 @@ namespace Member.Tests
             }
         }
 
-        private static string LogIn(RunningApp app, DateTime clock, string email = "anna@garlezo.test", string password = "anna-pass-1")
+        private static void LogIn(RunningApp app, DateTime clock, string email = "anna@garlezo.test", string password = "anna-pass-1")
         {
             app.WaitFor("<Get started>");
             app.Run("tap Get started");
@@ -486,7 +486,7 @@ namespace Member.Tests
             app.Run("type PassEntryId " + password);
             app.Run("tap Log in");
             app.WaitFor("Welcome");
-            return app.Run($"backdoor setClock {clock:yyyy-MM-dd HH:mm}");
+            app.Run($"backdoor setClock {clock:yyyy-MM-dd HH:mm}");
         }
 
         private static DateTime Utc(DateTime clubTime) => TimeZoneInfo.ConvertTimeToUtc(clubTime, Club);
