@@ -43,6 +43,19 @@ namespace Member.Base.Pages.Schedule
             return Task.FromResult(false);
         }
 
+        protected override void SetupControls()
+        {
+            base.SetupControls();
+
+            // The slots come grouped by day, each day under its header.
+            ListView.IsGroupingEnabled = true;
+            ListView.GroupHeaderTemplate = new DataTemplate(() => new TextHeader { Height = 25 });
+
+            PeriodView = new PeriodView();
+            PeriodView.CurrentWeekChanged += OnViewOnOnDateSelected;
+            PeriodView.TodayClicked += OnPeriodViewOnOnTodayClick;
+        }
+
         protected override void SetupLayout()
         {
             base.SetupLayout();
