@@ -1,6 +1,7 @@
 // Stands in for the rest of the club back end: the club's settings and app layout, locations and
 // regions, content providers, countries, app versions, the gates (unlocking one needs an active
-// package and is logged), door access logs, the feed, norm sets, benchmarks and usage statistics.
+// package and is logged), door access logs, the feed, norm sets, benchmarks, usage statistics and
+// the feedback members send to the club or a trainer.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -54,6 +55,19 @@ namespace Server
                 var version = state.Rows("versions").FirstOrDefault(v => (string)v["app"] == c.Body.App && (string)v["platform"] == platform);
                 return version == null ? new Reply(404) : version.As<M.Versions.Check.Response>();
             }, open: true);
+
+            api.Post<M.Feedbacks.Create.Request>("/api/unified/feedbacks.json", c =>
+            {
+                var sent = c.Body.Feedback ?? new S.Feedback.Form();
+                if (string.IsNullOrWhiteSpace(sent.Text) || sent.TrainerId != null && state.Row("trainers", sent.TrainerId) == null)
+                {
+                    return new Reply(422);
+                }
+                var feedback = sent.Json();
+                feedback["user_id"] = c.MyId;
+                feedback["created_at"] = state.Now;
+                return new M.Feedbacks.Create.Response { Feedback = state.Add("feedbacks", feedback).As<S.Feedback.Form>() };
+            });
 
             api.Post<M.Gates.Unlock.Request>("/api/unified/gates/unlock.json", c =>
             {

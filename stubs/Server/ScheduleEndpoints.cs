@@ -62,7 +62,7 @@ namespace Server
             {
                 var r = c.Body;
                 var slots = new List<S.TimeSlot.Index>();
-                var since = r.Since == default ? DateTime.Today : r.Since.ToUniversalTime().ToLocalTime().Date;
+                var since = r.Since == default ? DateTime.Today : r.Since.ToUniversalTime().ToLocalTime();
                 var till = r.Till == default || r.Till > since.AddDays(31) ? since.AddDays(7) : r.Till.ToUniversalTime().ToLocalTime();
                 foreach (var activity in state.Rows("trainer_activities").Where(a => (r.TrainerActivityId == null || r.TrainerActivityId == (long)a["id"])
                     && (r.ServiceId == null || r.ServiceId == (long)a["service_id"]) && (r.LocationId == null || r.LocationId == (long)a["location_id"])))
@@ -70,7 +70,10 @@ namespace Server
                     var length = Length(state, activity);
                     for (var day = since.Date; day < till; day = day.AddDays(1))
                     {
-                        for (var start = day + TimeSpan.Parse((string)activity["from"]); start + length <= day + TimeSpan.Parse((string)activity["till"]); start += length)
+                        // Slots lie within the asked period: a booking page asking for one start
+                        // time gets the trainers free from then for the service's length.
+                        var from = day + TimeSpan.Parse((string)activity["from"]);
+                        for (var start = from < since ? since : from; start + length <= day + TimeSpan.Parse((string)activity["till"]) && start + length <= till; start += length)
                         {
                             var utc = start.ToUniversalTime();
                             if (utc > state.Now && state.TrainerFree((long)activity["trainer_id"], utc, utc + length))

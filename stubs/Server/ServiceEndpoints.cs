@@ -35,7 +35,7 @@ namespace Server
                     && (f.TrainerId == null && f.LocationId == null || Offers(state).Any(o => (long)o["service_id"] == (long)s["id"]
                         && (f.TrainerId == null || f.TrainerId == (long)o["trainer_id"]) && (f.LocationId == null || f.LocationId == (long)o["location_id"])))
                     && Api.Matches((string)s["service_title"], f.Fulltext) && (f.Starred != true || state.Starred(c.Me, "Service", (long)s["id"])))
-                    .Select(s => Service(state, c.Me, s)).ToList();
+                    .OrderBy(s => c.Body.UnifiedSorting?.Name == true ? (string)s["service_title"] : null).Select(s => Service(state, c.Me, s)).ToList();
                 return new M.Services.Index.Response { Services = Api.Page(list, c.Body.Limit?.Start, c.Body.Limit?.Count), Count = list.Count };
             });
             api.Get<M.TrainerActivities.Index.Request>("/api/unified/services/trainer_activities/mobile.json", c =>
@@ -69,7 +69,9 @@ namespace Server
             {
                 var f = c.Body.UnifiedFilters ?? new M.ServicePackages.Index.Request.UnifiedFiltersHash();
                 var occurrence = state.Row("occurrences", f.OccurrenceId);
-                var list = state.Rows("service_packages").Where(p => Api.Matches((string)p["name"], f.Fulltext)
+                // The search finds packages by their name or by a service they cover.
+                var list = state.Rows("service_packages").Where(p => (Api.Matches((string)p["name"], f.Fulltext)
+                        || p["service_package_services"].Any(s => Api.Matches((string)s["service"]["service_title"], f.Fulltext)))
                     && (f.OccurrenceId == null || occurrence != null && ClubState.Covers(p, (long)occurrence["service_id"]))
                     && (f.CreditServiceIds == null || f.CreditServiceIds.Any(id => ClubState.Covers(p, id)))
                     && (f.ServiceCategoryId == null || state.Rows("services").Any(s => (long)s["service_category_id"] == f.ServiceCategoryId && ClubState.Covers(p, (long)s["id"])))

@@ -12,7 +12,8 @@ namespace Member.Base.Pages.Services
 {
     /// <summary>
     /// Shows one service (a class type), found by ModelId: its picture, duration, group size and
-    /// description, with a button that opens the timetable filtered to its classes.
+    /// description, with a button that opens the timetable filtered to its classes, or for a
+    /// one-to-one service the trainers' free time slots.
     /// </summary>
     [Provides(typeof(ServicePage))]
     public class ServicePage : AsyncContentPage
@@ -38,13 +39,24 @@ namespace Member.Base.Pages.Services
             DescriptionLabel = new Label { StyleClass = new[] { "ScrollerLabel" }, ClassId = "Description" };
 
             // Model is read when the button is tapped, so it opens the service loaded last. The
-            // button stays hidden until a service has loaded.
+            // button stays hidden until a service has loaded. A one-to-one service (group size 1)
+            // has no classes on the timetable: it opens the free time slots of its trainers.
             ClassesButton = new Button
             {
                 ClassId = "Classes",
                 Text = Localization.Book,
                 IsVisible = false,
-                Command = new PushNavigationCommand<ClubSchedulePage>(Navigation, page => page.Service = Model)
+                Command = new Command(() =>
+                {
+                    if (Model.GroupSize == 1)
+                        new PushNavigationCommand<TimeslotsPage>(Navigation, page => page.Service = new Api.Models.Serialize.Service.Show
+                        {
+                            Id = Model.Id, ServiceTitle = Model.ServiceTitle, GroupSize = Model.GroupSize,
+                            DurationInHours = Model.DurationInHours, DurationInMinutes = Model.DurationInMinutes
+                        }).Execute(null);
+                    else
+                        new PushNavigationCommand<ClubSchedulePage>(Navigation, page => page.Service = Model).Execute(null);
+                })
             };
         }
 
