@@ -414,6 +414,7 @@ namespace Member.Tests
                 LogIn(app, Monday);
                 app.Run("menu");
                 app.Run("tap Trainers");
+                app.Run("tap Personal training");
                 app.WaitFor("Qualifications");
                 app.Run("tap Book");
                 app.WaitFor("- Personal Training");
@@ -452,6 +453,7 @@ namespace Member.Tests
                 LogIn(app, Monday);
                 app.Run("menu");
                 app.Run("tap Trainers");
+                app.Run("tap Personal training");
                 app.WaitFor("Qualifications");
                 app.Run("tap Book");
                 app.WaitFor("- Personal Training");

@@ -47,10 +47,11 @@ namespace Member.Base.Pages.Schedule
         {
             base.SetupControls();
 
+            // The slots come grouped by day, each day under its header.
             ListView.IsGroupingEnabled = true;
-            ListView.GroupHeaderTemplate = new DataTemplate(() => new TextHeader());
+            ListView.GroupHeaderTemplate = new DataTemplate(() => new TextHeader { Height = 25 });
 
-            PeriodView = Resolver.Resolve<PeriodView>();
+            PeriodView = new PeriodView();
             PeriodView.CurrentWeekChanged += OnViewOnOnDateSelected;
             PeriodView.TodayClicked += OnPeriodViewOnOnTodayClick;
         }
