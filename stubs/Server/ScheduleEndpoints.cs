@@ -106,7 +106,7 @@ namespace Server
                     : start <= state.Now || local.TimeOfDay < TimeSpan.Parse((string)activity["from"]) || (local + length).Date != local.Date
                         || (local + length).TimeOfDay > TimeSpan.Parse((string)activity["till"]) ? Reply.Error("since", ErrorType.WorkingHoursViolation)
                     : !state.TrainerFree((long)activity["trainer_id"], start, start + length) ? Reply.Error("since", ErrorType.SpareScheduleViolation)
-                    : state.Credit((long)client["id"], (long)activity["service_id"]) == null ? Reply.Error("client_ids", UsedUp(state, (long)client["id"], (long)activity["service_id"]) ? ErrorType.SubscriptionLimit : ErrorType.NotEnoughCredits)
+                    : state.Credit((long)client["id"], (long)activity["service_id"]) == null ? Reply.Error("client_ids", Subscribed(state, (long)client["id"], (long)activity["service_id"]) ? ErrorType.SubscriptionLimit : ErrorType.NotEnoughCredits)
                     : null;
                 var answer = new M.Appointments.Create.Response { Appointment = new M.Appointments.Create.Response.AppointmentHash { Errors = new List<Brasalia.Core.Api.Models.Serialize.Error.Index>() } };
                 if (error != null)
@@ -226,12 +226,13 @@ namespace Server
         }
 
         /// <summary>
-        /// The client holds a package for the service, but none with a credit left.
+        /// The client holds a subscription for the service (which has no booking left, as no
+        /// package has a credit for it).
         /// </summary>
-        private static bool UsedUp(ClubState state, long clientId, long serviceId)
+        private static bool Subscribed(ClubState state, long clientId, long serviceId)
         {
             return state.Rows("client_service_packages").Any(p => (long)p["client_id"] == clientId
-                && ClubState.Covers(state.Row("service_packages", (long)p["service_package_id"]), serviceId));
+                && state.Row("service_packages", (long)p["service_package_id"]) is JObject sold && (bool?)sold["subscribable"] == true && ClubState.Covers(sold, serviceId));
         }
 
         /// <summary>

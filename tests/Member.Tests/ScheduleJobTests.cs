@@ -415,6 +415,7 @@ namespace Member.Tests
                 app.Run("menu");
                 app.Run("tap Trainers");
                 app.Run("tap Personal training");
+                app.Run("tap Sara Jansen");
                 app.WaitFor("Qualifications");
                 app.Run("tap Book");
                 app.WaitFor("- Personal Training");
@@ -443,17 +444,21 @@ namespace Member.Tests
         }
 
         [Fact]
-        public void AUsedUpPackageLeadsToTheTrainersPackagesAndAServicesSlotsMergeWhenTheyTouch()
+        public void AUsedUpSubscriptionLeadsToTheTrainersPackagesAndAServicesSlotsMergeWhenTheyTouch()
         {
             using (var app = new RunningApp())
             {
                 var state = app.Server.State;
                 lock (state)
-                    state.Grant(state.Add("client_service_packages", new JObject { ["client_id"] = 1, ["service_package_id"] = 3, ["assigned_at"] = DateTime.UtcNow, ["used_credits"] = 1 }));
+                {
+                    var monthly = state.Add("service_packages", JObject.Parse("{ 'name': 'PT Monthly', 'subscribable': true, 'credits': 1, 'expires_in': 30, 'service_package_services': [ { 'service': { 'id': 4 } } ] }"));
+                    state.Grant(state.Add("client_service_packages", new JObject { ["client_id"] = 1, ["service_package_id"] = monthly["id"], ["assigned_at"] = DateTime.UtcNow, ["used_credits"] = 1 }));
+                }
                 LogIn(app, Monday);
                 app.Run("menu");
                 app.Run("tap Trainers");
                 app.Run("tap Personal training");
+                app.Run("tap Sara Jansen");
                 app.WaitFor("Qualifications");
                 app.Run("tap Book");
                 app.WaitFor("- Personal Training");
