@@ -518,17 +518,19 @@ namespace Member.Base
 
         public Money GetCorrectPrice(Member.Base.Api.Models.Serialize.ServicePackage.Index servicePackage)
         {
-            // Starts from the custom price, with amount 0 and a null currency when there is none.
+            // Starts from the custom price, else the list price; amount 0 and a null currency when
+            // there is neither.
+            var price = servicePackage.CustomPrice ?? servicePackage.Price;
             var result = new Money
             {
-                Amount = servicePackage.CustomPrice?.Amount ?? 0,
-                CurrencyCode = servicePackage.CustomPrice?.CurrencyCode
+                Amount = price?.Amount ?? 0,
+                CurrencyCode = price?.CurrencyCode
             };
 
             if (servicePackage.Subscribable && servicePackage.SubscriptionPaymentType == Api.Models.Serialize.ServicePackage.Index.PaymentType.Installment)
             {
                 // Installment subscriptions are priced as the sum of their service prices, for
-                // example 10 + 15 = 25; the currency still comes from the custom price.
+                // example 10 + 15 = 25; the currency still comes from that price.
                 result.Amount = servicePackage.ServicePackageServices.Sum(x => x.Price);
             }
 

@@ -26,7 +26,7 @@ namespace Server
             {
                 Data = JObject.Load(reader);
             }
-            foreach (var name in new[] { "occurrences", "payment_methods", "stars", "stats", "password_resets" })
+            foreach (var name in new[] { "occurrences", "payment_methods", "stars", "stats", "password_resets", "mandates" })
             {
                 Data[name] = new JArray();
             }
@@ -58,6 +58,11 @@ namespace Server
         /// The Stripe stand-in declines until a test's own call sets this.
         /// </summary>
         public bool StripePays { get; set; }
+
+        /// <summary>
+        /// The Spreedly and GoCardless stand-ins answer unpaid until a test's own call sets this.
+        /// </summary>
+        public bool ProvidersPay { get; set; }
 
         public IEnumerable<JObject> Rows(string name) => ((JArray)Data[name]).Cast<JObject>();
 

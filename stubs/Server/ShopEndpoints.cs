@@ -2,10 +2,13 @@
 // subscriptions as orders with their payment choices, paying an order from the wallet, by Stripe
 // or by direct debit (each delivers the order: packages to the client, top-ups into the wallet),
 // the stored card, orders and the money history. It also stands in for the Stripe API the app's
-// card form calls (under /stripe), which declines until a test sets it to pay.
+// card form calls (under /stripe) with its 3-D Secure page, which declines until a test sets it to
+// pay, and for the Spreedly and GoCardless web pages the app opens, which answer unpaid until a
+// test sets the providers to pay.
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Net;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Http;
 using Member.Base.Api.Models;
@@ -40,10 +43,10 @@ namespace Server
                 return ids.Length == 0 ? new Reply(404) : new S.Users.Promocodes.Apply.Response { Discount = promo.As<S.Discount.Show>(), ApplyToIds = ids };
             });
             api.Post<M.Shop.Purchase.Request>("/api/unified/shop/shop/purchase.json", c =>
-                Order(state, c.Me, state.Client(c.Me, c.Body.TargetUserId), c.Body.Purchases, c.Body.Promocode));
+                Order(state, c.Me, state.Client(c.Me, c.Body.TargetUserId), c.Body.Purchases, c.Body.Promocode, false));
             api.Post<M.Shop.Subscribe.Request>("/api/unified/shop/shop/subscribe.json", c =>
                 (bool?)state.Row("service_packages", c.Body.ServicePackageId)?["subscribable"] == true
-                    ? Order(state, c.Me, c.Me, new List<S.Purchase.Form> { new S.Purchase.Form { ProductType = Kind.ServicePackage, ProductId = c.Body.ServicePackageId, Quantity = 1 } }, c.Body.Promocode)
+                    ? Order(state, c.Me, c.Me, new List<S.Purchase.Form> { new S.Purchase.Form { ProductType = Kind.ServicePackage, ProductId = c.Body.ServicePackageId, Quantity = 1 } }, c.Body.Promocode, true)
                     : new Reply(422));
 
             api.Post<WalletCheckout.Request>("/api/unified/shop/payments/wallet/checkout.json", c =>
@@ -73,19 +76,35 @@ namespace Server
                     var error = new S.Error.StripeErrorIndex { On = order == null ? "order_id" : "stripe", Type = order == null ? ErrorType.LocalErrorNotFound : ErrorType.Failed };
                     return new Reply(422, new M.Stripe.Checkout.Response { Errors = new List<S.Error.StripeErrorIndex> { error } });
                 }
+                if ((bool?)card["three_d_secure"] == true)
+                {
+                    // The card's bank asks the member to confirm on its page; confirm pays once done.
+                    order["payment_intent"] = "pi_" + order["id"];
+                    order["authenticated"] = false;
+                    var options = new S.Error.StripeErrorIndex.OptionsHash { PaymentIntentToken = (string)order["payment_intent"], StripeUrl = api.App.Urls.First() + "/stripe/3d_secure/" + order["payment_intent"] };
+                    var error = new S.Error.StripeErrorIndex { On = "stripe", Type = ErrorType.RequiresAction, Options = options };
+                    return new Reply(422, new M.Stripe.Checkout.Response { Errors = new List<S.Error.StripeErrorIndex> { error } });
+                }
                 state.Fulfil(order, "stripe");
                 return new M.Stripe.Checkout.Response { Order = new S.Order.Purchased { Id = (long)order["id"] } };
             });
             api.Post<M.Stripe.Confirm.Request>("/api/unified/shop/payments/stripe/confirm.json", c =>
-                state.Row("orders", c.Body.Stripe?.OrderId) is JObject order && Owns(order, c.MyId) && (string)order["status"] == "paid"
-                    ? new M.Stripe.Confirm.Response { Order = new S.Order.Purchased { Id = (long)order["id"] } }
-                    : new Reply(422, new M.Stripe.Confirm.Response { Errors = new List<Error> { Reply.Error("stripe", ErrorType.Failed) } }));
+            {
+                var order = Payable(state, c.Me, c.Body.Stripe?.OrderId);
+                if (order == null || (string)order["payment_intent"] != c.Body.Stripe.PaymentIntentToken || (bool?)order["authenticated"] != true)
+                {
+                    return new Reply(422, new M.Stripe.Confirm.Response { Errors = new List<Error> { Reply.Error("stripe", ErrorType.Failed) } });
+                }
+                state.Fulfil(order, "stripe");
+                return new M.Stripe.Confirm.Response { Order = new S.Order.Purchased { Id = (long)order["id"] } };
+            });
             api.Post<M.Gocardless.Subscribe.Request>("/api/unified/shop/payments/gocardless/subscribe.json", c =>
             {
                 var order = Payable(state, c.Me, c.Body.Gocardless?.OrderId);
-                if (order == null || !c.Me["gocardless_mandates"].Any(m => (string)m["id"] == c.Body.Gocardless?.MandateId))
+                var mandate = Mandate(state, c.Me, c.Body.Gocardless?.MandateId);
+                if (order == null || mandate == null || !state.ProvidersPay)
                 {
-                    var error = order == null ? Reply.Error("order_id", ErrorType.LocalErrorNotFound) : Reply.Error("mandate_id", ErrorType.Invalid);
+                    var error = order == null ? Reply.Error("order_id", ErrorType.LocalErrorNotFound) : mandate == null ? Reply.Error("mandate_id", ErrorType.Invalid) : Reply.Error("gocardless", ErrorType.Failed);
                     return new Reply(422, new M.Gocardless.Subscribe.Response { Errors = new List<Error> { error } });
                 }
                 state.Fulfil(order, "gocardless");
@@ -139,6 +158,91 @@ namespace Server
                     state.StripePays = on;
                 }
             });
+            api.App.MapGet("/stripe/3d_secure/{token}", (string token) => Html("Confirm your payment",
+                "<button name=\"action\" value=\"complete\">Complete authentication</button><button name=\"action\" value=\"fail\">Fail authentication</button>"));
+            api.App.MapPost("/stripe/3d_secure/{token}", (string token, HttpRequest request) =>
+            {
+                var action = (string)request.Form["action"];
+                lock (state)
+                {
+                    var order = state.Rows("orders").FirstOrDefault(o => (string)o["payment_intent"] == token);
+                    if (order != null)
+                    {
+                        order["authenticated"] = action == "complete";
+                    }
+                }
+                return Results.Redirect("https://hooks.stripe.com/3d_secure/complete/" + token);
+            });
+
+            // The Spreedly express page: card details for the order, then back to the app's scheme
+            // with the status.
+            api.App.MapGet("/api/mobile/spreedly_express/init_flow/{id:long}", (long id, string url_schema) => Html("Pay your order",
+                "<input name=\"card_number\"><input name=\"expiry\"><input name=\"cvc\"><input type=\"hidden\" name=\"url_schema\" value=\"" + WebUtility.HtmlEncode(url_schema)
+                + "\"><button name=\"action\" value=\"pay\">Pay</button><button name=\"action\" value=\"close\">Cancel</button>"));
+            api.App.MapPost("/api/mobile/spreedly_express/init_flow/{id:long}", (long id, HttpRequest request) =>
+            {
+                string status;
+                lock (state)
+                {
+                    var order = state.Row("orders", id);
+                    status = (string)request.Form["action"] == "close" ? "closed"
+                        : (string)order?["status"] == "pending" && !string.IsNullOrWhiteSpace(request.Form["card_number"]) && state.ProvidersPay ? "ok" : "failed";
+                    if (status == "ok")
+                    {
+                        state.Fulfil(order, "spreedly");
+                    }
+                }
+                return Results.Redirect(request.Form["url_schema"] + "://spreedly_express?status=" + status);
+            });
+
+            // The GoCardless redirect flow: bank details make a mandate, which the bridge page hands
+            // to the app; the member who subscribes with it first takes it.
+            api.App.MapGet("/api/external/gocardless/init_redirect_flow", () => Html("Set up a Direct Debit",
+                "<input name=\"account_holder\"><input name=\"iban\"><button>Confirm</button>"));
+            api.App.MapPost("/api/external/gocardless/init_redirect_flow", (HttpRequest request) =>
+            {
+                var iban = ((string)request.Form["iban"] ?? string.Empty).Replace(" ", string.Empty);
+                if (iban.Length < 4 || string.IsNullOrWhiteSpace(request.Form["account_holder"]))
+                {
+                    return Results.BadRequest();
+                }
+                JObject mandate;
+                lock (state)
+                {
+                    mandate = state.Add("mandates", new JObject { ["title"] = "Account ending " + iban.Substring(iban.Length - 4) });
+                    mandate["mandate_id"] = "MD" + ((long)mandate["id"]).ToString("0000");
+                }
+                return Results.Redirect("/home/bridge?bridge_payload=" + Uri.EscapeDataString(new JObject { ["mandate_id"] = mandate["mandate_id"] }.ToString(Newtonsoft.Json.Formatting.None)) + "#success");
+            });
+            // For tests only: nothing in the app or its start calls it.
+            api.App.MapPost("/providers/test/pay", (bool on) =>
+            {
+                lock (state)
+                {
+                    state.ProvidersPay = on;
+                }
+            });
+        }
+
+        private static IResult Html(string title, string form)
+        {
+            return Results.Content($"<html><body><h1>{title}</h1><form method=\"post\">{form}</form></body></html>", "text/html");
+        }
+
+        /// <summary>
+        /// One of the member's mandates, or a new one from the redirect flow, which becomes theirs.
+        /// </summary>
+        private static JToken Mandate(ClubState state, JObject me, string id)
+        {
+            var mine = me["gocardless_mandates"].FirstOrDefault(m => (string)m["id"] == id);
+            var made = state.Rows("mandates").FirstOrDefault(m => (string)m["mandate_id"] == id && m["user_id"] == null);
+            if (mine == null && made != null)
+            {
+                made["user_id"] = me["id"];
+                mine = new JObject { ["id"] = id, ["title"] = made["title"] };
+                ((JArray)me["gocardless_mandates"]).Add(mine);
+            }
+            return mine;
         }
 
         private static bool Owns(JObject order, long memberId) => (long)order["user_id"] == memberId || (long?)order["payer_id"] == memberId;
@@ -159,11 +263,11 @@ namespace Server
         }
 
         /// <summary>
-        /// Prices the purchases (less the promo code) into a pending order and offers the ways to
-        /// pay it: Stripe, the wallet when it holds enough (not for top-ups), direct debit when the
-        /// member has a mandate.
+        /// Prices the purchases (less the promo code) into a pending order and offers the club's
+        /// ways to pay it: cards always, the wallet when it holds enough (not for top-ups), direct
+        /// debit for subscriptions.
         /// </summary>
-        private static object Order(ClubState state, JObject me, JObject client, List<S.Purchase.Form> purchases, string promocode)
+        private static object Order(ClubState state, JObject me, JObject client, List<S.Purchase.Form> purchases, string promocode, bool subscription)
         {
             var promo = Promo(state, promocode);
             var lines = new JArray();
@@ -198,12 +302,11 @@ namespace Server
                 ["total"] = total, ["currency_code"] = currency, ["lines"] = lines
             });
             var walletPays = !lines.Any(l => (string)l["product_type"] == "TopupProduct") && (bool)me["wallet_enabled"] && (long)me["wallet_balance"]["amount"] >= total;
-            var layouts = new List<PaymentLayout>
+            var layouts = state.Rows("payment_providers").Select(p => p.As<PaymentLayout>()).ToList();
+            foreach (var layout in layouts)
             {
-                new PaymentLayout { Flow = PaymentFlow.Stripe, PaymentProvider = PaymentProvider.Stripe, Valid = true },
-                new PaymentLayout { Flow = PaymentFlow.Api, PaymentProvider = PaymentProvider.Wallet, Valid = walletPays },
-                new PaymentLayout { Flow = PaymentFlow.Gocardless, PaymentProvider = PaymentProvider.Gocardless, Valid = me["gocardless_mandates"].Any() }
-            };
+                layout.Valid = layout.PaymentProvider == PaymentProvider.Wallet ? walletPays : layout.PaymentProvider != PaymentProvider.Gocardless || subscription;
+            }
             return new M.Shop.Purchase.Response { PaymentIntent = new PaymentIntent { OrderId = (long)order["id"], Flow = PaymentFlow.Stripe, PaymentLayouts = layouts } };
         }
 
@@ -211,7 +314,8 @@ namespace Server
         {
             var brand = number.StartsWith("4") ? "Visa" : number.StartsWith("5") ? "Mastercard" : number.StartsWith("3") ? "Amex" : "Card";
             var last4 = number.Length > 4 ? number.Substring(number.Length - 4) : number;
-            var method = state.Add("payment_methods", new JObject { ["title"] = brand + " " + last4 });
+            // Stripe's test card that asks for 3-D Secure.
+            var method = state.Add("payment_methods", new JObject { ["title"] = brand + " " + last4, ["three_d_secure"] = number == "4000002760003184" });
             method["token"] = "pm_" + method["id"];
             return new JObject
             {

@@ -159,13 +159,28 @@ namespace Server
             api.Get<JObject>("/api/unified/users/wallets.json", c =>
             {
                 var balance = c.Me["wallet_balance"].As<Money>();
+                var settings = state.Data["settings"]["wallet_settings"];
                 var wallet = new S.Wallet.Index
                 {
-                    Id = c.MyId, UserId = c.MyId, Name = (string)state.Data["settings"]["wallet_settings"]["wallet_name"],
-                    Amount = balance.Amount / 100f, WalletBalance = balance, Disabled = !(bool)c.Me["wallet_enabled"]
+                    Id = c.MyId, UserId = c.MyId, Name = (string)settings["wallet_name"],
+                    Amount = balance.Amount, WalletBalance = balance, Disabled = (bool?)c.Me["wallet_disabled"] ?? false,
+                    IsAmountExpirable = (int)settings["wallet_balance_expiry_after"] > 0, ExpiresAt = WalletExpiry(state, c.MyId, settings)
                 };
                 return new S.Users.Wallets.Response { Wallets = new List<S.Wallet.Index> { wallet } };
             });
+        }
+
+        /// <summary>
+        /// The balance lapses the set time after the last top-up; none before the first.
+        /// </summary>
+        private static DateTime? WalletExpiry(ClubState state, long memberId, JToken settings)
+        {
+            var last = state.Rows("orders").Where(o => (long)o["user_id"] == memberId && (string)o["status"] == "paid" && o["lines"].Any(l => (string)l["product_type"] == "TopupProduct"))
+                .Select(o => (DateTime?)o["paid_at"]).Max();
+            var after = (int)settings["wallet_balance_expiry_after"];
+            var unit = (string)settings["wallet_balance_expiry_after_unit"];
+            return last == null || after <= 0 ? null : unit == "days" ? last.Value.AddDays(after) : unit == "weeks" ? last.Value.AddDays(7 * after)
+                : unit == "years" ? last.Value.AddYears(after) : last.Value.AddMonths(after);
         }
 
         private static JObject ByEmail(ClubState state, string email)

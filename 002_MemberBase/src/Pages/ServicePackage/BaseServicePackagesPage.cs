@@ -42,12 +42,13 @@ namespace Member.Base.Pages.ServicePackage
     public override void UpdateView()
     {
       Title = RuntimeSettings.ServiceCategories.Current?.NameInMemberApp ?? Localization.ServicePackagesPage.Title;
-      SearchBar.Placeholder = Localization.ServicePackagesPage.SearchPlaceholder;
       MainTitle = Title;
-      // Clearing items before the base update avoids showing packages under a top-up title or the
-      // other way round.
-      ListView.ItemsSource = null;
+      // The base update builds the page the first time, so the search bar and list exist after
+      // it. Clearing items before the new load ends avoids showing packages under a top-up title
+      // or the other way round.
       base.UpdateView();
+      SearchBar.Placeholder = Localization.ServicePackagesPage.SearchPlaceholder;
+      ListView.ItemsSource = null;
     }
 
     protected override async Task OnItemTapped(object item)
@@ -74,10 +75,10 @@ namespace Member.Base.Pages.ServicePackage
           // of proceeding.
           if (_wallet.Amount - price.Amount < 0f)
           {
-            // The confirm button carries the second label, so a true result switches the list to
+            // The accept button carries the confirm label, so a true result switches the list to
             // top-ups.
             if (await DisplayAlert(Localization.ServicePackagesPage.NoBalanceAlert.Title, Localization.ServicePackagesPage.NoBalanceAlert.Text,
-              Localization.ServicePackagesPage.NoBalanceAlert.CancelButton, Localization.ServicePackagesPage.NoBalanceAlert.ConfirmButton))
+              Localization.ServicePackagesPage.NoBalanceAlert.ConfirmButton, Localization.ServicePackagesPage.NoBalanceAlert.CancelButton))
             {
               IsTopups = true;
               UpdateView();
