@@ -192,7 +192,7 @@ namespace Server
                         state.Fulfil(order, "spreedly");
                     }
                 }
-                return Results.Redirect(request.Form["url_schema"] + "://spreedly_express?status=" + status);
+                return Results.Redirect(request.Form["url_schema"] + "://payment/spreedly_express?status=" + status);
             });
 
             // The GoCardless redirect flow: bank details make a mandate, which the bridge page hands
