@@ -17,28 +17,27 @@ namespace Member.Tests
     public class ShopJobTests
     {
         [Fact]
-        public void ShopListsACategorysPackagesAndAHeldPackageOpensMyMemberships()
+        public void ShopListsPackagesFromHomeOrByCategoryAndAHeldPackageOpensMyMemberships()
         {
-            using (var app = SignIn("anna@garlezo.test", "anna-pass-1"))
+            var button = new JObject { ["button"] = "right_button", ["section"] = "products", ["title"] = "All memberships" };
+            using (var app = SignIn("anna@garlezo.test", "anna-pass-1", state => state.Data["mobile_application"]["buttons"][1] = button))
             {
+                app.Run("tap All memberships");
+                app.WaitFor("- PT Session");
+                app.Run("tap Monthly Unlimited");
+                var screen = app.WaitFor("<Subscribe>");
+                Assert.Contains("Valid for: 30 day(s)", screen);
+                Assert.Contains("€49.00", screen);
+                app.Run("back");
+                app.Run("tap 10 Class Pass");
+                Assert.Contains("8/10", app.WaitFor("- 10 Class Pass"));
+                Assert.Contains("== My memberships ==", app.Run("screen"));
+
                 app.Run("menu");
                 app.Run("tap Memberships");
                 app.Run("tap Personal training");
-                var screen = app.WaitFor("- PT Session");
+                screen = app.WaitFor("- PT Session");
                 Assert.DoesNotContain("10 Class Pass", screen);
-
-                app.Run("menu");
-                app.Run("tap Class passes");
-                app.WaitFor("- Monthly Unlimited");
-                app.Run("tap Monthly Unlimited");
-                screen = app.WaitFor("<Subscribe>");
-                Assert.Contains("Valid for: 30 day(s)", screen);
-                Assert.Contains("€49.00", screen);
-
-                app.Run("back");
-                app.Run("tap 10 Class Pass");
-                screen = app.WaitFor("== My memberships ==");
-                Assert.Contains("8/10", app.WaitFor("- 10 Class Pass"));
             }
         }
 
@@ -259,9 +258,10 @@ namespace Member.Tests
             }
         }
 
-        internal static RunningApp SignIn(string email, string password)
+        internal static RunningApp SignIn(string email, string password, Action<Server.ClubState> arrange = null)
         {
             var app = new RunningApp();
+            arrange?.Invoke(app.Server.State);
             app.WaitFor("<Get started>");
             app.Run("tap Get started");
             app.Run($"type LoginEntryId {email}");
