@@ -26,7 +26,7 @@ namespace Server
             {
                 Data = JObject.Load(reader);
             }
-            foreach (var name in new[] { "occurrences", "payment_methods", "stars", "stats", "password_resets", "mandates" })
+            foreach (var name in new[] { "occurrences", "payment_methods", "stars", "stats", "password_resets", "uploads", "mandates" })
             {
                 Data[name] = new JArray();
             }

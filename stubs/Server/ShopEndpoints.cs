@@ -8,7 +8,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Net;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Http;
 using Member.Base.Api.Models;
@@ -174,12 +173,11 @@ namespace Server
                 return Results.Redirect("https://hooks.stripe.com/3d_secure/complete/" + token);
             });
 
-            // The Spreedly express page: card details for the order, then back to the app's scheme
-            // with the status.
-            api.App.MapGet("/api/mobile/spreedly_express/init_flow/{id:long}", (long id, string url_schema) => Html("Pay your order",
-                "<input name=\"card_number\"><input name=\"expiry\"><input name=\"cvc\"><input type=\"hidden\" name=\"url_schema\" value=\"" + WebUtility.HtmlEncode(url_schema)
-                + "\"><button name=\"action\" value=\"pay\">Pay</button><button name=\"action\" value=\"close\">Cancel</button>"));
-            api.App.MapPost("/api/mobile/spreedly_express/init_flow/{id:long}", (long id, HttpRequest request) =>
+            // The Spreedly express page: card details for the order, sent back to the page's own
+            // address, then back to the app's scheme with the status.
+            api.App.MapGet("/api/mobile/spreedly_express/init_flow/{id:long}", (long id) => Html("Pay your order",
+                "<input name=\"card_number\"><input name=\"expiry\"><input name=\"cvc\"><button name=\"action\" value=\"pay\">Pay</button><button name=\"action\" value=\"close\">Cancel</button>"));
+            api.App.MapPost("/api/mobile/spreedly_express/init_flow/{id:long}", (long id, string url_schema, HttpRequest request) =>
             {
                 string status;
                 lock (state)
@@ -192,7 +190,7 @@ namespace Server
                         state.Fulfil(order, "spreedly");
                     }
                 }
-                return Results.Redirect(request.Form["url_schema"] + "://payment/spreedly_express?status=" + status);
+                return Results.Redirect(url_schema + "://payment/spreedly_express?status=" + status);
             });
 
             // The GoCardless redirect flow: bank details make a mandate, which the bridge page hands

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Net.Http;
 using System.Text.RegularExpressions;
+using System.Threading;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
@@ -24,14 +25,17 @@ namespace Member.Tests
             {
                 app.Run("tap All memberships");
                 app.WaitFor("- PT Session");
+                app.Run("tap 10 Class Pass");
+                Assert.Contains("8/10", app.WaitFor("- 10 Class Pass"));
+                Assert.Contains("== My memberships ==", app.Run("screen"));
+                app.Run("back");
+
+                app.Run("type Search memberships monthly");
+                Assert.True(SpinWait.SpinUntil(() => !app.Run("screen").Contains("- PT Session"), 10000));
                 app.Run("tap Monthly Unlimited");
                 var screen = app.WaitFor("<Subscribe>");
                 Assert.Contains("Valid for: 30 day(s)", screen);
                 Assert.Contains("€49.00", screen);
-                app.Run("back");
-                app.Run("tap 10 Class Pass");
-                Assert.Contains("8/10", app.WaitFor("- 10 Class Pass"));
-                Assert.Contains("== My memberships ==", app.Run("screen"));
 
                 app.Run("menu");
                 app.Run("tap Memberships");
@@ -173,7 +177,7 @@ namespace Member.Tests
                 app.Run("tap Top-up 50 plus 5 bonus");
                 app.Run("tap Buy");
                 app.Run("tap Pay by card (Globalpayments)");
-                FinishWebFlow(app, "card_number=4111111111111111&action=pay&url_schema=garlezo");
+                FinishWebFlow(app, "card_number=4111111111111111&action=pay");
                 app.WaitFor("[alert] Payment failed");
                 Assert.Equal(4000, (long)app.Server.State.Row("members", 1)["wallet_balance"]["amount"]);
             }
