@@ -149,14 +149,6 @@ namespace Server
                 context.Response.ContentType = "application/json";
                 await context.Response.WriteAsync(answer.ToString());
             }));
-            // For tests only: nothing in the app or its start calls it.
-            api.App.MapPost("/stripe/test/pay", (bool on) =>
-            {
-                lock (state)
-                {
-                    state.StripePays = on;
-                }
-            });
             api.App.MapGet("/stripe/3d_secure/{token}", (string token) => Html("Confirm your payment",
                 "<button name=\"action\" value=\"complete\">Complete authentication</button><button name=\"action\" value=\"fail\">Fail authentication</button>"));
             api.App.MapPost("/stripe/3d_secure/{token}", (string token, HttpRequest request) =>
@@ -211,14 +203,6 @@ namespace Server
                     mandate["mandate_id"] = "MD" + ((long)mandate["id"]).ToString("0000");
                 }
                 return Results.Redirect("/home/bridge?bridge_payload=" + Uri.EscapeDataString(new JObject { ["mandate_id"] = mandate["mandate_id"] }.ToString(Newtonsoft.Json.Formatting.None)) + "#success");
-            });
-            // For tests only: nothing in the app or its start calls it.
-            api.App.MapPost("/providers/test/pay", (bool on) =>
-            {
-                lock (state)
-                {
-                    state.ProvidersPay = on;
-                }
             });
         }
 

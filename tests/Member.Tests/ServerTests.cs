@@ -162,7 +162,7 @@ namespace Member.Tests
             StripeConfiguration.StripeClient = new StripeClient(StripeConfiguration.ApiKey, null, null, _server.Url + "/stripe");
             Assert.Equal("card_declined", (await Assert.ThrowsAsync<StripeException>(() => stripe.CreatePaymentMethodToken("4242424242424242", 12, 2030, 123))).StripeError.Code);
 
-            await new HttpClient().PostAsync(_server.Url + "/stripe/test/pay?on=true", null);
+            _server.State.StripePays = true;
             var token = await stripe.CreatePaymentMethodToken("4242424242424242", 12, 2030, 123);
             var purchase = new M.Shop.Purchase.Request { Purchases = new List<Purchase> { new Purchase { ProductType = Purchase.ProductTypeEnum.ServicePackage, ProductId = 3, Quantity = 1 } } };
             var order = (await new ShopController().PurchaseAsync(purchase)).PaymentIntent.OrderId;
