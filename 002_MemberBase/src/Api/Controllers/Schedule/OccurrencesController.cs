@@ -75,37 +75,28 @@ namespace Member.Base.Api.Controllers.Schedule
             {
                 case Action.Join:
                 case Action.Precheck:
-                    var join = await ServiceClient.SendAsync<Models.Occurrences.Join.Request, Models.Occurrences.Join.Response>(path, HttpMethod.Post,
-                        new Models.Occurrences.Join.Request { ClientId = clientId, RoomMapSpotId = (occurrence as Form)?.RoomMapSpotId });
-                    return Result(join, join.Occurrence);
+                    return await PostActionAsync(path, new Models.Occurrences.Join.Request { ClientId = clientId, RoomMapSpotId = (occurrence as Form)?.RoomMapSpotId },
+                        (Models.Occurrences.Join.Response r) => r.Occurrence);
                 case Action.Cancel:
-                    var cancel = await ServiceClient.SendAsync<Models.Occurrences.Cancel.Request, Models.Occurrences.Cancel.Response>(path, HttpMethod.Post,
-                        new Models.Occurrences.Cancel.Request { ClientId = clientId });
-                    return Result(cancel, cancel.Occurrence);
+                    return await PostActionAsync(path, new Models.Occurrences.Cancel.Request { ClientId = clientId }, (Models.Occurrences.Cancel.Response r) => r.Occurrence);
                 case Action.LateCancel:
-                    var lateCancel = await ServiceClient.SendAsync<Models.Occurrences.LateCancel.Request, Models.Occurrences.LateCancel.Response>(path, HttpMethod.Post,
-                        new Models.Occurrences.LateCancel.Request { ClientId = clientId });
-                    return Result(lateCancel, lateCancel.Occurrence);
+                    return await PostActionAsync(path, new Models.Occurrences.LateCancel.Request { ClientId = clientId }, (Models.Occurrences.LateCancel.Response r) => r.Occurrence);
                 case Action.Leave:
-                    var leave = await ServiceClient.SendAsync<Models.Occurrences.Leave.Request, Models.Occurrences.Leave.Response>(path, HttpMethod.Post,
-                        new Models.Occurrences.Leave.Request { ClientId = clientId });
-                    return Result(leave, leave.Occurrence);
+                    return await PostActionAsync(path, new Models.Occurrences.Leave.Request { ClientId = clientId }, (Models.Occurrences.Leave.Response r) => r.Occurrence);
                 case Action.Decline:
-                    var decline = await ServiceClient.SendAsync<Models.Occurrences.Decline.Request, Models.Occurrences.Decline.Response>(path, HttpMethod.Post,
-                        new Models.Occurrences.Decline.Request { ClientId = clientId });
-                    return Result(decline, decline.Occurrence);
+                    return await PostActionAsync(path, new Models.Occurrences.Decline.Request { ClientId = clientId }, (Models.Occurrences.Decline.Response r) => r.Occurrence);
                 case Action.Wait:
-                    var wait = await ServiceClient.SendAsync<Models.Occurrences.Wait.Request, Models.Occurrences.Wait.Response>(path, HttpMethod.Post,
-                        new Models.Occurrences.Wait.Request { ClientId = clientId });
-                    return Result(wait, wait.Occurrence);
+                    return await PostActionAsync(path, new Models.Occurrences.Wait.Request { ClientId = clientId }, (Models.Occurrences.Wait.Response r) => r.Occurrence);
                 default:
                     return new ActionResponse();
             }
         }
 
-        private static ActionResponse Result(ResponseMessage response, Form occurrence)
+        private async Task<ActionResponse> PostActionAsync<TRequest, TResponse>(string path, TRequest request, System.Func<TResponse, Form> occurrence)
+            where TResponse : ResponseMessage, new()
         {
-            return new ActionResponse { Success = response.IsSuccessStatusCode, Result = occurrence };
+            var response = await ServiceClient.SendAsync<TRequest, TResponse>(path, HttpMethod.Post, request);
+            return new ActionResponse { Success = response.IsSuccessStatusCode, Result = occurrence(response) };
         }
     }
 }
