@@ -13,20 +13,35 @@ namespace Member.Base.Pages.Trainers
 
         protected override void SetupLayout()
         {
-            RelativeLayout layout = new RelativeLayout();
-
             StackLayout infoSection = GetInfoSection();
             // Index 1 puts the separator after the first child of the info section.
             infoSection.Children.Insert(1, new ContentView {StyleClass = new[] {"Separator"}, ClassId = "Separator", StyleId = "Separator"});
             BiographyTitleLabel.Text = $"\n{BiographyTitleLabel.Text}\n";
             QualificationsTitleLabel.Text = $"\n{QualificationsTitleLabel.Text}\n";
 
+            ButtonsLayout = new LoadingStackLayout {StyleClass = new[] {"ProgressiveBottomStackLayout"}, ClassId = "ProgressiveBottomLayout"};
+            ButtonsLayout.Children.Add(BookButton);
+            // Hiding the bar keeps its 80-high space reserved, so the info section does not grow.
+            if (!IsBookButtonEnabled)
+                ButtonsLayout.IsVisible = false;
+
+            Content = ProgressiveLayout(CoverImage, ProfileImage, infoSection, ButtonsLayout);
+        }
+
+        /// <summary>
+        /// The progressive trainer layout: the cover in a 16:9 slot with the portrait on its lower
+        /// edge, the info section scrolling below them and the buttons in an 80-high bottom bar.
+        /// </summary>
+        internal static RelativeLayout ProgressiveLayout(Views.PickImageControl coverImage, Views.PickImageControl profileImage, StackLayout infoSection, View buttonsLayout)
+        {
+            RelativeLayout layout = new RelativeLayout();
+
             // The photo is removed so it is not drawn inside the cover view, which is laid out
             // again here.
-            CoverImage.Children.Remove(CoverImage.PhotoImage);
+            coverImage.Children.Remove(coverImage.PhotoImage);
             layout.Children.Add
             (
-                CoverImage,
+                coverImage,
                 xConstraint: Constraint.Constant(0),
                 yConstraint: Constraint.Constant(0),
                 widthConstraint: Constraint.RelativeToParent(p => p.Width),
@@ -48,31 +63,26 @@ namespace Member.Base.Pages.Trainers
             // 120 on a 360 wide phone.
             Func<RelativeLayout, double> profileImageSizeGetter = p => p.Width / delimiter;
 
-            ProfileImage.Children.Remove(ProfileImage.PhotoImage);
+            profileImage.Children.Remove(profileImage.PhotoImage);
             layout.Children.Add
             (
-                view: ProfileImage,
+                view: profileImage,
                 xConstraint: Constraint.RelativeToParent(p => (p.Width - profileImageSizeGetter(p)) / 2),
                 yConstraint: Constraint.RelativeToParent(p => p.Width / 16 * 9 - profileImageSizeGetter(p) / 2),
                 widthConstraint: Constraint.RelativeToParent(profileImageSizeGetter),
                 heightConstraint: Constraint.RelativeToParent(profileImageSizeGetter)
             );
 
-            ButtonsLayout = new LoadingStackLayout {StyleClass = new[] {"ProgressiveBottomStackLayout"}, ClassId = "ProgressiveBottomLayout"};
-            ButtonsLayout.Children.Add(BookButton);
             layout.Children.Add
             (
-                ButtonsLayout,
+                buttonsLayout,
                 xConstraint: Constraint.Constant(0),
                 yConstraint: Constraint.RelativeToParent(p => p.Height - bottomLayoutHeight),
                 widthConstraint: Constraint.RelativeToParent(p => p.Width),
                 heightConstraint: Constraint.Constant(bottomLayoutHeight)
             );
-            // Hiding the bar keeps its 80-high space reserved, so the info section does not grow.
-            if (!IsBookButtonEnabled)
-                ButtonsLayout.IsVisible = false;
 
-            Content = layout;
+            return layout;
         }
 
         public override void UpdateView()
