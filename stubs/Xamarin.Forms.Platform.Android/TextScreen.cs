@@ -483,8 +483,7 @@ namespace Xamarin.Forms.Platform.Android
                 return TapDialog(dialog, target, null);
 
             var node = _nodes.FirstOrDefault(n => n.Tap != null && n.Element.AutomationId == target)
-                       ?? _nodes.FirstOrDefault(n => n.Tap != null && Matches(n.Text, target))
-                       ?? _nodes.FirstOrDefault(n => n.Tap != null && n.Text.Contains(target, StringComparison.OrdinalIgnoreCase));
+                       ?? NodeFor(target, n => n.Tap != null);
             if (node == null)
                 return $"nothing to tap: {target}";
 
@@ -498,8 +497,7 @@ namespace Xamarin.Forms.Platform.Android
         /// </summary>
         public string Swipe(string target)
         {
-            var node = _nodes.FirstOrDefault(n => Matches(n.Text, target))
-                       ?? _nodes.FirstOrDefault(n => n.Text.Contains(target, StringComparison.OrdinalIgnoreCase));
+            var node = NodeFor(target, n => true);
             for (var e = node?.Element; e != null && !(e is Page); e = e.Parent)
             {
                 var swipe = (e as View)?.GestureRecognizers.OfType<SwipeGestureRecognizer>().FirstOrDefault(g => g.Direction.HasFlag(SwipeDirection.Left));
@@ -510,6 +508,15 @@ namespace Xamarin.Forms.Platform.Android
                 }
             }
             return $"nothing to swipe: {target}";
+        }
+
+        /// <summary>
+        /// The first node of those taken whose text is the target, else the first whose text holds it.
+        /// </summary>
+        private Node NodeFor(string target, Func<Node, bool> taken)
+        {
+            return _nodes.FirstOrDefault(n => taken(n) && Matches(n.Text, target))
+                   ?? _nodes.FirstOrDefault(n => taken(n) && n.Text.Contains(target, StringComparison.OrdinalIgnoreCase));
         }
 
         private static bool Matches(string text, string target)
