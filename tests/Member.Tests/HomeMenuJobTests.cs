@@ -50,6 +50,8 @@ namespace Member.Tests
                 Assert.Contains("<Remove image>", app.Run("tap ProfileImageId"));
                 app.Run("tap Cancel");
                 Assert.Contains("== Timetable ==", app.Run("tap Timetable"));
+                app.Run("back");
+                Assert.Contains("== Classes ==", app.Run("tap Classes"));
             }
         }
 
@@ -108,7 +110,7 @@ namespace Member.Tests
 
                 Assert.DoesNotContain("ToolbarLayoutScanElement", screen);
                 Assert.Contains("<Timetable>", screen);
-                Assert.DoesNotContain("<My bookings>", screen);
+                Assert.DoesNotContain("<Classes>", screen);
             }
         }
 
@@ -299,7 +301,7 @@ namespace Member.Tests
             }
         }
 
-        private static string SignIn(RunningApp app, string account, string shown)
+        internal static string SignIn(RunningApp app, string account, string shown)
         {
             var parts = account.Split(' ');
             app.WaitFor("<Get started>");

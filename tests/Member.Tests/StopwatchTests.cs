@@ -9,11 +9,36 @@ using Stopwatch = Member.Base.Stopwatch.Stopwatch;
 namespace Member.Tests
 {
     /// <summary>
-    /// The stopwatch's laps and totals, on the app's clock moved by the test.
+    /// The stopwatch page with its countdown, and the laps and totals on the app's clock moved by
+    /// the test.
     /// </summary>
     [Collection("App")]
     public class StopwatchTests
     {
+        [Fact]
+        public void CountdownThenLapStopAndResetToAFreshStart()
+        {
+            using (var app = new RunningApp())
+            {
+                HomeMenuJobTests.SignIn(app, "anna@garlezo.test anna-pass-1", "Welcome");
+                app.Run("menu");
+                app.Run("tap My development");
+                app.Run("tap Stopwatch");
+                Assert.Contains("[x] Countdown", app.Run("tap Countdown"));
+
+                var screen = app.Run("tap Start");
+                Assert.Contains("<Stop>", screen);
+                Assert.DoesNotContain("<Lap>", screen);
+                app.WaitFor("<Lap>", 10);
+                Assert.Contains("Lap 1: ", app.Run("tap Lap"));
+                app.Run("tap Stop");
+
+                screen = app.Run("tap Reset");
+                Assert.Contains("[x] Countdown\n<Start>", screen);
+                Assert.DoesNotContain("Lap 1", screen);
+            }
+        }
+
         [Fact]
         public void LapsAndTotalLeaveOutTheTimeTheStopwatchWasStopped()
         {

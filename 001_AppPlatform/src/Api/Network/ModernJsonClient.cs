@@ -122,16 +122,16 @@ namespace App.Platform.Api.Network
                 result.Headers = httpResponse.Headers;
                 result.HttpStatusCode = httpResponse.StatusCode;
 
-                // Only 200 counts as OK; other success codes such as 201 or 204 are reported as
-                // Error.
+                // Only 200 counts as Completed; other success codes such as 201 or 204 are reported
+                // as Failed.
                 result.StatusCode = result.HttpStatusCode == HttpStatusCode.OK ? StatusCode.Completed : StatusCode.Failed;
                 return result;
             }
             catch (Exception ex)
             {
                 Resolver.Resolve<ILoggingServiceProvider>().Debug(BaseUri.OriginalString + path, ex, response);
-                // Any failure, including bad JSON or cancellation, becomes ServiceUnavailable
-                // instead of an exception.
+                // Any failure, including bad JSON or cancellation, becomes ServerError instead of an
+                // exception.
                 return new TResultMessage { StatusCode = StatusCode.ServerError };
             }
         }

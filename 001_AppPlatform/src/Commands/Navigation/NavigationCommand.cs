@@ -30,7 +30,6 @@ namespace App.Platform.Commands.Navigation {
         public event EventHandler CanExecuteChanged = (a,b) => {};
 
         /// <summary>
-        /// forward pushes the page onto the stack; otherwise it takes the place of the top page.
         /// showLoading marks the page navigated from as busy until the new page is shown.
         /// </summary>
         public NavigationCommand(INavigation navigation, TPage page = null, bool animated = true, bool forward = true, bool showLoading = false) {
@@ -72,15 +71,7 @@ namespace App.Platform.Commands.Navigation {
             this.page.SetIntent(intent);
 
             // async void: exceptions from the push cannot be awaited by the caller.
-            if (forward || current == null)
-            {
-                await NavigationHelper.PushWithActionAsync(navigation, this.page, animated);
-            }
-            else
-            {
-                navigation.InsertPageBefore(this.page, current);
-                await navigation.PopAsync(false);
-            }
+            await NavigationHelper.PushWithActionAsync(navigation, this.page, animated);
 
             if (showLoading && current != null)
                 current.IsBusy = false;

@@ -42,13 +42,12 @@ namespace Member.Base.Pages.ServicePackage
     public override void UpdateView()
     {
       Title = RuntimeSettings.ServiceCategories.Current?.NameInMemberApp ?? Localization.ServicePackagesPage.Title;
-      MainTitle = Title;
-      // The base update builds the page the first time, so the search bar and list exist after
-      // it. Clearing items before the new load ends avoids showing packages under a top-up title
-      // or the other way round.
-      base.UpdateView();
       SearchBar.Placeholder = Localization.ServicePackagesPage.SearchPlaceholder;
+      MainTitle = Title;
+      // Clearing items before the base update avoids showing packages under a top-up title or the
+      // other way round.
       ListView.ItemsSource = null;
+      base.UpdateView();
     }
 
     protected override async Task OnItemTapped(object item)

@@ -54,7 +54,7 @@ namespace Member.Base.Pages.Services
     {
       Api.Models.Services.Index.Request request = PrepareRequest();
       Api.Models.Services.Index.Response response = await new Api.Controllers.Services.ServicesController().IndexAsync(request);
-      // Any non-Ok status fails the whole page rather than showing an empty list.
+      // Any status other than Completed fails the whole page rather than showing an empty list.
       if (response.StatusCode != Brasalia.Core.Api.StatusCode.Completed)
       {
         OnPageFailed();

@@ -97,7 +97,7 @@ namespace Member.Base.Pages.Services
         }
       };
       Api.Models.TrainerActivities.Index.Response response = await new Api.Controllers.Services.TrainerActivitiesController().IndexAsyncMobile(request);
-      // On a non-Ok status the previous items stay; the page is not marked failed here.
+      // On a status other than Completed the previous items stay; the page is not marked failed here.
       if (response.StatusCode == Brasalia.Core.Api.StatusCode.Completed)
         ItemsSource = response.TrainerActivities.OrderBy(x => x.Service.ServiceTitle).ToList();
     }

@@ -72,7 +72,17 @@ namespace Member.Base.Pages.Stopwatch
             };
             StopButton = new Button { ClassId = "Stop", Text = Localization.StopwatchPage.StopButton, Command = new Command(() => Session.Stop()) };
             LapButton = new Button { ClassId = "Lap", Text = Localization.StopwatchPage.LapButton, Command = new Command(() => Session.Split()) };
-            ResetButton = new Button { ClassId = "Reset", Text = Localization.StopwatchPage.ResetButton, Command = new Command(() => Session.Reset()) };
+            // Reset raises no state change, so the buttons are updated here.
+            ResetButton = new Button
+            {
+                ClassId = "Reset",
+                Text = Localization.StopwatchPage.ResetButton,
+                Command = new Command(() =>
+                {
+                    Session.Reset();
+                    UpdateButtons();
+                })
+            };
         }
 
         protected override void SetupLayout()
@@ -125,8 +135,8 @@ namespace Member.Base.Pages.Stopwatch
         }
 
         /// <summary>
-        /// Running: stop and lap. Stopped: start, and reset once something was timed; the
-        /// countdown can be switched only before a fresh start.
+        /// Running: stop, and lap once timing has begun after the countdown. Stopped: start, and
+        /// reset once something was timed; the countdown can be switched only before a fresh start.
         /// </summary>
         protected virtual void UpdateButtons()
         {
@@ -134,7 +144,7 @@ namespace Member.Base.Pages.Stopwatch
 
             StartButton.IsVisible = !running;
             StopButton.IsVisible = running;
-            LapButton.IsVisible = running;
+            LapButton.IsVisible = running && !Session.IsReseted;
             ResetButton.IsVisible = !running && !Session.IsReseted;
             CountdownLayout.IsVisible = !running && Session.IsReseted;
         }

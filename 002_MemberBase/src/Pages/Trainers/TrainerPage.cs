@@ -180,7 +180,7 @@ namespace Member.Base.Pages.Trainers
 
         protected override async Task LoadPageAsync()
         {
-            // Model stays as it was when the status is not Okay, and OnPageLoaded reads Model.Name
+            // Model stays as it was when the status is not Completed, and OnPageLoaded reads Model.Name
             // without a null check.
             Api.Models.Trainers.Show.Response TrainerResponse = await(new TrainersController()).ShowAsync(ModelId);
             if(TrainerResponse.StatusCode == Brasalia.Core.Api.StatusCode.Completed)
