@@ -1,6 +1,7 @@
 // Stands in for the Android device: starts the app the way Android does (the application named in
-// the manifest, then its launcher activity: OnCreate, OnResume), runs its main thread and passes it
-// a user's commands through the text screen.
+// the manifest, then its launcher activity: OnCreate, OnStart, OnResume), pauses and stops it when
+// its task goes to the background and brings it back on an intent, runs its main thread and passes
+// it a user's commands through the text screen.
 using System;
 using System.IO;
 using System.Linq;
@@ -19,6 +20,7 @@ namespace AndroidHost
         private static readonly XNamespace AndroidNs = "http://schemas.android.com/apk/res/android";
         private readonly Instrumentation _instrumentation = new Instrumentation();
         private TextScreen _textScreen;
+        private bool _stopped;
 
         public AndroidDevice()
         {
@@ -60,6 +62,7 @@ namespace AndroidHost
                 Activity = (Activity)Activator.CreateInstance(FindType((string)launcher.Attribute(AndroidNs + "name")));
                 _textScreen = new TextScreen(Activity);
                 _instrumentation.CallActivityOnCreate(Activity, null);
+                _instrumentation.CallActivityOnStart(Activity);
                 _instrumentation.CallActivityOnResume(Activity);
                 PointStripeAtServer();
             });
@@ -147,7 +150,7 @@ namespace AndroidHost
                         error = _textScreen.Navigate(argument);
                         break;
                     case "intent":
-                        _instrumentation.CallActivityOnNewIntent(Activity, NewIntent(argument));
+                        BringBack(argument == "" ? null : NewIntent(argument));
                         break;
                     case "backdoor":
                         error = Backdoor(argument);
@@ -159,10 +162,40 @@ namespace AndroidHost
                         error = $"unknown command: {command}";
                         break;
                 }
+
+                // As Android does once the task has gone to the background.
+                if (Activity.IsInBackground && !_stopped)
+                {
+                    _stopped = true;
+                    _instrumentation.CallActivityOnPause(Activity);
+                    _instrumentation.CallActivityOnStop(Activity);
+                }
             });
 
             WaitIdle();
             return (error == null ? "" : $"! {error}\n") + Screen;
+        }
+
+        /// <summary>
+        /// A stopped activity comes back to the front as on Android: restart, start, the new
+        /// intent, resume. The launcher's intent (none given) only brings the task back.
+        /// </summary>
+        private void BringBack(Intent intent)
+        {
+            if (_stopped)
+            {
+                _instrumentation.CallActivityOnRestart(Activity);
+                _instrumentation.CallActivityOnStart(Activity);
+            }
+
+            if (intent != null)
+                _instrumentation.CallActivityOnNewIntent(Activity, intent);
+
+            if (_stopped)
+            {
+                _stopped = false;
+                _instrumentation.CallActivityOnResume(Activity);
+            }
         }
 
         /// <summary>

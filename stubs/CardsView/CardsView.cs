@@ -1,4 +1,5 @@
-// Stands in for CardsView's PanCardView.CardsView: shows the current item's card, built from ItemTemplate.
+// Stands in for CardsView's PanCardView.CardsView: shows one item's card, built from ItemTemplate;
+// a swipe to the left brings the next card.
 using System.Collections;
 using System.Linq;
 using Xamarin.Forms;
@@ -15,6 +16,13 @@ namespace PanCardView
 
         public static readonly BindableProperty IsCyclicalProperty = BindableProperty.Create(
             nameof(IsCyclical), typeof(bool), typeof(CardsView), false);
+
+        private int _index;
+
+        public CardsView()
+        {
+            GestureRecognizers.Add(new SwipeGestureRecognizer { Direction = SwipeDirection.Left, Command = new Command(() => Show(_index + 1)) });
+        }
 
         public IEnumerable ItemsSource
         {
@@ -36,17 +44,30 @@ namespace PanCardView
 
         private static void OnItemsChanged(BindableObject bindable, object oldValue, object newValue)
         {
-            var view = (CardsView)bindable;
-            var item = view.ItemsSource?.Cast<object>().FirstOrDefault();
-            if (item == null || view.ItemTemplate == null)
+            ((CardsView)bindable).Show(0);
+        }
+
+        /// <summary>
+        /// Past the last card, a cyclical view comes round to the first; any other keeps the last.
+        /// </summary>
+        private void Show(int index)
+        {
+            var items = ItemsSource?.Cast<object>().ToList();
+            if (IsCyclical && items?.Count > 0)
+                index %= items.Count;
+            if (index > 0 && index >= items.Count)
+                return;
+
+            _index = index;
+            if (index >= (items?.Count ?? 0) || ItemTemplate == null)
             {
-                view.Content = null;
+                Content = null;
                 return;
             }
 
-            var card = (View)view.ItemTemplate.CreateContent();
-            card.BindingContext = item;
-            view.Content = card;
+            var card = (View)ItemTemplate.CreateContent();
+            card.BindingContext = items[index];
+            Content = card;
         }
     }
 }

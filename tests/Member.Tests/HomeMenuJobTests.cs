@@ -166,7 +166,7 @@ namespace Member.Tests
         }
 
         [Fact]
-        public void BackReturnsHomeThenMovesTheAppToTheBackground()
+        public void BackReturnsHomeThenMovesTheAppToTheBackgroundFromWhichItResumesCheckingAgreements()
         {
             using (var app = new RunningApp())
             {
@@ -177,6 +177,14 @@ namespace Member.Tests
 
                 Assert.StartsWith("== Home ==", app.Run("back"));
                 Assert.StartsWith("(the app is in the background)\n== Home ==", app.Run("back"));
+
+                lock (app.Server.State)
+                    app.Server.State.Add("confirmations", new JObject { ["user_id"] = 1, ["type"] = "terms_and_conditions", ["title"] = "New house rules", ["text"] = "Towels on every bench." });
+                app.Run("intent");
+                Assert.Contains("Towels on every bench.", app.WaitFor("== New house rules =="));
+                app.Run("tap Accept");
+                app.WaitFor("Anna Berg");
+                Assert.Empty(app.Server.State.Mine("confirmations", 1));
             }
         }
 

@@ -133,7 +133,7 @@ namespace Member.Tests
         }
 
         [Fact]
-        public void TheQrCodeIsTheMembersIdAndTotp()
+        public void TheQrCodeIsTheMembersIdAndTotpAndASwipeShowsTheLinkedMembers()
         {
             using (var app = SignedIn("anna@garlezo.test", "anna-pass-1"))
             {
@@ -143,8 +143,10 @@ namespace Member.Tests
                 var page = (GenerateQRCodePage)Shown(app);
                 Assert.Equal(new[] { "Anna Berg", "Leo Berg" }, page.Clients.Select(c => c.Name));
                 Assert.All(page.Clients, c => AssertValid(app, c.QrCodeString, c.Id));
-                var code = Scanned(app);
-                Assert.Equal(page.Clients[0].QrCodeString, code);
+                Assert.Equal(page.Clients[0].QrCodeString, Scanned(app));
+
+                Assert.Contains("Leo Berg", app.Run("swipe Anna Berg"));
+                Assert.Equal(page.Clients[1].QrCodeString, Scanned(app));
             }
         }
 

@@ -26,12 +26,24 @@ namespace Android.App
         {
         }
 
+        protected internal virtual void OnStart()
+        {
+        }
+
+        protected internal virtual void OnRestart()
+        {
+        }
+
         protected internal virtual void OnResume()
         {
             IsInBackground = false;
         }
 
         protected internal virtual void OnPause()
+        {
+        }
+
+        protected internal virtual void OnStop()
         {
         }
 
@@ -65,13 +77,14 @@ namespace Android.App
         }
 
         /// <summary>
-        /// This activity's task is the only one, so it is moved to the back as asked.
-        /// </summary>
-        /// <summary>
-        /// Set when the task goes to the background; the host shows it.
+        /// Set when the task goes to the background, until the activity resumes; the host then
+        /// pauses and stops it, and shows it.
         /// </summary>
         public bool IsInBackground { get; private set; }
 
+        /// <summary>
+        /// This activity's task is the only one, so it is moved to the back as asked.
+        /// </summary>
         public bool MoveTaskToBack(bool nonRoot)
         {
             IsInBackground = true;

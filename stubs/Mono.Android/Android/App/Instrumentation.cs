@@ -11,6 +11,16 @@ namespace Android.App
             activity.OnCreate(icicle);
         }
 
+        public void CallActivityOnStart(Activity activity)
+        {
+            activity.OnStart();
+        }
+
+        public void CallActivityOnRestart(Activity activity)
+        {
+            activity.OnRestart();
+        }
+
         public void CallActivityOnResume(Activity activity)
         {
             activity.OnResume();
@@ -19,6 +29,11 @@ namespace Android.App
         public void CallActivityOnPause(Activity activity)
         {
             activity.OnPause();
+        }
+
+        public void CallActivityOnStop(Activity activity)
+        {
+            activity.OnStop();
         }
 
         public void CallActivityOnDestroy(Activity activity)
