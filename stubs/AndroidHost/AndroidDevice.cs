@@ -125,6 +125,18 @@ namespace AndroidHost
             var argument = parts.Length > 1 ? parts[1] : "";
             string error = null;
 
+            // The items a shown list asked for come in before the command, as they do for a user
+            // who sees the list before tapping.
+            var asked = Loop.Invoke(() =>
+            {
+                _textScreen.Render();
+                var more = _textScreen.AskedForMore;
+                _textScreen.AskedForMore = false;
+                return more;
+            });
+            if (asked)
+                WaitIdle();
+
             Loop.Invoke(() =>
             {
                 _textScreen.Render();

@@ -89,6 +89,11 @@ namespace Xamarin.Forms.Platform.Android
         /// Brings the platform in line with the page that shows (appearing, renderers, layout) and
         /// returns it as text.
         /// </summary>
+        /// <summary>
+        /// Set when a rendered list asks for more items, until the host clears it.
+        /// </summary>
+        public bool AskedForMore { get; set; }
+
         public string Render()
         {
             var chain = PageChain();
@@ -423,6 +428,7 @@ namespace Xamarin.Forms.Platform.Android
             if (items.RemainingItemsThreshold >= 0 && (!_thresholdCounts.TryGetValue(items, out var count) || (int)count != list.Count))
             {
                 _thresholdCounts.AddOrUpdate(items, list.Count);
+                AskedForMore = true;
                 items.SendRemainingItemsThresholdReached();
             }
         }
