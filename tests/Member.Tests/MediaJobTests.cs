@@ -6,14 +6,10 @@ using System.Net.Sockets;
 using System.Threading;
 using System.Threading.Tasks;
 using App.Platform.Droid.CustomRenderers;
-using App.Platform.Droid.Media.Audio;
 using App.Platform.Ioc;
-using App.Platform.Media.Audio;
 using App.Platform.Services;
-using App.Platform.Services.DatabaseService;
 using App.Platform.Services.PreferenceService;
 using App.Platform.Utils;
-using Member.Base.Models.Settings;
 using Member.Base.Pages.Announcement;
 using Member.Base.Pages.Workouts;
 using Member.Base.Services;
@@ -171,42 +167,40 @@ namespace Member.Tests
         {
             using (var app = SignedIn())
             {
+                Song("Morning run.wav");
+                Song("Warm down.wav");
                 Menu(app, "Workouts");
                 app.Run("tap Core");
                 app.WaitFor("Core Blast");
                 app.Run("tap Core Blast");
                 app.Run("tap Start");
                 app.WaitFor("Next exercise: Dead bug");
-                Assert.Contains("Music", app.Run("tap StackLayoutRelativeLayoutBottomButtonSelectTracks"));
+                app.Run("tap StackLayoutRelativeLayoutBottomButtonSelectTracks");
+                app.WaitFor("WARM DOWN.WAV");
+                app.Run("tap MORNING RUN.WAV");
+                app.Run("tap WARM DOWN.WAV");
                 app.Run("tap Done");
-                app.WaitFor("<♫>");
-                var repo = app.Device.Loop.Invoke(() => Resolver.Resolve<IRepository>());
-                Assert.Empty(repo.Get<WorkoutSettings>(1L).SongIds);
-
-                // The songs a member with music on the device picked.
-                repo.Save(new WorkoutSettings { WorkoutId = 1, SongIds = new[] { "41", "42" } });
-                app.Run("back");
-                app.Run("tap Start");
                 app.WaitFor("<2>");
                 var cue = app.Device.Loop.Invoke(() => Resolver.Resolve<FileDownloader>().CheckCachedVersionOfFile($"{app.Server.Url}/media/cue-prepare.wav"));
-                var sound = (SoundPlayer)app.Device.Loop.Invoke(() => Resolver.Resolve<ISoundPlayer>());
-                var music = (MusicPlayer)app.Device.Loop.Invoke(() => Resolver.Resolve<IMusicPlayer>());
 
-                app.Run("tap Start");
-                app.WaitFor("00:09");
-                Assert.Equal(cue, sound.Current);
-                Assert.Equal(new[] { "41", "42" }, music.Queue.SongIds);
-                Assert.True(music.Queue.IsPlaying);
-                Assert.Contains("<Resume>", app.Run("tap Pause"));
-                Assert.True(music.Queue.IsPaused);
-                var paused = app.Run("screen");
-                Thread.Sleep(1500);
-                Assert.Equal(paused, app.Run("screen"));
-                app.Run("tap Resume");
-                Assert.Contains("Next exercise: Side plank", app.Run("tap Next"));
-                Assert.Contains("Next exercise: Dead bug", app.Run("tap Previous"));
-                Assert.Contains("<Start>", app.Run("tap Stop"));
-                Assert.False(music.Queue.IsPlaying);
+                var played = Console(() =>
+                {
+                    app.Run("tap Start");
+                    app.WaitFor("00:09");
+                    Assert.Contains("<Resume>", app.Run("tap Pause"));
+                    var paused = app.Run("screen");
+                    Thread.Sleep(1500);
+                    Assert.Equal(paused, app.Run("screen"));
+                    app.Run("tap Resume");
+                    Assert.Contains("Next exercise: Side plank", app.Run("tap Next"));
+                    Assert.Contains("Next exercise: Dead bug", app.Run("tap Previous"));
+                    Assert.Contains("<Start>", app.Run("tap Stop"));
+                });
+
+                Assert.Contains($"[media] start {cue}\n", played);
+                Assert.Contains("[media] start Sounds/WorkoutPrepare.mp3\n", played);
+                var song = played.Split('\n').Where(l => l.EndsWith(" Morning run.wav"));
+                Assert.Equal(new[] { "start", "pause", "start", "stop" }, song.Select(l => l.Split(' ')[1]));
                 Assert.Equal(new[] { "play", "skip 1" }, Rows(app, "stats", s => $"{s["operation_name"]} {s["exercise_order"]}".Trim()).Where(s => s.StartsWith("play") || s.StartsWith("skip")));
             }
         }
@@ -349,6 +343,31 @@ namespace Member.Tests
         private static byte[] SeedFile(RunningApp app, string name)
         {
             return Convert.FromBase64String((string)app.Server.State.Rows("files").Single(f => (string)f["name"] == name)["base64"]);
+        }
+
+        /// <summary>
+        /// A minute of silence as a WAV file (8 kHz, 8 bit, mono) in the device's music folder.
+        /// </summary>
+        private static void Song(string name)
+        {
+            var folder = Directory.CreateDirectory(Path.Combine(Environment.GetEnvironmentVariable("APP_DATA_DIR"), "Music"));
+            using (var wav = new BinaryWriter(File.Create(Path.Combine(folder.FullName, name))))
+            {
+                wav.Write("RIFF"u8);
+                wav.Write(36 + 480000);
+                // The format: PCM, one channel, 8000 samples and bytes a second, a byte of 8 bits a sample.
+                wav.Write("WAVEfmt "u8);
+                wav.Write(16);
+                wav.Write((short)1);
+                wav.Write((short)1);
+                wav.Write(8000);
+                wav.Write(8000);
+                wav.Write((short)1);
+                wav.Write((short)8);
+                wav.Write("data"u8);
+                wav.Write(480000);
+                wav.Write(Enumerable.Repeat((byte)128, 480000).ToArray());
+            }
         }
 
         private static string Console(Action act)

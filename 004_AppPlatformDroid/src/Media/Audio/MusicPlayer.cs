@@ -8,15 +8,9 @@ namespace App.Platform.Droid.Media.Audio
     /// </summary>
     public class MusicPlayer : IMusicPlayer
     {
-        /// <summary>
-        /// The queue made last; null before the first.
-        /// </summary>
-        public MusicQueue Queue { get; private set; }
-
         public IMusicQueue CreateQueueFromLibraryItems(IEnumerable<string> ids)
         {
-            Queue = new MusicQueue(ids);
-            return Queue;
+            return new MusicQueue(ids);
         }
     }
 }

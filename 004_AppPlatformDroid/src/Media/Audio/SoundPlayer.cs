@@ -1,25 +1,23 @@
 using System.IO;
 using System.Threading.Tasks;
+using Android.Content.Res;
+using Android.Media;
 using App.Platform.Media.Audio;
 
 namespace App.Platform.Droid.Media.Audio
 {
     /// <summary>
-    /// Plays one sound at a time: a new sound takes the place of the one before.
+    /// Plays one sound at a time through the platform's media player: a new sound takes the place
+    /// of the one before.
     /// </summary>
     public class SoundPlayer : ISoundPlayer
     {
         /// <summary>
-        /// The file or resource name of the sound playing or paused; null when none.
+        /// The sound playing or paused, or the last one, which has ended; null when none.
         /// </summary>
-        public string Current { get; private set; }
+        private MediaPlayer player;
 
-        public bool IsPaused { get; private set; }
-
-        /// <summary>
-        /// Whether other audio, such as the workout's music, is lowered while the sound plays.
-        /// </summary>
-        public bool Ducks { get; private set; }
+        private bool paused;
 
         /// <summary>
         /// False, and nothing plays, when there is no such file.
@@ -31,16 +29,32 @@ namespace App.Platform.Droid.Media.Audio
                 return Task.FromResult(false);
             }
 
-            Play(filename, duck);
+            var sound = new MediaPlayer();
+            sound.SetDataSource(filename);
+            Play(sound);
             return Task.FromResult(true);
         }
 
         /// <summary>
-        /// resourceName is the path of a sound among the app's assets, e.g. "Sounds/Beep.mp3".
+        /// resourceName is the path of a sound among the app's assets, e.g. "Sounds/Beep.mp3";
+        /// false, and nothing plays, when the app has no such asset.
         /// </summary>
         public Task<bool> PlayResourceAsync(string resourceName)
         {
-            Play(resourceName, false);
+            AssetFileDescriptor asset;
+            try
+            {
+                asset = Android.App.Application.Context.Assets.OpenFd(resourceName);
+            }
+            catch (Java.IO.FileNotFoundException)
+            {
+                return Task.FromResult(false);
+            }
+
+            var sound = new MediaPlayer();
+            sound.SetDataSource(asset);
+            asset.Close();
+            Play(sound);
             return Task.FromResult(true);
         }
 
@@ -48,26 +62,37 @@ namespace App.Platform.Droid.Media.Audio
 
         public void StopAllSounds()
         {
-            Current = null;
-            IsPaused = false;
-            Ducks = false;
+            player?.Stop();
+            player?.Release();
+            player = null;
+            paused = false;
         }
 
         public void PauseAllSounds()
         {
-            IsPaused = Current != null;
+            paused = player?.IsPlaying == true;
+            player?.Pause();
         }
 
+        /// <summary>
+        /// Only a paused sound goes on; one that has ended stays ended.
+        /// </summary>
         public void ResumeAllSounds()
         {
-            IsPaused = false;
+            if (paused)
+            {
+                player.Start();
+            }
+
+            paused = false;
         }
 
-        private void Play(string sound, bool duck)
+        private void Play(MediaPlayer sound)
         {
-            Current = sound;
-            IsPaused = false;
-            Ducks = duck;
+            StopAllSounds();
+            sound.Prepare();
+            sound.Start();
+            player = sound;
         }
     }
 }

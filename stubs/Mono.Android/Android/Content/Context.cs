@@ -12,6 +12,7 @@ namespace Android.Content
 
         private static readonly Res.Resources resources = new Res.Resources();
         private static readonly ContentResolver contentResolver = new ContentResolver();
+        private static readonly Res.AssetManager assets = new Res.AssetManager();
 
         protected Context()
         {
@@ -25,6 +26,8 @@ namespace Android.Content
         public virtual Res.Resources Resources => resources;
 
         public virtual ContentResolver ContentResolver => contentResolver;
+
+        public virtual Res.AssetManager Assets => assets;
 
         /// <summary>
         /// The program that runs the app stands for the app's package.
