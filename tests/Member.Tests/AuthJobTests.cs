@@ -1,10 +1,8 @@
 using System;
 using System.Linq;
 using Android.App;
-using App.Platform.Droid.Services;
 using App.Platform.Ioc;
 using App.Platform.Services.PreferenceService;
-using App.Platform.Services.PushNotificationService;
 using Member.Base.Services;
 using Newtonsoft.Json.Linq;
 using Xamarin.Essentials;
@@ -33,11 +31,6 @@ namespace Member.Tests
             return app.Device.Loop.Invoke(() => (BasePreferencesService)Resolver.Resolve<PreferencesService>());
         }
 
-        private static PushNotificationService Push(RunningApp app)
-        {
-            return app.Device.Loop.Invoke(() => (PushNotificationService)Resolver.Resolve<IPushNotificationService>());
-        }
-
         [Fact]
         public void WithNoConnectionTryAgainChecksAgain()
         {
@@ -63,6 +56,7 @@ namespace Member.Tests
         [Fact]
         public void SignInSyncsTheMembersSettingsAndShowsHome()
         {
+            using (var output = new Captured(Console.Out, Console.SetOut))
             using (var app = new RunningApp())
             {
                 SignIn(app, "carla@garlezo.test", "carla-pass-4");
@@ -74,7 +68,7 @@ namespace Member.Tests
                 Assert.NotNull(preferences.ClubSettings);
                 Assert.True(preferences.CommitmentsAndTutorialsShown);
                 Assert.Equal(4, (long)app.Server.State.Member(preferences.RememberMe.BrasaliaToken)["id"]);
-                Assert.Contains("user_4", Push(app).Topics);
+                Assert.Contains("[push] subscribed to user_4\n", output.Text);
             }
         }
 
@@ -295,6 +289,7 @@ namespace Member.Tests
         [Fact]
         public void SigningOutEndsTheSessionAndForgetsTheMember()
         {
+            using (var output = new Captured(Console.Out, Console.SetOut))
             using (var app = new RunningApp())
             {
                 SignIn(app, "anna@garlezo.test", "anna-pass-1");
@@ -308,7 +303,7 @@ namespace Member.Tests
                 Assert.Null(app.Server.State.Member(token));
                 Assert.Null(Preferences(app).RememberMe);
                 Assert.Null(Preferences(app).UserAuth);
-                Assert.DoesNotContain("user_1", Push(app).Topics);
+                Assert.Contains("[push] unsubscribed from user_1\n", output.Text);
             }
         }
 

@@ -6,12 +6,10 @@ using System.Threading;
 using Android.Views;
 using Android.Webkit;
 using App.Platform.Droid.CustomRenderers;
-using App.Platform.Droid.Services;
 using App.Platform.Forms;
 using App.Platform.Ioc;
 using App.Platform.Providers;
 using App.Platform.Services;
-using App.Platform.Services.PushNotificationService;
 using Newtonsoft.Json.Linq;
 using Server;
 using Xunit;
@@ -262,14 +260,11 @@ namespace Member.Tests
         public void PushAnalyticsAndStatsFollowSignInAndOut()
         {
             using (var errors = new Captured(Console.Error, Console.SetError))
+            using (var output = new Captured(Console.Out, Console.SetOut))
             using (var app = new RunningApp())
             {
-                var push = (PushNotificationService)app.Device.Loop.Invoke(() => Resolver.Resolve<IPushNotificationService>());
-                Assert.True(push.Enabled);
-                Assert.NotNull(push.Token);
-
                 SignIn(app, "anna@garlezo.test anna-pass-1", "Welcome");
-                Assert.Equal(new[] { "user_1" }, push.Topics);
+                Assert.Contains("[push] subscribed to user_1\n", output.Text);
                 app.Run("menu");
                 app.Run("tap Settings");
                 Until(() => errors.Text.Contains("AppCenter Analytics [user anna@garlezo.test]: SettingsPage"));
@@ -278,7 +273,7 @@ namespace Member.Tests
                 app.Run("menu");
                 app.Run("tap Log out");
                 app.WaitFor("<Get started>");
-                Assert.Empty(push.Topics);
+                Assert.Contains("[push] unsubscribed from user_1\n", output.Text);
                 Until(() => app.Server.State.Rows("stats").Count() == 3);
                 var ticks = app.Server.State.Rows("stats").Select(t => $"{t["feature_name"]}/{t["operation_name"]}/{t["status"]}").OrderBy(t => t);
                 Assert.Equal(new[] { "application/log_in/success", "application/log_out/user", "application/open/" }, ticks);
@@ -351,36 +346,6 @@ namespace Member.Tests
             public bool Hidden { get; private set; }
 
             public void OnCustomViewHidden() => Hidden = true;
-        }
-
-        /// <summary>
-        /// What the app writes to a console stream while the test runs.
-        /// </summary>
-        private sealed class Captured : IDisposable
-        {
-            private readonly TextWriter _old;
-            private readonly Action<TextWriter> _set;
-            private readonly StringWriter _text = new StringWriter();
-            private readonly TextWriter _writer;
-
-            public Captured(TextWriter old, Action<TextWriter> set)
-            {
-                _old = old;
-                _set = set;
-                _writer = TextWriter.Synchronized(_text);
-                set(_writer);
-            }
-
-            public string Text
-            {
-                get
-                {
-                    lock (_writer)
-                        return _text.ToString();
-                }
-            }
-
-            public void Dispose() => _set(_old);
         }
     }
 }

@@ -1,35 +1,21 @@
-using System;
-using System.Collections.Generic;
 using App.Platform.Ioc;
 using App.Platform.Services.PushNotificationService;
-using Xamarin.Essentials;
+using Firebase.Messaging;
 
 namespace App.Platform.Droid.Services
 {
     /// <summary>
-    /// Registers the device for push messages: the token is the device's address for them, and a
-    /// user's topic brings that user's messages.
+    /// Registers the device for push messages with Firebase: the token is the device's address for
+    /// them, and a user's topic brings that user's messages.
     /// </summary>
     public class PushNotificationService : IPushNotificationService
     {
-        private const string TokenKey = "push_token";
-
-        private readonly HashSet<string> topics = new HashSet<string>();
-
         public bool Enabled { get; private set; }
 
-        public string Token { get; private set; }
-
         /// <summary>
-        /// The topics subscribed to, one per signed-in user ("user_42").
+        /// When enabled, asks Firebase for the device's token and hands it to the app.
         /// </summary>
-        public IReadOnlyCollection<string> Topics => topics;
-
-        /// <summary>
-        /// When enabled, takes the device's token (made on first use and kept with the app's data)
-        /// and hands it to the app.
-        /// </summary>
-        public void Initialization(bool enabled)
+        public async void Initialization(bool enabled)
         {
             Enabled = enabled;
             if (!enabled)
@@ -37,27 +23,24 @@ namespace App.Platform.Droid.Services
                 return;
             }
 
-            Token = Preferences.Get(TokenKey, null);
-            if (Token == null)
-            {
-                Token = Guid.NewGuid().ToString("N");
-                Preferences.Set(TokenKey, Token);
-            }
-
-            Resolver.Resolve<App.Platform.Forms.Application>().OnPushNotificationTokenObtained(Token);
+            var token = await FirebaseMessaging.Instance.GetToken();
+            Resolver.Resolve<App.Platform.Forms.Application>().OnPushNotificationTokenObtained(token);
         }
 
+        /// <summary>
+        /// The topics are one per user ("user_42").
+        /// </summary>
         public void Subscribe(long userId)
         {
             if (Enabled)
             {
-                topics.Add("user_" + userId);
+                FirebaseMessaging.Instance.SubscribeToTopic("user_" + userId);
             }
         }
 
         public void Unsubscribe(long userId)
         {
-            topics.Remove("user_" + userId);
+            FirebaseMessaging.Instance.UnsubscribeFromTopic("user_" + userId);
         }
     }
 }
