@@ -18,19 +18,7 @@ namespace Plugin.Calendars
             public Dictionary<string, List<CalendarEvent>> Events { get; set; } = new Dictionary<string, List<CalendarEvent>>();
         }
 
-        private static string FilePath
-        {
-            get
-            {
-                var folder = Environment.GetEnvironmentVariable("APP_DATA_DIR");
-                if (string.IsNullOrEmpty(folder))
-                {
-                    folder = Path.Combine(Environment.GetEnvironmentVariable("HOME") ?? "", ".local", "share", "member-app");
-                }
-
-                return Path.Combine(folder, "calendars.json");
-            }
-        }
+        private static string FilePath => Path.Combine(Android.App.Application.Context.FilesDir.AbsolutePath, "calendars.json");
 
         private static Store Load()
         {

@@ -16,22 +16,9 @@ namespace Android.Content
         }
 
         /// <summary>
-        /// APP_DATA_DIR/Music when APP_DATA_DIR is set, else ~/.local/share/member-app/Music; read
-        /// on each query, so that a test can switch folders.
+        /// Music under the app's folder; read on each query, so that a test can switch folders.
         /// </summary>
-        private static string MusicFolder
-        {
-            get
-            {
-                var folder = Environment.GetEnvironmentVariable("APP_DATA_DIR");
-                if (string.IsNullOrEmpty(folder))
-                {
-                    folder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".local", "share", "member-app");
-                }
-
-                return Path.Combine(folder, "Music");
-            }
-        }
+        private static string MusicFolder => Path.Combine(Android.App.Application.Context.FilesDir.AbsolutePath, "Music");
 
         /// <summary>
         /// The audio media URI answers a row for each audio file in the music folder, with the

@@ -30,6 +30,25 @@ namespace Android.Content
         public virtual Res.AssetManager Assets => assets;
 
         /// <summary>
+        /// The app's own folder: APP_DATA_DIR when set, read on each call so that a test can switch
+        /// folders; else ~/.local/share/member-app. Created if missing.
+        /// </summary>
+        public virtual Java.IO.File FilesDir
+        {
+            get
+            {
+                var path = Environment.GetEnvironmentVariable("APP_DATA_DIR");
+                if (string.IsNullOrEmpty(path))
+                {
+                    path = System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".local", "share", "member-app");
+                }
+
+                System.IO.Directory.CreateDirectory(path);
+                return new Java.IO.File(path);
+            }
+        }
+
+        /// <summary>
         /// The program that runs the app stands for the app's package.
         /// </summary>
         public virtual string PackageName => Assembly.GetEntryAssembly()?.GetName().Name;
