@@ -152,6 +152,10 @@ namespace AndroidHost
                         if (!_textScreen.CancelDialog())
                             Activity.OnBackPressed();
                         break;
+                    case "home":
+                        // The Home key: the task goes to the background from any page.
+                        Activity.MoveTaskToBack(true);
+                        break;
                     case "swipe":
                         error = _textScreen.Swipe(argument);
                         break;

@@ -81,7 +81,15 @@ namespace Server
             return row;
         }
 
-        public static DateTime At(int day, string time) => DateTime.Today.AddDays(day).Add(TimeSpan.Parse(time)).ToUniversalTime();
+        /// <summary>
+        /// The club's time zone: the seed's days and times, and the times the app sends without a
+        /// zone, are on its clock.
+        /// </summary>
+        public TimeZoneInfo Zone => TimeZoneInfo.FindSystemTimeZoneById((string)Data["club"]["time_zone"]);
+
+        public DateTime Today => TimeZoneInfo.ConvertTimeFromUtc(Now, Zone).Date;
+
+        public DateTime At(int day, string time) => TimeZoneInfo.ConvertTimeToUtc(Today.AddDays(day).Add(TimeSpan.Parse(time)), Zone);
 
         public static void Drop(JToken list, long id) => list.FirstOrDefault(t => (long)t == id)?.Remove();
 

@@ -70,8 +70,8 @@ namespace Server
             {
                 var r = c.Body;
                 var slots = new List<S.TimeSlot.Index>();
-                var since = r.Since == default ? DateTime.Today : r.Since.ToUniversalTime().ToLocalTime();
-                var till = r.Till == default || r.Till > since.AddDays(31) ? since.AddDays(7) : r.Till.ToUniversalTime().ToLocalTime();
+                var since = r.Since == default ? state.Today : TimeZoneInfo.ConvertTimeFromUtc(Utc(state, r.Since), state.Zone);
+                var till = r.Till == default || r.Till > since.AddDays(31) ? since.AddDays(7) : TimeZoneInfo.ConvertTimeFromUtc(Utc(state, r.Till), state.Zone);
                 foreach (var activity in state.Rows("trainer_activities").Where(a => (r.TrainerActivityId == null || r.TrainerActivityId == (long)a["id"])
                     && (r.ServiceId == null || r.ServiceId == (long)a["service_id"]) && (r.LocationId == null || r.LocationId == (long)a["location_id"])))
                 {
@@ -83,7 +83,7 @@ namespace Server
                         var from = day + TimeSpan.Parse((string)activity["from"]);
                         for (var start = from < since ? since : from; start + length <= day + TimeSpan.Parse((string)activity["till"]) && start + length <= till; start += length)
                         {
-                            var utc = start.ToUniversalTime();
+                            var utc = Utc(state, start);
                             if (utc > state.Now && state.TrainerFree((long)activity["trainer_id"], utc, utc + length))
                             {
                                 slots.Add(new S.TimeSlot.Index { Since = utc, Till = utc + length, TrainerActivity = Activity(state, activity) });
@@ -98,9 +98,9 @@ namespace Server
                 var asked = c.Body.Appointment ?? new M.Appointments.Create.Request.AppointmentHash();
                 var activity = state.Row("trainer_activities", asked.TrainerActivityId);
                 var client = state.Client(c.Me, asked.ClientIds?.Count > 0 ? asked.ClientIds[0] : c.MyId);
-                var start = (asked.ReccurrenceAttributes?.StartsAt ?? default).ToUniversalTime();
+                var start = Utc(state, asked.ReccurrenceAttributes?.StartsAt ?? default);
                 var length = activity == null ? TimeSpan.Zero : Length(state, activity);
-                var local = start.ToLocalTime();
+                var local = TimeZoneInfo.ConvertTimeFromUtc(start, state.Zone);
                 var error = activity == null ? Reply.Error("trainer_activity_id", ErrorType.Invalid)
                     : client == null ? Reply.Error("client_ids", ErrorType.Invalid)
                     : start <= state.Now || local.TimeOfDay < TimeSpan.Parse((string)activity["from"]) || (local + length).Date != local.Date
@@ -241,7 +241,7 @@ namespace Server
         private static DateTime Utc(ClubState state, DateTime time)
         {
             return time.Kind == DateTimeKind.Unspecified
-                ? TimeZoneInfo.ConvertTimeToUtc(time, TimeZoneInfo.FindSystemTimeZoneById((string)state.Data["club"]["time_zone"]))
+                ? TimeZoneInfo.ConvertTimeToUtc(time, state.Zone)
                 : time.ToUniversalTime();
         }
 

@@ -86,14 +86,14 @@ namespace Xamarin.Forms.Platform.Android
         }
 
         /// <summary>
-        /// Brings the platform in line with the page that shows (appearing, renderers, layout) and
-        /// returns it as text.
-        /// </summary>
-        /// <summary>
         /// Set when a rendered list asks for more items, until the host clears it.
         /// </summary>
         public bool AskedForMore { get; set; }
 
+        /// <summary>
+        /// Brings the platform in line with the page that shows (appearing, renderers, layout) and
+        /// returns it as text.
+        /// </summary>
         public string Render()
         {
             var chain = PageChain();

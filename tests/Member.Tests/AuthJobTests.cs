@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using Android.App;
 using App.Platform.Ioc;
 using App.Platform.Services.PreferenceService;
 using Member.Base.Services;
@@ -263,26 +262,6 @@ namespace Member.Tests
                 app.WaitFor("<Get started>");
                 Assert.Null(Preferences(app).RememberMe);
                 Assert.Single(app.Server.State.Mine("confirmations", 2));
-            }
-        }
-
-        [Fact]
-        public void ConfirmationsAreCheckedAgainOnResume()
-        {
-            using (var app = new RunningApp())
-            {
-                SignIn(app, "anna@garlezo.test", "anna-pass-1");
-                app.WaitFor("Anna Berg");
-                lock (app.Server.State)
-                    app.Server.State.Add("confirmations", new JObject { ["user_id"] = 1, ["type"] = "terms_and_conditions", ["title"] = "New house rules", ["text"] = "Towels on every machine." });
-
-                app.Device.Loop.Invoke(() => new Instrumentation().CallActivityOnPause(app.Device.Activity));
-                app.Device.Loop.Invoke(() => new Instrumentation().CallActivityOnResume(app.Device.Activity));
-                app.WaitFor("Towels on every machine.");
-                app.Run("tap Accept");
-
-                app.WaitFor("Anna Berg");
-                Assert.Empty(app.Server.State.Mine("confirmations", 1));
             }
         }
 

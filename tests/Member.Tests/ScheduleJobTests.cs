@@ -499,13 +499,9 @@ namespace Member.Tests
         private static DateTime Utc(DateTime clubTime) => TimeZoneInfo.ConvertTimeToUtc(clubTime, Club);
 
         /// <summary>
-        /// A trainer's working time of the seed (this machine's local time) on a day, on the
-        /// club's clock.
+        /// A trainer's working time of the seed (on the club's clock) on a day.
         /// </summary>
-        private static DateTime Slot(DateTime day, string time)
-        {
-            return TimeZoneInfo.ConvertTimeFromUtc(DateTime.SpecifyKind(day + TimeSpan.Parse(time), DateTimeKind.Local).ToUniversalTime(), Club);
-        }
+        private static DateTime Slot(DateTime day, string time) => day + TimeSpan.Parse(time);
 
         private static JObject AddClass(ClubState state, DateTime clubTime, long capacity = 12)
         {

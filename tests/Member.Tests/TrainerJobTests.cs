@@ -138,7 +138,7 @@ namespace Member.Tests
                 {
                     s.Row("client_service_packages", 1)["used_credits"] = 10;
                     // Mira has a session when next week's first slot starts, so only Sara is free then.
-                    s.AddOccurrence(s.Row("trainer_activities", 5), ClubState.At(7 - ((int)System.DateTime.Today.DayOfWeek + 6) % 7, "16:00"), 1, true);
+                    s.AddOccurrence(s.Row("trainer_activities", 5), s.At(7 - ((int)s.Today.DayOfWeek + 6) % 7, "16:00"), 1, true);
                 });
                 var screen = PickTrainerFor(app);
                 Assert.DoesNotContain("Mira Vos", screen);
