@@ -70,8 +70,8 @@ namespace Server
             {
                 var r = c.Body;
                 var slots = new List<S.TimeSlot.Index>();
-                var since = r.Since == default ? state.Today : TimeZoneInfo.ConvertTimeFromUtc(Utc(state, r.Since), state.Zone);
-                var till = r.Till == default || r.Till > since.AddDays(31) ? since.AddDays(7) : TimeZoneInfo.ConvertTimeFromUtc(Utc(state, r.Till), state.Zone);
+                var since = r.Since == default ? state.Today : ClubTime(state, r.Since);
+                var till = r.Till == default || r.Till > since.AddDays(31) ? since.AddDays(7) : ClubTime(state, r.Till);
                 foreach (var activity in state.Rows("trainer_activities").Where(a => (r.TrainerActivityId == null || r.TrainerActivityId == (long)a["id"])
                     && (r.ServiceId == null || r.ServiceId == (long)a["service_id"]) && (r.LocationId == null || r.LocationId == (long)a["location_id"])))
                 {
@@ -100,7 +100,7 @@ namespace Server
                 var client = state.Client(c.Me, asked.ClientIds?.Count > 0 ? asked.ClientIds[0] : c.MyId);
                 var start = Utc(state, asked.ReccurrenceAttributes?.StartsAt ?? default);
                 var length = activity == null ? TimeSpan.Zero : Length(state, activity);
-                var local = TimeZoneInfo.ConvertTimeFromUtc(start, state.Zone);
+                var local = ClubTime(state, start);
                 var error = activity == null ? Reply.Error("trainer_activity_id", ErrorType.Invalid)
                     : client == null ? Reply.Error("client_ids", ErrorType.Invalid)
                     : start <= state.Now || local.TimeOfDay < TimeSpan.Parse((string)activity["from"]) || (local + length).Date != local.Date
@@ -244,6 +244,11 @@ namespace Server
                 ? TimeZoneInfo.ConvertTimeToUtc(time, state.Zone)
                 : time.ToUniversalTime();
         }
+
+        /// <summary>
+        /// The time on the club's clock.
+        /// </summary>
+        private static DateTime ClubTime(ClubState state, DateTime time) => TimeZoneInfo.ConvertTimeFromUtc(Utc(state, time), state.Zone);
 
         private static TimeSpan Length(ClubState state, JObject activity)
         {
