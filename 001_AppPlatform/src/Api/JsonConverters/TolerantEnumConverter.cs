@@ -86,8 +86,8 @@ namespace App.Platform.Api.JsonConverters
                     if (memInfo.Length > 0)
                     {
                         var enumMember = memInfo[0].GetCustomAttributes(false).OfType<EnumMemberAttribute>().FirstOrDefault();
-                        // A member without EnumMember is written as null, not as its name.
-                        text = enumMember?.Value;
+                        // A member without EnumMember is written as its name.
+                        text = enumMember?.Value ?? text;
                     }
                 }
             }
