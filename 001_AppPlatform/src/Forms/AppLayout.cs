@@ -46,13 +46,13 @@ namespace App.Platform.Forms
 
 		public static Thickness GetPadding(BindableObject view) => (Thickness) view.GetValue(PaddingProperty);
 
-		public static void SetPadding(BindableObject view, Aspect? value) => view.SetValue(PaddingProperty, value);
+		public static void SetPadding(BindableObject view, Thickness? value) => view.SetValue(PaddingProperty, value);
 
 		public static readonly BindableProperty NinePatchSidesProperty = BindableProperty.Create("NinePatchSides", typeof(Thickness), typeof(AppLayout));
 
 		public static Thickness GetNinePatchSides(BindableObject view) => (Thickness) view.GetValue(NinePatchSidesProperty);
 
-		public static void SetNinePatchSides(BindableObject view, Aspect? value) => view.SetValue(NinePatchSidesProperty, value);
+		public static void SetNinePatchSides(BindableObject view, Thickness? value) => view.SetValue(NinePatchSidesProperty, value);
 
 		/// <summary>
 		/// The owner type is VisualElement, not AppLayout.
