@@ -169,11 +169,15 @@ namespace App.Platform.Forms
                 // Only layouts can host the path; other views get the clip alone.
                 if (control is Layout<View> layout)
                 {
-                    var existingPath = layout.Children.FirstOrDefault(x => x.AutomationId == "path_stroke") ?? path;
+                    var existingPath = layout.Children.FirstOrDefault(x => x.AutomationId == "path_stroke");
+                    if (existingPath != null)
+                    {
+                        layout.Children.Remove(existingPath);
+                    }
                     // Negative padding margins stretch the outline to the layout's outer edge
                     // instead of its padded content area.
-                    existingPath.Margin = new Thickness(-layout.Padding.Left, -layout.Padding.Top, -layout.Padding.Right, -layout.Padding.Bottom);
-                    layout.Children.Add(existingPath);
+                    path.Margin = new Thickness(-layout.Padding.Left, -layout.Padding.Top, -layout.Padding.Right, -layout.Padding.Bottom);
+                    layout.Children.Add(path);
                 }
             }
         }
