@@ -74,7 +74,7 @@ namespace App.Platform.Forms.Configuration {
 
             foreach (var i in instructions) {
                 if (i.Operation == ResolutionInstruction.ResolutionOperation.Substitute)
-                    i.Target[i.Name] = i.Value;
+                    i.Target[i.Name] = GetTokenByPath(i.InstructionValue.ToString().Substring(1));
 
                 if (i.Operation == ResolutionInstruction.ResolutionOperation.Include) {
                     // Included values go in first and the target's own values are merged over
@@ -175,8 +175,8 @@ namespace App.Platform.Forms.Configuration {
                         instruction = new ComputationInstruction();
                     else {
                         instruction       = new ResolutionInstruction();
-                        // The path is looked up in Data at collection time, before any computation
-                        // has been written back.
+                        // The path is looked up in Data at collection time and again when the
+                        // substitution is applied, after computations have been written back.
                         instruction.Value = GetTokenByPath(p.Value.ToString().Substring(1));
                         instruction.Operation = ResolutionInstruction.ResolutionOperation.Substitute;
                     }
@@ -205,7 +205,7 @@ namespace App.Platform.Forms.Configuration {
             foreach (var p in value.Properties()) {
                 // Objects already present in the target are merged key by key; any other value,
                 // arrays included, is replaced by a deep copy.
-                if (target[p.Name] is JObject) {
+                if (target[p.Name] is JObject && p.Value is JObject) {
                     Merge((JObject) p.Value, (JObject) target[p.Name]);
                     continue;
                 }
