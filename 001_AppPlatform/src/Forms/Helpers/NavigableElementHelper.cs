@@ -28,8 +28,8 @@ namespace App.Platform.Forms.Helpers
         public static void AddStyleClass(this NavigableElement element, string className)
         {
             // Each helper copies the list and assigns a new one, which makes the element apply its
-            // styles again. A null StyleClass throws here.
-            var oldStyles = element.StyleClass.ToList();
+            // styles again. A null StyleClass starts from an empty list here.
+            var oldStyles = element.StyleClass?.ToList() ?? new List<string>();
             oldStyles.Add(className);
             element.StyleClass = oldStyles;
         }
@@ -43,7 +43,7 @@ namespace App.Platform.Forms.Helpers
 
         public static void ReplaceStyleClass(this NavigableElement element, string removeClassName, string addClassName)
         {
-            var oldStyles = element.StyleClass.ToList();
+            var oldStyles = element.StyleClass?.ToList() ?? new List<string>();
             oldStyles.RemoveAll(x => x == removeClassName);
             oldStyles.Add(addClassName);
             element.StyleClass = oldStyles;
