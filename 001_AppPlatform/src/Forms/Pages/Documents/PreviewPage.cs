@@ -153,10 +153,16 @@ namespace App.Platform.Forms.Pages.Documents
         protected override void OnAppearing()
         {
             base.OnAppearing();
-            // Runs on any outcome. If the download faulted, s.Result rethrows inside the
-            // continuation and the view is never swapped.
+            // Runs on any outcome. If the download faulted or was cancelled, the error is shown in
+            // the label and the view is never swapped.
             fileDownloadTask.ContinueWith(s =>
             {
+                if (s.IsFaulted || s.IsCanceled)
+                {
+                    var message = s.Exception?.GetBaseException().Message ?? "Download failed.";
+                    Device.BeginInvokeOnMainThread(() => TextLabel.Text = message);
+                    return;
+                }
                 LocalFilePath = s.Result;
                 Device.BeginInvokeOnMainThread(() =>
                 {
@@ -177,6 +183,7 @@ namespace App.Platform.Forms.Pages.Documents
 
         private async void OnShareAction()
         {
+            if (string.IsNullOrEmpty(LocalFilePath)) return;
             await Share.RequestAsync(new ShareMultipleFilesRequest
             {
                 Files = new List<ShareFile> { new ShareFile(LocalFilePath) }
@@ -221,7 +228,7 @@ namespace App.Platform.Forms.Pages.Documents
                 // its query string.
                 WebView.Source = new UrlWebViewSource
                 {
-                    Url = $"https://docs.google.com/viewer?url={Uri.EscapeUriString(Intent.Url)}"
+                    Url = $"https://docs.google.com/viewer?url={Uri.EscapeDataString(Intent.Url)}"
                 };
                 Title = Intent.Title;
                 MarkAsOpened();
