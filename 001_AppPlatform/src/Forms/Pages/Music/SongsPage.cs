@@ -318,6 +318,7 @@ namespace App.Platform.Forms.Pages.Music
                     await LoadAlbums();
                 };
             }
+            SelectedTab = SelectedTabEnum.None;
             var albums = (await Resolver.Resolve<IAudioLibrary>()
                 .QueryAlbumsAsync(Intent.Artist))
                 .Where(album => SearchFilter(album.Title));
