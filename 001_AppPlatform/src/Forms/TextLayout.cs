@@ -18,7 +18,7 @@ namespace App.Platform.Forms
         public static void SetToUpper(BindableObject view, object value) => view.SetValue(ToUpperProperty, value);
 
         /// <summary>
-        /// Labels hook PropertyChanging, so their text is upper-cased again whenever a property
+        /// Labels hook PropertyChanged, so their text is upper-cased again whenever a property
         /// changes; turning the flag off unhooks them. Entries are converted once, when the flag is
         /// set.
         /// </summary>
@@ -28,11 +28,11 @@ namespace App.Platform.Forms
             {
                 if ((bool)newValue)
                 {
-                    label.PropertyChanging += OnLabelPropertyChanging;
+                    label.PropertyChanged += OnLabelPropertyChanged;
                 }
                 else
                 {
-                    label.PropertyChanging -= OnLabelPropertyChanging;
+                    label.PropertyChanged -= OnLabelPropertyChanged;
                 }
             }
             else if (view is Entry entry)
@@ -45,12 +45,12 @@ namespace App.Platform.Forms
             }
         }
 
-        private static void OnLabelPropertyChanging(object sender, PropertyChangingEventArgs args)
+        private static void OnLabelPropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs args)
         {
             var label = sender as Label;
             if (label != null)
             {
-                // Writing Text raises PropertyChanging again. Comparing first stops the repetition
+                // Writing Text raises the change event again. Comparing first stops the repetition
                 // once the text is already upper case.
                 if (!string.IsNullOrEmpty(label.Text?.ToUpper()) && label.Text != label.Text?.ToUpper())
                 {
