@@ -41,11 +41,13 @@ namespace App.Platform.Services
         {
             try
             {
-                var client = new HttpClient();
-                HttpResponseMessage response = await client.GetAsync(
+                using (var client = new HttpClient())
+                using (HttpResponseMessage response = await client.GetAsync(
                     Resolver.Resolve<IServiceClient>().BaseUri,
-                    HttpCompletionOption.ResponseHeadersRead);
-                return response.IsSuccessStatusCode;
+                    HttpCompletionOption.ResponseHeadersRead))
+                {
+                    return response.IsSuccessStatusCode;
+                }
             }
             catch
             {
