@@ -71,7 +71,7 @@ namespace App.Platform.Services.DatabaseService
         {
             ConfigureDatabase();
 
-            InitializeMigration();
+            Task.Run(() => InitializeMigration()).GetAwaiter().GetResult();
         }
 
         private void ConfigureDatabase()
@@ -128,7 +128,7 @@ namespace App.Platform.Services.DatabaseService
             return Task.FromResult(false);
         }
 
-        private async void InitializeMigration()
+        private async Task InitializeMigration()
         {
             var version = SynchronousConnection.ExecuteScalar<int>("PRAGMA user_version");
 
