@@ -87,8 +87,13 @@ namespace Member.Base.Api
                 .OrderBy(x => x.Name)
                 .ToList();
 
-            // This throws if All is still null, which happens when no locations were saved or
-            // returned. Regions are cleared when no location belongs to any region.
+            // All becomes an empty list when no locations were saved or returned.
+            // Regions are cleared when no location belongs to any region.
+            if (All == null)
+            {
+                All = new List<Index>();
+            }
+
             if (All.All(x => !x.RegionId.HasValue))
             {
                 Regions?.Clear();
