@@ -6,7 +6,7 @@ using Newtonsoft.Json;
 
 namespace Member.Base.Api.Models.Serialize.ContentProviderProduct
 {
-    public class Index
+    public class Index : INotifyPropertyChanged
     {
         /// <summary>
         /// Edit mode is display state only; SQLite.Ignore keeps it out of local storage.
