@@ -150,8 +150,8 @@ namespace Member.Base.Api.Models.Serialize.Workout
 
             }
                 
-            // If the detail model could not be fetched, no URLs are checked and the method still
-            // returns true.
+            // If the detail model could not be fetched, no URLs are checked and the method
+            // returns false.
             if (showModel != null)
             {
                 IList<String> urls = showModel.ContentUrls();
@@ -170,7 +170,7 @@ namespace Member.Base.Api.Models.Serialize.Workout
             }
 
 
-            return true;
+            return showModel != null;
         }
 
         [SQLite.Ignore]
