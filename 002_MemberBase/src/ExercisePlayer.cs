@@ -76,9 +76,26 @@ namespace Member.Base
             });
 
             stateMachine.AddTransition("prepare", () => timer > 0 ? "prepare" : "work");
-            // With Rest at 0, work goes straight to done after the first cycle, whatever Cycles
-            // and Sessions are.
-            stateMachine.AddTransition("work", () => timer > 0 ? "work" : (Exercise.Rest > 0 ? "rest" : "done"));
+            // With Rest at 0, work skips rest and moves straight on to the next cycle, the next
+            // session or done.
+            stateMachine.AddTransition("work", () =>
+            {
+                if (timer > 0)
+                    return "work";
+                if (Exercise.Rest > 0)
+                    return "rest";
+                if (cycle < Exercise.Cycles)
+                {
+                    // The work OnEnter does not run while the state stays work, so the next
+                    // cycle starts here.
+                    cycle++;
+                    timer = Exercise.Work;
+                    ticker = OnWorkTick;
+                    OnWork(session, cycle);
+                    return "work";
+                }
+                return session >= Exercise.Sessions ? "done" : "prepare";
+            });
             // After rest, cycles continue until Cycles is reached. Further sessions then start
             // from prepare, which resets the cycle count.
             stateMachine.AddTransition("rest", () => timer > 0 ? "rest" : (cycle >= Exercise.Cycles

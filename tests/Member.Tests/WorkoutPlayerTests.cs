@@ -42,5 +42,25 @@ namespace Member.Tests
             player.NextExercise();
             Assert.Equal(new[] { "A", "prepare", "B", "work", "stopped" }, seen);
         }
+
+        [Fact]
+        public void WithoutRestEveryCycleAndSessionStillRuns()
+        {
+            var player = new WorkoutPlayer(new Workout
+            {
+                Excercises = new List<Exercise> { new Exercise { Name = "A", Prepare = 1, Work = 1, Sessions = 2, Cycles = 2 } }
+            });
+            var seen = new List<string>();
+            player.PhaseStarted += seen.Add;
+            player.Completed += () => seen.Add("completed");
+
+            player.Start();
+            for (var i = 0; i < 30 && player.IsRunning; i++)
+            {
+                player.Tick();
+            }
+
+            Assert.Equal(new[] { "prepare", "work", "work", "prepare", "work", "work", "completed" }, seen);
+        }
     }
 }
