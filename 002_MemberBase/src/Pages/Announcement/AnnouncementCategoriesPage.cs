@@ -114,9 +114,12 @@ namespace Member.Base.Pages.Announcement
             {
                 AnnouncementCategories = response.AnnouncementCategories;
 
-                // Delete before saving so categories the server no longer returns are not kept for
-                // offline use.
-                repo.DeleteAll<Index>();
+                // For an unfiltered load, delete before saving so categories the server no longer
+                // returns are not kept for offline use.
+                if (request.UnifiedFilters.ClubId == null
+                    && string.IsNullOrEmpty(request.UnifiedFilters.Fulltext)
+                    && ShowStarred != true)
+                    repo.DeleteAll<Index>();
                 repo.SaveAll(AnnouncementCategories);
             }
             else if (Resolver.Resolve<IConfiguration>().AllowOfflineMode)
