@@ -67,9 +67,9 @@ namespace Member.Base.Pages.Club
             // items.
             ItemsSource = runtimeSettingsService.Locations.Regions?
                                                           .Where(r => !r.Disabled &&
-                                                                      locations?.FirstOrDefault(
-                                                                                    l => l.RegionId == r.Id
-                                                                                )?.DirectoryIsEnabled == true &&
+                                                                      locations?.Any(
+                                                                                    l => l.RegionId == r.Id && l.DirectoryIsEnabled == true
+                                                                                ) == true &&
                                                                       r.Name.StartsWith(SearchBar.Text?.Trim() ?? string.Empty, StringComparison.CurrentCultureIgnoreCase));
 
             return Task.FromResult(true);
