@@ -214,29 +214,36 @@ namespace Member.Base.Pages.Home
 
         protected async void Save()
         {
-            var request = new Member.Base.Api.Models.Profile.Update.Request
+            try
             {
-                User = Model,
-            };
+                var request = new Member.Base.Api.Models.Profile.Update.Request
+                {
+                    User = Model,
+                };
 
-            var response = await new ProfileController().UpdateAsync(request);
+                var response = await new ProfileController().UpdateAsync(request);
 
-            // A failed update leaves the local edits in Model and shows nothing to the member.
-            if (response.User == null)
-                return;
+                // A failed update leaves the local edits in Model and shows nothing to the member.
+                if (response.User == null)
+                    return;
 
-            // If image is cleared in UI and not in response.User swap will remove image
-            if (Model.CoverPhoto == null)
-                response.User.CoverPhoto = null;
-            // The same rule applies to the profile photo.
-            if (Model.Image == null)
-                response.User.Image = null;
+                // If image is cleared in UI and not in response.User swap will remove image
+                if (Model.CoverPhoto == null)
+                    response.User.CoverPhoto = null;
+                // The same rule applies to the profile photo.
+                if (Model.Image == null)
+                    response.User.Image = null;
 
-            // Rebind both pickers so their Attachment bindings read the saved copy. If the update
-            // returns no user, Model and the bindings stay as they were.
-            Model = response.User;
-            ProfileImage.BindingContext = Model;
-            CoverImage.BindingContext = Model;
+                // Rebind both pickers so their Attachment bindings read the saved copy. If the update
+                // returns no user, Model and the bindings stay as they were.
+                Model = response.User;
+                ProfileImage.BindingContext = Model;
+                CoverImage.BindingContext = Model;
+            }
+            catch (Exception e)
+            {
+                Resolver.Resolve<ILoggingServiceProvider>().Error(e.Message, e);
+            }
         }
 
         protected override async Task LoadPageAsync()
@@ -322,7 +329,7 @@ namespace Member.Base.Pages.Home
 
         protected void SetBottomButtonSettings(Button button, Index buttonSettings)
         {
-            // Settings with no title hide the button. This method never makes a button visible
+            // Settings with no title hide the button. Settings with a title make it visible
             // again.
             if (buttonSettings == null || string.IsNullOrWhiteSpace(buttonSettings.Title))
             {
@@ -330,6 +337,7 @@ namespace Member.Base.Pages.Home
                 return;
             }
 
+            button.IsVisible = true;
             button.Text = buttonSettings.Title;
             // The callback stores the button's service category as the current one, so the opened
             // page shows that category.
@@ -361,6 +369,10 @@ namespace Member.Base.Pages.Home
                 BanInfoMessageLabel.IsVisible = true;
                 BanInfoLayout.IsVisible = true;
             }
+            else
+            {
+                BanInfoLayout.IsVisible = false;
+            }
         }
 
         protected void SetupBottomButtons()
@@ -388,6 +400,9 @@ namespace Member.Base.Pages.Home
                 BottomLayout.IsVisible = false;
                 return;
             }
+
+            BottomLayout.IsVisible = true;
+            BottomSeparator.IsVisible = true;
 
             // if just one option exists - expand it
             if (LeftButton.IsVisible ^ RightButton.IsVisible)
