@@ -192,6 +192,8 @@ namespace Member.Base.Pages.Scan
 
         private Label ResultLabel { get; set; }
 
+        private bool UnlockRequested { get; set; }
+
         private void Scanned(Result result)
         {
             // Any scan result other than an all-digit string is rejected before the scanner stops.
@@ -210,9 +212,18 @@ namespace Member.Base.Pages.Scan
 
             // Scanning stops only once the payload is accepted, so a single unlock request goes
             // out per accepted code.
-            ScannerView.IsScanning = false;
+            if (UnlockRequested)
+            {
+                return;
+            }
+            UnlockRequested = true;
 
-            ViewfinderOverlay.IsVisible = false;
+            Device.BeginInvokeOnMainThread(() =>
+            {
+                ScannerView.IsScanning = false;
+
+                ViewfinderOverlay.IsVisible = false;
+            });
 
             // The continuation runs off the UI thread. HandleResponse has to marshal back to the
             // main thread before it touches any control.
