@@ -480,7 +480,12 @@ namespace Member.Base.Pages.Schedule
                     _cts = new CancellationTokenSource();
                 }
                 var request = PrepareRequestMessageAsync();
-                var result = await new OccurrencesController().IndexAsync(request, _cts);
+                var cts = _cts;
+                var result = await new OccurrencesController().IndexAsync(request, cts);
+                if (cts != _cts)
+                {
+                    return;
+                }
 
                 if (result.Occurrences?.Count > 0)
                 {
@@ -584,7 +589,7 @@ namespace Member.Base.Pages.Schedule
         /// </summary>
         protected async Task LoadMore()
         {
-            if (IsBusy || !_isLoadMore)
+            if ((IsBusy && _startIndex != 0) || !_isLoadMore)
             {
                 return;
             }
@@ -684,11 +689,10 @@ namespace Member.Base.Pages.Schedule
 
 			if (date != null)
 			{
-				// The date is read in yyyy-MM-dd form as UTC and then shifted to club time before
-				// it becomes the selected week's date.
-				DateTime.TryParseExact(date, "yyyy-MM-dd", Localization.Culture, DateTimeStyles.None, out DateTime dt);
-		        dt = DateTime.SpecifyKind(dt, DateTimeKind.Utc);
-				PeriodView.CurrentDate = dt.ToClubTime().Date;
+				// The date is read in yyyy-MM-dd form as a calendar date and becomes the selected
+				// week's date.
+				if (DateTime.TryParseExact(date, "yyyy-MM-dd", Localization.Culture, DateTimeStyles.None, out DateTime dt))
+					PeriodView.CurrentDate = dt.Date;
 			}
 
 			parameters.TryGetValue("service_category_ids[]", out string category);
