@@ -194,7 +194,7 @@ namespace Member.Base.Pages.Schedule
 		{
 			// The club-local date of Since is combined with the picked time of day, then converted
 			// to UTC for the API.
-			DateTime startsAtNT = this.TimeSlot.Since.Date.Add(this.EmbeddedFrom.Time).ToUtc();
+			DateTime startsAtNT = this.TimeSlot.Since.ToClubTime().Date.Add(this.EmbeddedFrom.Time).ToUtc();
 			return new Request()
 			{
 				Appointment = new Request.AppointmentHash()
@@ -228,7 +228,7 @@ namespace Member.Base.Pages.Schedule
 			else
 			{
 				var taService = this.TimeSlot.TrainerActivity.Service;
-				DateTime startsAtNT = this.TimeSlot.Since.Date.Add(this.EmbeddedFrom.Time).ToUtc();
+				DateTime startsAtNT = this.TimeSlot.Since.ToClubTime().Date.Add(this.EmbeddedFrom.Time).ToUtc();
 				DateTime endTimeNT = startsAtNT.Add(new TimeSpan((int) taService.DurationInHours, (int) taService.DurationInMinutes, 0));
 				var navigationCommand = new PushNavigationCommand<Trainers.BookingTrainersPage>(this.Navigation, page =>
 				{
