@@ -231,7 +231,7 @@ namespace Member.Base.Pages.Schedule
             try
             {
                 // The view stays locked for the whole round trip so a second tap cannot send a
-                // parallel action. Some early returns leave it locked.
+                // parallel action. Early returns unlock it.
                 this.ActionView.Locked = true;
                 if (action == Api.Models.Serialize.Occurrence.Action.LateCancel)
                 {
@@ -259,6 +259,8 @@ namespace Member.Base.Pages.Schedule
                     if (!precheckResult.Success)
                     {
                         await OccurrencesControllerHelpers.DisplayAlertForErrorsInOccurenceResult(this, precheckResult);
+                        this.ActionView.Locked = false;
+                        this.UpdateView();
                         return;
                     }
 
