@@ -95,7 +95,7 @@ namespace Member.Base.Pages.Schedule
                 var response = await new AppointmentsController().TimeSlotsAsync(request);
 
                 // Trainer-activity slots are used as returned, with no merging.
-                timeSlots = response.TimeSlots;
+                timeSlots = response?.TimeSlots;
             }
             else if (Service != null)
             {
