@@ -119,8 +119,10 @@ namespace Member.Base.Pages.ServicePackage
                             {
                                 Command = new Command(() =>
                                 {
-                                    // Indexes the dates list directly, so this throws if no start
-                                    // date is selected (index -1).
+                                    // Nothing is saved unless both a start date and a length are
+                                    // selected.
+                                    if (StartDatePicker.SelectedIndex < 0 || LengthInWeeksPicker.SelectedIndex < 0)
+                                        return;
                                     var tappedDate = Intent.PossiblePauseDates[StartDatePicker.SelectedIndex];
                                     Intent.PauseStartOn = tappedDate;
                                     // End date = start + (index + 1) * 7 days, the inverse of the
