@@ -63,10 +63,10 @@ namespace Member.Base.Pages.ServicePackage
         {
             var settings = RuntimeSettings.Session.CurrentClubSettings?.WalletSettings;
             // Wallet payment options are attached once, before initialization, and only when the
-            // club enables the wallet; the cast assumes the progressive bottom toolbar was built.
-            if (!IsInitialized && settings?.WalletEnabled == true)
+            // club enables the wallet and the progressive bottom toolbar was built.
+            if (!IsInitialized && settings?.WalletEnabled == true && BottomToolbar is RollersBottomToolbar rollersToolbar)
             {
-                (BottomToolbar as RollersBottomToolbar).WithValues(
+                rollersToolbar.WithValues(
                         () => PaymentOptions.ToList(),
                         () => PaymentOption,
                         null,

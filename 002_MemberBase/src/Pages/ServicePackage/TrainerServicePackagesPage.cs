@@ -53,11 +53,11 @@ namespace Member.Base.Pages.ServicePackage
         {
             var settings = RuntimeSettings.Session.CurrentClubSettings?.WalletSettings;
             // Same one-time wallet option hookup as the general packages page; it needs a
-            // RollersBottomToolbar, so it fails when wallet is enabled without the progressive
+            // RollersBottomToolbar, so it is skipped when wallet is enabled without the progressive
             // bar.
-            if (!IsInitialized && settings?.WalletEnabled == true)
+            if (!IsInitialized && settings?.WalletEnabled == true && BottomToolbar is RollersBottomToolbar rollersToolbar)
             {
-                (BottomToolbar as RollersBottomToolbar).WithValues(
+                rollersToolbar.WithValues(
                     () => PaymentOptions.ToList(),
                     () => PaymentOption,
                     null,
