@@ -265,7 +265,8 @@ namespace Member.Base.Pages.Settings
 	        {
 	            // If the picker still shows the app's current language, the member did not change
 	            // it. Send the original server locale back so it is not overwritten.
-	            if (Localization.CurrentLanguageCode == Model.Locale)
+	            var localeChanged = Localization.CurrentLanguageCode != Model.Locale;
+	            if (!localeChanged)
 	            {
 	                Model.Locale = _realLocaleCode;
 	            }
@@ -313,7 +314,7 @@ namespace Member.Base.Pages.Settings
 	            Task proceedLoginTask = null;
 				// Compare without regard to case, because the code was re-cased above and may
 				// differ from the app's stored code only in casing.
-				var needRefresh = Localization.CurrentLanguageCode?.ToUpper() != Model.Locale?.ToUpper();
+				var needRefresh = localeChanged && Localization.CurrentLanguageCode?.ToUpper() != Model.Locale?.ToUpper();
 
 				if (needRefresh)
 				{
