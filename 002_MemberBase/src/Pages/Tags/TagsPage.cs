@@ -66,6 +66,8 @@ namespace Member.Base.Pages.Tags
             Request request = PrepareRequest();
             
             var tagsResonse = await new TagsController().IndexAsync(request, LoadPageCts);
+            if (tagsResonse?.Tags == null)
+                return;
 
                 // The search text filters on the client, ignoring case, after the whole tag list
                 // has been fetched. The request itself carries no search text.
