@@ -102,12 +102,14 @@ namespace Member.Base.Pages.Workouts
 
             // A section title is added as its own string item right before the first exercise that
             // carries it; exercises with blank titles follow without a header.
+            string previousSectionTitle = null;
             foreach (Api.Models.Serialize.Excercise.Show excercise in Intent.Workout.Excercises)
             {
-                if (!string.IsNullOrWhiteSpace(excercise.SectionTitle))
+                if (!string.IsNullOrWhiteSpace(excercise.SectionTitle) && excercise.SectionTitle != previousSectionTitle)
                 {
                     sourceList.Add(excercise.SectionTitle);
                 }
+                previousSectionTitle = excercise.SectionTitle;
 
                 sourceList.Add(new ElementViewModel(excercise));
             }
