@@ -118,7 +118,7 @@ namespace Member.Base.Pages.Workouts
                 {
                     Starred = ShowStarred,
                     Fulltext = SearchBar.Text,
-                    CategoryIds = new List<long> { Intent.Id }
+                    CategoryIds = Intent != null ? new List<long> { Intent.Id } : null
                 },
                 UnifiedSorting = new Api.Models.Workouts.Index.Request.UnifiedSortingHash
                 {
