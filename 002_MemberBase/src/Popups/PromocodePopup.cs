@@ -163,7 +163,7 @@ namespace Member.Base.Popups
     {
       MoneyOff = null;
 
-      if (_product != null && discount != null)
+      if (_product != null && _product.Price != null && discount != null)
       {
         if (discount.PercentageOff != null)
         {
