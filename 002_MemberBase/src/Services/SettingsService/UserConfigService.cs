@@ -121,7 +121,7 @@ namespace Member.Base.Services.SettingsService
 
                 if (response.StatusCode == Brasalia.Core.Api.StatusCode.Completed)
                 {
-                    await SyncAppSettings(response, collectStats);
+                    await Device.InvokeOnMainThreadAsync(() => SyncAppSettings(response, collectStats));
                 }
                 else if (!_configuration.AllowOfflineMode)
                 {
