@@ -36,7 +36,7 @@ namespace Member.Base.Views.BottomToolbars
                 .Select(tag => 
                     new SubmenuItem {
                         Title = tag.Name,
-                        StyleClass = tag.Name == Resolver.Resolve<IRuntimeSettingsService>().Tags.Current.Name ? "SubmenuItemButtonSelected" : "SubmenuItemButton",
+                        StyleClass = tag.Name == Resolver.Resolve<IRuntimeSettingsService>().Tags.Current?.Name ? "SubmenuItemButtonSelected" : "SubmenuItemButton",
                         Command = new Command(() => TagChanged(tag))
                     })
                 .ToList();
