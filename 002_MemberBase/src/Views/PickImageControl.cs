@@ -148,17 +148,17 @@ namespace Member.Base.Views
         }
 
         /// <summary>
-        /// The changing callback routes bound values through the Attachment setter so the image
+        /// The changed callback routes bound values through the Attachment setter so the image
         /// source refreshes. SetValue with an equal value adds no further change notification.
         /// </summary>
         public static BindableProperty AttachmentProperty = BindableProperty.Create(
                         "Attachment", typeof(Attachment),
                         typeof(PickImageControl), new Attachment(),
                         BindingMode.TwoWay, null,
-                        null, new BindableProperty.BindingPropertyChangingDelegate((bindable, oldValue, newValue) =>
+                        new BindableProperty.BindingPropertyChangedDelegate((bindable, oldValue, newValue) =>
                         {
                             ((PickImageControl)bindable).Attachment = (Attachment)newValue;
-                        }), null, null);
+                        }), null, null, null);
 
         #endregion
     }
