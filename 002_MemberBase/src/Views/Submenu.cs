@@ -44,6 +44,7 @@ namespace Member.Base.Views
         public async Task ShowAsync()
         {
             Children.Clear();
+            itemsLayout.Children.Clear();
             Children.Add(itemsLayout);
 
             itemsLayout.Children.Add(new ContentView { StyleClass = new[] { "SubmenuTopSeparator" }, ClassId = "TopSeparator" });
@@ -96,6 +97,7 @@ namespace Member.Base.Views
         {
             await itemsLayout.TranslateTo(0, itemsLayout.Height, 250);
             Hide();
+            _isHiding = false;
         }
 
         public class SubmenuItem
