@@ -132,7 +132,7 @@ namespace Member.Base.Views
                     // Splits the segment that contains the progress point: the done part is drawn
                     // in the fill colour, and the rest goes on a new path. Segments before it are
                     // already in the drawn path, so they also get the fill colour.
-                    if (start <= y && start + arcSize > y)
+                    if (start <= y && start + arcSize >= y)
                     {
                         // Maps progress within the segment onto the 27 degrees of visible arc.
                         // Halfway through a segment, mid is start + 1.5 + 13.5.
