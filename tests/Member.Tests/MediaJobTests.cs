@@ -176,9 +176,9 @@ namespace Member.Tests
                 app.Run("tap Start");
                 app.WaitFor("Next exercise: Dead bug");
                 app.Run("tap StackLayoutRelativeLayoutBottomButtonSelectTracks");
-                app.WaitFor("WARM DOWN.WAV");
-                app.Run("tap MORNING RUN.WAV");
-                app.Run("tap WARM DOWN.WAV");
+                app.WaitFor("WARM DOWN");
+                app.Run("tap MORNING RUN");
+                app.Run("tap WARM DOWN");
                 app.Run("tap Done");
                 app.WaitFor("<2>");
                 var cue = app.Device.Loop.Invoke(() => Resolver.Resolve<FileDownloader>().CheckCachedVersionOfFile($"{app.Server.Url}/media/cue-prepare.wav"));

@@ -112,7 +112,7 @@ namespace App.Platform.iOS.Media.Audio
                         songs.Add(new Song()
                         {
                             Id = cursor.GetInt(cursor.GetColumnIndex("_id")).ToString(),
-                            Title = cursor.GetString(cursor.GetColumnIndex(MediaStore.Audio.Media.InterfaceConsts.DisplayName)),
+                            Title = cursor.GetString(cursor.GetColumnIndex(MediaStore.Audio.Media.InterfaceConsts.Title)),
                             Artist = cursor.GetString(cursor.GetColumnIndex(MediaStore.Audio.Media.InterfaceConsts.Artist))
                         });
                     } while (cursor.MoveToNext());
