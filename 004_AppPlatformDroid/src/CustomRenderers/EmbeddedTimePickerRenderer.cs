@@ -79,9 +79,10 @@ namespace App.Platform.Droid.CustomRenderers
             }
 
             // Setting Hour fires OnTimeChanged, which writes back a Time with the old minute
-            // before Minute is updated.
-            this.Control.Hour = this.Element.Time.Hours;
-            this.Control.Minute = this.Element.Time.Minutes;
+            // before Minute is updated, so the target time is read first.
+            var time = this.Element.Time;
+            this.Control.Hour = time.Hours;
+            this.Control.Minute = time.Minutes;
         }
     }
 }
