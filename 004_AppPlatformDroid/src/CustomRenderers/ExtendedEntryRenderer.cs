@@ -19,6 +19,8 @@ namespace App.Platform.Droid.CustomRenderers
     /// </summary>
     public class ExtendedEntryRenderer : EntryRenderer
     {
+        private Xamarin.Forms.Color backgroundColor = Xamarin.Forms.Color.Transparent;
+
         public ExtendedEntryRenderer(Context context) : base(context)
         {
         }
@@ -90,8 +92,13 @@ namespace App.Platform.Droid.CustomRenderers
 
                 // The drawable carries the element's background, after which the element's own
                 // background is set to transparent so it does not paint over the rounded shape.
-                // Calling this again paints with the transparent colour.
-                gd.SetColor(ee.BackgroundColor.ToAndroid());
+                // Calling this again reuses the colour kept from the earlier call.
+                if (ee.BackgroundColor != Xamarin.Forms.Color.Transparent)
+                {
+                    backgroundColor = ee.BackgroundColor;
+                }
+
+                gd.SetColor(backgroundColor.ToAndroid());
                 gd.SetCornerRadius(ee.CornerRadius * dp);
                 ee.BackgroundColor = Xamarin.Forms.Color.Transparent;
                 Control.Background = gd;
