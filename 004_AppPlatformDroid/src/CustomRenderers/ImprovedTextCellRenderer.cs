@@ -12,7 +12,7 @@ namespace App.Platform.Droid.CustomRenderers
     {
         protected override Android.Views.View GetCellCore(Cell item, Android.Views.View convertView, ViewGroup parent, Context context)
         {
-            var view = base.GetCellCore(item, convertView, parent, context) as ViewGroup;
+            var view = base.GetCellCore(item, convertView?.Visibility == Android.Views.ViewStates.Gone ? null : convertView, parent, context) as ViewGroup;
             // Cells here must be TextCells; any other cell type causes a null dereference.
             if (string.IsNullOrEmpty((item as TextCell).Text))
             {
