@@ -40,6 +40,10 @@ namespace App.Platform.Droid.CustomRenderers
             {
                 overlay.Renderer = Xamarin.Forms.Platform.Android.Platform.CreateRendererWithContext(overlay, mActivity);
             }
+            else
+            {
+                (overlay.Renderer as OverlayRenderer).dialog.Show();
+            }
         }
 
         /// <summary>
