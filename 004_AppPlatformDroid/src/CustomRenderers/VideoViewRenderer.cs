@@ -156,7 +156,7 @@ namespace App.Platform.Droid.CustomRenderers
             set
             {
                 currentVolume = value;
-                if (mediaPlayer != null)
+                if (mediaPlayer != null && !Muted)
                 {
                     this.mediaPlayer.SetVolume(currentVolume, currentVolume);
                 }
@@ -176,16 +176,30 @@ namespace App.Platform.Droid.CustomRenderers
             }
         }
 
-        public bool Muted { get; set; }
+        private bool muted;
+
+        public bool Muted
+        {
+            get { return muted; }
+            set
+            {
+                muted = value;
+                if (mediaPlayer != null)
+                {
+                    float volume = muted ? 0 : currentVolume;
+                    this.mediaPlayer.SetVolume(volume, volume);
+                }
+            }
+        }
 
 
         /// <summary>
-        /// Both values come from mediaPlayer and need OnPrepared to have run first; before that
-        /// mediaPlayer is null. Values are in milliseconds.
+        /// Both values come from mediaPlayer once OnPrepared has run; before that mediaPlayer
+        /// is null and 0 is returned. Values are in milliseconds.
         /// </summary>
-        public double CurrentTime => this.mediaPlayer.CurrentPosition;
+        public double CurrentTime => this.mediaPlayer?.CurrentPosition ?? 0;
 
-        public double Duration => this.mediaPlayer.Duration;
+        public double Duration => this.mediaPlayer?.Duration ?? 0;
 
         /// <summary>
         /// Moves the VideoView out of its layout into a black container that covers the window's
@@ -193,6 +207,8 @@ namespace App.Platform.Droid.CustomRenderers
         /// </summary>
         protected void GoFullscreen()
         {
+            DisableFullscreen();
+
             Android.App.Activity activity = this.Context as Android.App.Activity;
 
             // Sets a callback method to dismiss the fullscreen take the precendece over the app backbutton handling
@@ -240,8 +256,9 @@ namespace App.Platform.Droid.CustomRenderers
 
             activity.RequestedOrientation = Droid.Utils.OrientationUtils.ToNative(Ioc.Resolver.Resolve<XFApplication>().SupportedIntefaceOrientations);
 
-            // Detaches the VideoView from the container; it is not put back into layout here.
+            // Detaches the VideoView from the container and puts it back into the inline layout.
             mFullscreenContainer.RemoveAllViews();
+            layout.AddView(VideoView, new Android.Widget.RelativeLayout.LayoutParams(ViewGroup.LayoutParams.MatchParent, ViewGroup.LayoutParams.MatchParent));
             mDecorView.RemoveView(mFullscreenContainer);
             mDecorView.SystemUiVisibility = normalSystemUIVisibility;
 
@@ -252,6 +269,11 @@ namespace App.Platform.Droid.CustomRenderers
         protected override void OnElementChanged(ElementChangedEventArgs<VideoView> e)
         {
             base.OnElementChanged(e);
+
+            if (e.NewElement == null)
+            {
+                return;
+            }
 
             layout = new Android.Widget.RelativeLayout(Context)
             {
