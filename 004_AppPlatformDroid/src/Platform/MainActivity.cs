@@ -75,7 +75,7 @@ namespace App.Platform.Droid.Platform
 
             LoadApplication(FormsApplication);
 
-            HandleAppLink(bundle);
+            HandleAppLink(bundle ?? Intent?.Extras);
 
             SetupResourceClasses();
         }

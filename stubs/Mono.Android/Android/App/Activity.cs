@@ -22,6 +22,11 @@ namespace Android.App
 
         public bool IsFinishing { get; private set; }
 
+        /// <summary>
+        /// The intent that started the activity; the host launches it with none.
+        /// </summary>
+        public Intent Intent { get; set; }
+
         protected internal virtual void OnCreate(Bundle savedInstanceState)
         {
         }
