@@ -13,7 +13,7 @@ using App.Platform.Ioc;
 using App.Platform.Media.Audio;
 using Application = Android.App.Application;
 
-namespace App.Platform.iOS.Media.Audio
+namespace App.Platform.Droid.Media.Audio
 {
     /// <summary>
     /// Registers this class as the IAudioLibrary implementation for the IoC container.
