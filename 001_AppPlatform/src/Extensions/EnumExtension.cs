@@ -9,9 +9,9 @@ namespace App.Platform.Extensions {
         /// The enum member must have exactly one EnumMember attribute, otherwise Single throws.
         /// </summary>
         public static string ToEnumString<T>(this T type) where T : Enum {
-            var type1 = typeof(T);
-            var name = Enum.GetName(type1, type);
-            return ((EnumMemberAttribute[])type1.GetField(name).GetCustomAttributes(typeof(EnumMemberAttribute), true)).Single().Value;
+            var enumType = typeof(T);
+            var name = Enum.GetName(enumType, type);
+            return ((EnumMemberAttribute[])enumType.GetField(name).GetCustomAttributes(typeof(EnumMemberAttribute), true)).Single().Value;
         }
 
         /// <summary>

@@ -118,7 +118,7 @@ namespace App.Platform.Forms
 
 			ImageSource source = background;
 			Object imageBytes = null;
-			if (control is IImageElement image)
+			if (control is IImageElement)
 			{
 				if (String.IsNullOrEmpty(background))
 				{
@@ -167,14 +167,14 @@ namespace App.Platform.Forms
 			// fall back to the ImageSource made from the path.
 			switch (control)
 			{
-				case Image image1:
+				case Image image:
 					if (imageBytes != null)
 					{
 						SetImageToControl(control, imageBytes);
 					}
 					else
 					{
-						image1.Source = source;
+						image.Source = source;
 					}
 
 					break;

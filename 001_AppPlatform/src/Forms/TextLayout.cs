@@ -37,8 +37,8 @@ namespace App.Platform.Forms
             }
             else if (view is Entry entry)
             {
-                var p = entry.Placeholder?.ToUpper();
-                if (!string.IsNullOrEmpty(p) && entry.Placeholder != p)
+                var upperPlaceholder = entry.Placeholder?.ToUpper();
+                if (!string.IsNullOrEmpty(upperPlaceholder) && entry.Placeholder != upperPlaceholder)
                 {
                     entry.Placeholder = entry.Placeholder.ToUpper();
                 }

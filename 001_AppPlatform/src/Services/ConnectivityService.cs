@@ -29,7 +29,7 @@ namespace App.Platform.Services
         public Task<bool> IsServierAvailable
         {
             get { 
-                return CheckIsInternetAvailable();
+                return CheckIsServerAvailable();
             }
         }
 
@@ -37,7 +37,7 @@ namespace App.Platform.Services
         /// Uses ResponseHeadersRead so the result depends only on the status code and the body is
         /// never downloaded. Any exception, including a failed resolve or timeout, gives false.
         /// </summary>
-        private async Task<bool> CheckIsInternetAvailable()
+        private async Task<bool> CheckIsServerAvailable()
         {
             try
             {

@@ -116,10 +116,10 @@ namespace App.Platform.Forms.Configuration {
                     // A leading quote marks a value that must stay a string; the first character
                     // ('$' or quote) is dropped, and for quoted values so are the next and last
                     // ones.
-                    var vectorTermsmodified = InstructionValue.ToString().StartsWith("'");
+                    var isQuoted = InstructionValue.ToString().StartsWith("'");
                     var vectorTerms         = InstructionValue.ToString().Substring(1).Replace(" ", "");
 
-                    if (vectorTermsmodified)
+                    if (isQuoted)
                         vectorTerms = vectorTerms.Substring(1, vectorTerms.Length - 2);
 
                     var vector = new List<double>();
@@ -145,10 +145,10 @@ namespace App.Platform.Forms.Configuration {
 
                     // One unquoted term gives a number; several terms or a quoted value give a
                     // comma-joined string.
-                    if (vector.Count == 1 && !vectorTermsmodified)
+                    if (vector.Count == 1 && !isQuoted)
                         return new JValue(vector[0]);
 
-                    if (vector.Count  > 1 || vectorTermsmodified)
+                    if (vector.Count  > 1 || isQuoted)
                         return new JValue(string.Join(",", vector.Select(d => d.ToString(CultureInfo.InvariantCulture))));
 
                     // Reached only when no terms were parsed.

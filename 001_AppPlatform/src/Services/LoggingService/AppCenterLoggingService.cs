@@ -33,13 +33,13 @@ namespace App.Platform.Services.LoggingService
 
             // The file name has minute precision, e.g. logs_05-03-2024_14-07.txt.
             var fileName = $"logs_{DateTime.Now:dd-MM-yyyy_HH-mm}.txt";
-            var attachment = new Dictionary<string, string>
+            var properties = new Dictionary<string, string>
             {
                 ["exception_type"] = exception.GetType().FullName
             };
             
-            var att1 = ErrorAttachmentLog.AttachmentWithText(attachmentText, fileName);
-            Crashes.TrackError(exception, attachment, att1);
+            var attachment = ErrorAttachmentLog.AttachmentWithText(attachmentText, fileName);
+            Crashes.TrackError(exception, properties, attachment);
             
             // Nothing is returned because the report goes to App Center, not to a local log.
             return string.Empty;

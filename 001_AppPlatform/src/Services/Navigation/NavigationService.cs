@@ -61,10 +61,10 @@ namespace App.Platform.Services.Navigation
             var stack = TopPage.Navigation.NavigationStack;
             // The last match is used, so with duplicates the deepest matching page becomes the
             // target.
-            var tempPage = stack.LastOrDefault(callback);
-            if (tempPage != null)
+            var targetPage = stack.LastOrDefault(callback);
+            if (targetPage != null)
             {
-                var targetIndex = stack.IndexOf(tempPage);
+                var targetIndex = stack.IndexOf(targetPage);
                 // Everything above the target is removed; Take over-counts by one, which Skip
                 // already bounds to the stack end.
                 var toPop = stack.Skip(targetIndex + 1).Take(stack.Count - targetIndex);

@@ -130,87 +130,87 @@ namespace App.Platform.Services.ResourceService
         private Style MergeStyles(List<Style> styles)
         {
             var setters = styles.SelectMany(x => x.Setters);
-            var st = styles.ToList().FirstOrDefault();
+            var mergedStyle = styles.ToList().FirstOrDefault();
 
             foreach (var setter in setters)
             {
-                var st1 = st.Setters.FirstOrDefault(x => x.Property == setter.Property);
+                var existingSetter = mergedStyle.Setters.FirstOrDefault(x => x.Property == setter.Property);
 
-                if (st1 == null)
+                if (existingSetter == null)
                 {
-                    st.Setters.Add(setter);
+                    mergedStyle.Setters.Add(setter);
                 }
                 else
                 {
-                    st1.Value = setter.Value;
+                    existingSetter.Value = setter.Value;
                 }
             }
 
-            return st;
+            return mergedStyle;
         }
 
-        private void MergeDictionares(ResourceDictionary dictionary1,
-            ResourceDictionary dictionary2)
+        private void MergeDictionares(ResourceDictionary target,
+            ResourceDictionary source)
         {
             // Entries from merged dictionaries are read through a non-public property by
-            // reflection, copied into a new dictionary and then merged into dictionary2 itself, so
+            // reflection, copied into a new dictionary and then merged into source itself, so
             // they are also processed as ordinary keys below.
-            if (dictionary2.MergedDictionaries.Any())
+            if (source.MergedDictionaries.Any())
             {
-                var field = typeof(ResourceDictionary).GetProperty(
+                var mergedResourcesProperty = typeof(ResourceDictionary).GetProperty(
                     "MergedResources", BindingFlags.Instance | BindingFlags.NonPublic);
                 var resourcesDict = new ResourceDictionary();
 
-                foreach (var (key, value) in (IEnumerable<KeyValuePair<String, Object>>)field.GetValue(dictionary2))
+                foreach (var (key, value) in (IEnumerable<KeyValuePair<String, Object>>)mergedResourcesProperty.GetValue(source))
                 {
                     resourcesDict.TryAdd(key, value);
                 }
 
-                MergeDictionares(dictionary2, resourcesDict);
+                MergeDictionares(source, resourcesDict);
             }
 
-            foreach (var key in dictionary2.Keys)
+            foreach (var key in source.Keys)
             {
-                var value = dictionary2[key];
+                var value = source[key];
 
                 if (value is List<Style> styles)
                 {
-                    var m = MergeStyles(styles);
+                    var mergedStyle = MergeStyles(styles);
                     styles.Clear();
-                    styles.Add(m);
+                    styles.Add(mergedStyle);
                 }
 
-                Style globalStyle = null;
-                Style globalStyleSetter = null;
+                Style newStyle = null;
+                Style baseStyle = null;
 
                 // For an existing key, setters present only in the old style are copied into the
                 // new style before the new one replaces it, so properties are kept unless they are
                 // overridden.
-                if (dictionary1.ContainsKey(key) == false)
+                if (target.ContainsKey(key) == false)
                 {
-                    dictionary1.Add(key, value);
+                    target.Add(key, value);
                 }
                 else
                 {
                     if (value is Style st)
                     {
-                        globalStyle = st;
-                        globalStyleSetter = (Style)dictionary1[key];
+                        newStyle = st;
+                        baseStyle = (Style)target[key];
                     }
 
                     if (value is List<Style> styles1)
                     {
-                        globalStyle = styles1.FirstOrDefault();
-                        globalStyleSetter = (dictionary1[key] as List<Style>)?.FirstOrDefault();
+                        newStyle = styles1.FirstOrDefault();
+                        baseStyle = (target[key] as List<Style>)?.FirstOrDefault();
                     }
 
-                    if (globalStyleSetter != null)
+                    if (baseStyle != null)
                     {
                         var setters = new List<Setter>();
 
-                        foreach (var setter in globalStyleSetter.Setters)
+                        foreach (var setter in baseStyle.Setters)
                         {
-                            if (globalStyle?.Setters.FirstOrDefault(x => x.Property == setter.Property) == null)
+                            if (newStyle?.Setters.FirstOrDefault(x => x.Property == setter.Property) == null)
                             {
                                 setters.Add(setter);
                             }
@@ -218,38 +218,38 @@ namespace App.Platform.Services.ResourceService
 
                         foreach (var setter in setters)
                         {
-                            globalStyle?.Setters.Add(setter);
+                            newStyle?.Setters.Add(setter);
                         }
                     }
 
-                    dictionary1[key] = value;
+                    target[key] = value;
                 }
 
-                globalStyle = null;
-                globalStyleSetter = null;
+                newStyle = null;
+                baseStyle = null;
 
 
                 // The same fill-in is then done from the application-wide resource of that key, so
                 // page styles inherit global setters they do not set themselves.
                 if (value is Style st1)
                 {
-                    globalStyle = st1;
-                    globalStyleSetter = GetGlobalResource<Style>(key);
+                    newStyle = st1;
+                    baseStyle = GetGlobalResource<Style>(key);
                 }
 
                 if (value is List<Style> styles2)
                 {
-                    globalStyle = styles2.FirstOrDefault();
-                    globalStyleSetter = GetGlobalResource<List<Style>>(key)?.FirstOrDefault();
+                    newStyle = styles2.FirstOrDefault();
+                    baseStyle = GetGlobalResource<List<Style>>(key)?.FirstOrDefault();
                 }
 
-                if (globalStyleSetter != null)
+                if (baseStyle != null)
                 {
                     var setters = new List<Setter>();
 
-                    foreach (var setter in globalStyleSetter.Setters)
+                    foreach (var setter in baseStyle.Setters)
                     {
-                        if (globalStyle?.Setters.FirstOrDefault(x => x.Property == setter.Property) == null)
+                        if (newStyle?.Setters.FirstOrDefault(x => x.Property == setter.Property) == null)
                         {
                             setters.Add(setter);
                         }
@@ -257,7 +257,7 @@ namespace App.Platform.Services.ResourceService
 
                     foreach (var setter in setters)
                     {
-                        globalStyle?.Setters.Add(setter);
+                        newStyle?.Setters.Add(setter);
                     }
                 }
             }

@@ -114,7 +114,7 @@ namespace App.Platform.Forms.Pages.Music
                 },
             };
 
-            var listStackLayout = new Grid
+            var listGrid = new Grid
             {
                 Children =
                 {
@@ -122,19 +122,19 @@ namespace App.Platform.Forms.Pages.Music
                     NoCurrentSongsLayout
                 },
             };
-            Content = listStackLayout;
+            Content = listGrid;
 
             // The tab bar gets its own 80-unit bottom row only when one exists. Otherwise the list
             // keeps the whole grid.
             if (TabBar != null)
             {
-                listStackLayout.RowDefinitions = new RowDefinitionCollection
+                listGrid.RowDefinitions = new RowDefinitionCollection
                 {
                     new RowDefinition { Height = GridLength.Star },
                     new RowDefinition { Height = 80 },
                 };
 
-                listStackLayout.Children.Add(TabBar, 0, 1);
+                listGrid.Children.Add(TabBar, 0, 1);
             }
 
             DoneButton = new Button

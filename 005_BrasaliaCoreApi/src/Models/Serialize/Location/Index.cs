@@ -93,17 +93,17 @@ namespace Brasalia.Core.Api.Models.Serialize.Location
                 if (!string.IsNullOrEmpty(ShortCode)) return ShortCode;
 
                 // Throws if Name is null while ShortCode is empty.
-                var comps = Name.Split(' ');
+                var words = Name.Split(' ');
 
-                if (comps.Length > 1)
+                if (words.Length > 1)
                 {
                     // Words are split on single spaces, so a double space yields an empty word and
                     // adds no letter; "Main  Street" gives "M".
-                    var one = comps[0].Length > 1 ? comps[0].Substring(0, 1) : comps[0];
-                    var two = comps[1].Length > 1 ? comps[1].Substring(0, 1) : comps[1];
+                    var firstInitial = words[0].Length > 1 ? words[0].Substring(0, 1) : words[0];
+                    var secondInitial = words[1].Length > 1 ? words[1].Substring(0, 1) : words[1];
 
                     // Example: "North Gym" gives "NG".
-                    return (one + two).ToUpper();
+                    return (firstInitial + secondInitial).ToUpper();
                 }
 
                 if (Name.Length > 1)
