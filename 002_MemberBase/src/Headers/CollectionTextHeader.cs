@@ -46,12 +46,12 @@ namespace Member.Base.Headers
 			// occurrence Index or the cast throws.
 			if (model is Day<ElementViewModel> d)
             {
-                var occurrances2 = (from x in d select (Api.Models.Serialize.Occurrence.Index)x.Model);
+                var occurrences = (from x in d select (Api.Models.Serialize.Occurrence.Index)x.Model);
 
                  // A LINQ query result is never null, so this check always passes.
-                 if (occurrances2 is object)
+                 if (occurrences is object)
                 {
-                    model = new Day<Api.Models.Serialize.Occurrence.Index>(d.Date, occurrances2);
+                    model = new Day<Api.Models.Serialize.Occurrence.Index>(d.Date, occurrences);
                 }
             }
 

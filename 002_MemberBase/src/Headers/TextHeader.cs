@@ -49,8 +49,8 @@ namespace Member.Base.Headers
             // occurrence Index or the cast throws.
             if (model is Day<ElementViewModel> d)
             {
-                var x = (from m in d select (Api.Models.Serialize.Occurrence.Index)m.Model);
-                model = new Day<Api.Models.Serialize.Occurrence.Index>(d.Date, x);
+                var occurrences = (from m in d select (Api.Models.Serialize.Occurrence.Index)m.Model);
+                model = new Day<Api.Models.Serialize.Occurrence.Index>(d.Date, occurrences);
             }
             // The first matching pattern wins; an unrecognised model keeps the current text.
             Label.Text = model switch

@@ -179,19 +179,19 @@ namespace Member.Base.Popups
 
       for (var i = 0; i < _defaultItems.Length; i++)
       {
-        var itemToCheck       = _defaultItems[i];
-        var itemToReplaceWith = _items[i];
+        var defaultItem = _defaultItems[i];
+        var currentItem = _items[i];
 
-        if (itemToCheck.IsBoolValue)
+        if (defaultItem.IsBoolValue)
         {
           // Boolean filters are unboxed directly, so SelectedValue must be a bool on both sides.
-          if ((bool) itemToCheck.SelectedValue != (bool) itemToReplaceWith.SelectedValue)
+          if ((bool) defaultItem.SelectedValue != (bool) currentItem.SelectedValue)
             AppliedFilters++;
         }
-        else if (itemToCheck.IsMultiSelection)
+        else if (defaultItem.IsMultiSelection)
         {
-          var defaultSelectedNames = itemToCheck.NamesSelector?.Invoke(itemToCheck.SelectedValues);
-          var newSelectedNames     = itemToReplaceWith.NamesSelector?.Invoke(itemToReplaceWith.SelectedValues);
+          var defaultSelectedNames = defaultItem.NamesSelector?.Invoke(defaultItem.SelectedValues);
+          var newSelectedNames     = currentItem.NamesSelector?.Invoke(currentItem.SelectedValues);
 
           // Compares the selector results with !=; if the names are strings this is a value
           // comparison, and a null result on both sides counts as unchanged.
@@ -200,8 +200,8 @@ namespace Member.Base.Popups
         }
         else
         {
-          var defaultNames    = itemToCheck.NameSelector?.Invoke(itemToCheck.SelectedValue);
-          var newSelectedName = itemToReplaceWith.NameSelector?.Invoke(itemToReplaceWith.SelectedValue);
+          var defaultNames    = defaultItem.NameSelector?.Invoke(defaultItem.SelectedValue);
+          var newSelectedName = currentItem.NameSelector?.Invoke(currentItem.SelectedValue);
 
           if (defaultNames != newSelectedName)
             AppliedFilters++;

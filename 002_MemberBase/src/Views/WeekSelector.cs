@@ -110,22 +110,22 @@ namespace Member.Base.Views
 
         protected void UpdateView()
         {
-            var firstWeek = DayOfWeek.Monday;
+            var firstDayOfWeek = DayOfWeek.Monday;
             // Monday is 1 and Sunday is 0. For a Thursday (4), diff is -3, giving Monday. For a
             // Sunday, diff is +1, which points to the next Monday, so a further week is subtracted
             // to get the Monday before.
-            var diff = (int)firstWeek - (int)_day.DayOfWeek;
-            var begin = (int)_day.DayOfWeek < (int)firstWeek
+            var diff = (int)firstDayOfWeek - (int)_day.DayOfWeek;
+            var begin = (int)_day.DayOfWeek < (int)firstDayOfWeek
                 ? _day.AddDays(diff).AddDays(-7)
                 : _day.AddDays(diff);
 
             for (var i = 0; i < 7; i++)
             {
                 var date = begin.AddDays(i);
-                var a = date.ToString("ddd", Resolver.Resolve<Localization>().Culture);
+                var dayName = date.ToString("ddd", Resolver.Resolve<Localization>().Culture);
                 // Takes the first two characters of the abbreviated day name. This assumes the
                 // culture's "ddd" form has at least two characters whenever it is non-empty.
-                var label = a.Length > 0 ? string.Format("{0}\n{1}", a.Substring(0, 2), date.Day) : string.Empty;
+                var label = dayName.Length > 0 ? string.Format("{0}\n{1}", dayName.Substring(0, 2), date.Day) : string.Empty;
 
                 Days[i].Text = label;
 

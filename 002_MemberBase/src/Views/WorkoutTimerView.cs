@@ -117,14 +117,14 @@ namespace Member.Base.Views
 
                 // Progress angle measured from the 12 o'clock position (-90 degrees). For example,
                 // p=0.25 gives 0 degrees, which is 3 o'clock.
-                var y = -90 + 360 * _progress;
+                var progressAngle = -90 + 360 * _progress;
 
-                var number = 12;
-                for (var i = 0; i < number; i++)
+                var segmentCount = 12;
+                for (var i = 0; i < segmentCount; i++)
                 {
                     // Each of the twelve segments spans 30 degrees, with a 1.5 degree gap at each
                     // end.
-                    var arcSize = 360 / number;
+                    var arcSize = 360 / segmentCount;
                     var arcOffset = 1.5f;
 
                     var start = -90 + i * arcSize;
@@ -132,11 +132,11 @@ namespace Member.Base.Views
                     // Splits the segment that contains the progress point: the done part is drawn
                     // in the fill colour, and the rest goes on a new path. Segments before it are
                     // already in the drawn path, so they also get the fill colour.
-                    if (start <= y && start + arcSize >= y)
+                    if (start <= progressAngle && start + arcSize >= progressAngle)
                     {
                         // Maps progress within the segment onto the 27 degrees of visible arc.
                         // Halfway through a segment, mid is start + 1.5 + 13.5.
-                        var mid = start + arcOffset + (y - start) / arcSize * (arcSize - 2 * arcOffset);
+                        var mid = start + arcOffset + (progressAngle - start) / arcSize * (arcSize - 2 * arcOffset);
                         path.AddArc(rect, start + arcOffset, mid - start - arcOffset);
 
                         canvas.DrawPath(path, pFill);
@@ -164,18 +164,18 @@ namespace Member.Base.Views
                         pFill.Style = SKPaintStyle.Fill;
                         pFill.TextAlign = SKTextAlign.Center;
 
-                        var motivationTextWidth = pFill.MeasureText(_time);
+                        var textWidth = pFill.MeasureText(_time);
                         // Scales the text size so the elapsed time spans 75% of the width. The
                         // width measured at the current size gives the ratio.
-                        pFill.TextSize = 0.75f * info.Width * pFill.TextSize / motivationTextWidth;
+                        pFill.TextSize = 0.75f * info.Width * pFill.TextSize / textWidth;
 
-                        SKRect motivationTextbounds = new SKRect();
-                        pFill.MeasureText(_time, ref motivationTextbounds);
+                        SKRect textBounds = new SKRect();
+                        pFill.MeasureText(_time, ref textBounds);
 
                         var xText = info.Width / 2;
                         // Subtracting the bounds' MidY centres the glyphs vertically on the canvas
                         // middle, not on the baseline.
-                        var yText = info.Height / 2 - motivationTextbounds.MidY;
+                        var yText = info.Height / 2 - textBounds.MidY;
 
                         canvas.DrawText(_time, xText, yText, pFill);
                     }
@@ -187,18 +187,18 @@ namespace Member.Base.Views
                     {
                         pFill.Typeface = SKTypeface.FromStream(fontStream);
 
-                        var motivationTextWidth = pFill.MeasureText(_timeRemaining);
+                        var textWidth = pFill.MeasureText(_timeRemaining);
 
                         // The pFill text size carries over from the first line and is rescaled
                         // here so the remaining text spans 60% of the width, placed at 70% of the
                         // height.
-                        pFill.TextSize = 0.6f * info.Width * pFill.TextSize / motivationTextWidth;
+                        pFill.TextSize = 0.6f * info.Width * pFill.TextSize / textWidth;
 
-                        SKRect motivationTextbounds = new SKRect();
-                        pFill.MeasureText(_timeRemaining, ref motivationTextbounds);
+                        SKRect textBounds = new SKRect();
+                        pFill.MeasureText(_timeRemaining, ref textBounds);
 
                         var xText = info.Width / 2;
-                        var yText = info.Height * 0.7f - motivationTextbounds.MidY;
+                        var yText = info.Height * 0.7f - textBounds.MidY;
 
                         canvas.DrawText(_timeRemaining, xText, yText, pFill);
                     }

@@ -189,18 +189,18 @@ namespace Member.Base.Views.Filter
 				entry.SetNamesSelector = OnNamesSelector;
 				entry.IsMultiSelection = true;
 				entry.ItemHeaderLayout = () => new FilterItemView(entry, ChangedCallback);
-				entry.ItemLayout = rootView =>
+				entry.ItemLayout = itemView =>
 				{
-					var rootView1 = new FlexLayout
+					var rootView = new FlexLayout
 					{ Wrap = FlexWrap.Wrap, AlignItems = FlexAlignItems.Start };
 					if (entry.LayoutOptions?.Alignment == LayoutAlignment.Center)
-						rootView1.JustifyContent = FlexJustify.Center;
+						rootView.JustifyContent = FlexJustify.Center;
 
-					BindableLayout.SetItemsSource(rootView1, entry.ItemsSource);
-					BindableLayout.SetItemTemplate(rootView1,
+					BindableLayout.SetItemsSource(rootView, entry.ItemsSource);
+					BindableLayout.SetItemTemplate(rootView,
 						new DataTemplate(() =>
 						{
-							var treatmentItemView = itemTemplate?.Invoke();
+							var valueView = itemTemplate?.Invoke();
 
 							var tapGesture = new TapGestureRecognizer()
 							{ Command = new Command<RollerEntryItemValueViewModel>(o =>
@@ -209,7 +209,7 @@ namespace Member.Base.Views.Filter
 									// Selection is committed to the entry and its header only when
 									// the container is an ExpandableView; otherwise only the
 									// item's IsSelected flips and the change callback still fires.
-									if(rootView is ExpandableView)
+									if(itemView is ExpandableView)
 									{
 										entry.OnChangeSelectedValues(o);
 										entry.UpdateAction?.Invoke(entry.SelectedValues);
@@ -219,10 +219,10 @@ namespace Member.Base.Views.Filter
 							// Binding the parameter to "." passes the item's own view model into
 							// the command.
 							tapGesture.SetBinding(TapGestureRecognizer.CommandParameterProperty, ".");
-							treatmentItemView.GestureRecognizers.Add(tapGesture);
-							return treatmentItemView;
+							valueView.GestureRecognizers.Add(tapGesture);
+							return valueView;
 						}));
-					return rootView1;
+					return rootView;
 				};
 				return entry;
 			});

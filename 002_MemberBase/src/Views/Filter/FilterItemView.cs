@@ -21,8 +21,8 @@ namespace Member.Base.Views.Filter
 		{
 			item.HeaderLayoutUpdateRequested = ()=> Update(item);
 
-			BoxView border2 = new BoxView();
-			NavigableElementHelper.SetStyleClass(border2, "Separator");
+			BoxView separator = new BoxView();
+			NavigableElementHelper.SetStyleClass(separator, "Separator");
 
 			_leftText = new Label { Text = item.Title };
 			NavigableElementHelper.SetStyleClass(_leftText, "LeftText");
@@ -60,8 +60,8 @@ namespace Member.Base.Views.Filter
 
 			Children.Add(_leftText);
 
-			Children.Add(border2);
-			Grid.SetColumnSpan(border2, 2);
+			Children.Add(separator);
+			Grid.SetColumnSpan(separator, 2);
 
 			Update(item);
 		}

@@ -140,8 +140,6 @@ namespace Member.Base.Views.Schedule
         /// </summary>
         private void UpdateView(List<Api.Models.Serialize.Occurrence.Action> actions, long serviceCategoryId, long serviceId, bool isReadonly, IOccurrence occurrence, DateTime? bookingStartDate = null)
         {
-            var subPath = string.Empty;
-
             try
             {
                 var cssClass = CssClasses.ActionView;
@@ -150,7 +148,7 @@ namespace Member.Base.Views.Schedule
                 // button does nothing.
                 ActionButton.Command = new Command<T>(OnActionButtonClicked);
 
-                var l = Resolver.Resolve<Localization>().OccurrencePage;
+                var texts = Resolver.Resolve<Localization>().OccurrencePage;
                 var session = Resolver.Resolve<IRuntimeSettingsService>().Session;
                 var isBanned = session.CurrentUserProfile?.IsBookingBanned ?? false;
                 // Strike lists hold ids as strings, so numeric ids are compared through ToString.
@@ -169,14 +167,14 @@ namespace Member.Base.Views.Schedule
                     // two never write the text together.
                     if (occurrence.SecondsUntilBookingOpen > 0)
                     {
-                        var timeFormat = l.BookingOpensIn + " {0}";
+                        var timeFormat = texts.BookingOpensIn + " {0}";
 
                         _timer?.Dispose();
                         _timer = new MasterTimer(_ => { UpdateTimer(occurrence, timeFormat); }, 0, 1000);
                     }
                     else
                     {
-                        ActionButton.Text = l.BookingOpens + bookingStartDate.Value.ToClubTime().ToString(l.BookingAvailableDateFormat, Resolver.Resolve<Localization>().Culture).ToUpper();
+                        ActionButton.Text = texts.BookingOpens + bookingStartDate.Value.ToClubTime().ToString(texts.BookingAvailableDateFormat, Resolver.Resolve<Localization>().Culture).ToUpper();
                     }
 
                 }
@@ -195,7 +193,7 @@ namespace Member.Base.Views.Schedule
                 else if (isReadonly && IsOnDetailPage)
                 {
                     ActionButton.IsEnabled = true;
-                    ActionButton.Text = l.AddToCalendar;
+                    ActionButton.Text = texts.AddToCalendar;
                     ActionButton.CommandParameter = occurrence;
                     ActionButton.Command = new Command<IOccurrence>(OnAddToCalendar);
 
@@ -204,7 +202,7 @@ namespace Member.Base.Views.Schedule
                 }
                 else if (IsOnDetailPage)
                 {
-                    ActionButton.Text = l.NoBookingAvailable;
+                    ActionButton.Text = texts.NoBookingAvailable;
                     ActionButton.Command = null;
 
                     cssClass = CssClasses.ActionViewDetailPageReadonly;
@@ -229,9 +227,9 @@ namespace Member.Base.Views.Schedule
         /// </summary>
         protected void OnActionButtonClicked(T sender)
         {
-            if (Kvc.GetPropertyValue(sender, "Actions") is List<Api.Models.Serialize.Occurrence.Action> action && action.Count > 0)
+            if (Kvc.GetPropertyValue(sender, "Actions") is List<Api.Models.Serialize.Occurrence.Action> actions && actions.Count > 0)
             {
-                ActionRequested(sender, action.FirstOrDefault());
+                ActionRequested(sender, actions.FirstOrDefault());
             }
         }
 
