@@ -85,9 +85,9 @@ namespace Member.Base
 
             // The single Localization instance is registered under both its concrete type and
             // ILocalization, so both lookups return the same object.
-            var l = new Localization();
-            container.RegisterSingle(l);
-            container.RegisterSingle<ILocalization>(l);
+            var localization = new Localization();
+            container.RegisterSingle(localization);
+            container.RegisterSingle<ILocalization>(localization);
             container.RegisterSingle<IRuntimeSettingsService, RuntimeSettingsService>();
             
             container.RegisterSingle<IServiceClient, ModernJsonClient>();
@@ -358,10 +358,10 @@ namespace Member.Base
 
         public async Task ShowGettingStartedPage()
         {
-            var loginPage = Resolver.Resolve<GettingStartedPage>();
-            loginPage.LoadCustomSignupUrl();
-            SetMainPage(loginPage);
-            await loginPage.WaitForResult();
+            var gettingStartedPage = Resolver.Resolve<GettingStartedPage>();
+            gettingStartedPage.LoadCustomSignupUrl();
+            SetMainPage(gettingStartedPage);
+            await gettingStartedPage.WaitForResult();
         }
 
         /// <summary>

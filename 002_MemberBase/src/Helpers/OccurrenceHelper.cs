@@ -17,27 +17,27 @@ namespace Member.Base.Helpers
 		/// </summary>
 		public static Color GetActivityCategoryColor(long activityCategoryId, Color defaultColor)
 		{
-			var _repository = Resolver.Resolve<IRepository>();
-			Member.Base.Api.Models.Serialize.Service.Color ccs;
+			var repository = Resolver.Resolve<IRepository>();
+			Member.Base.Api.Models.Serialize.Service.Color colorSetting;
 
-			ccs = _repository.Find<Member.Base.Api.Models.Serialize.Service.Color>(x => x.ActivityCategoryId == activityCategoryId);
+			colorSetting = repository.Find<Member.Base.Api.Models.Serialize.Service.Color>(x => x.ActivityCategoryId == activityCategoryId);
 
 			string colorString = string.Empty;
 
-			if (ccs is object)
+			if (colorSetting is object)
 			{
 				// With UseActivityScheduleColors set, the colour comes from the stored activity
 				// category's ScheduleColorHeader instead of the setting's own value; a missing
 				// category leaves the string empty.
-				if (ccs.UseActivityScheduleColors)
+				if (colorSetting.UseActivityScheduleColors)
 				{
-					var ac = _repository.Get<Api.Models.Serialize.ActivityCategory.Index>(ccs.ActivityCategoryId);
+					var ac = repository.Get<Api.Models.Serialize.ActivityCategory.Index>(colorSetting.ActivityCategoryId);
 
 					colorString = ac?.ScheduleColorHeader ?? colorString;
 				}
 				else
 				{
-					colorString = ccs.ScheduleColorHeader;
+					colorString = colorSetting.ScheduleColorHeader;
 				}
 			}
 

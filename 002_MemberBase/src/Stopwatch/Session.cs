@@ -31,7 +31,7 @@ namespace Member.Base.Stopwatch
 
         public Action OnPrepareDone;
 
-        protected RepeatingTimer waitHandle;
+        protected RepeatingTimer timer;
         protected int prepareTime;
         protected const int PREPARE_TICK_DELAY = 1000;
 
@@ -51,13 +51,13 @@ namespace Member.Base.Stopwatch
         {
             // Stops any existing timer first so two timers never tick at once; this also briefly
             // fires Stopped events before Running.
-            if (waitHandle != null)
+            if (timer != null)
             {
                 Stop();
             }
 
             // The base session ticks once per second.
-            waitHandle = new RepeatingTimer(PREPARE_TICK_DELAY, OnSecondTick);
+            timer = new RepeatingTimer(PREPARE_TICK_DELAY, OnSecondTick);
             State = StopwatchSessionState.Running;
             FireStateChangedEvent();
             FireChangedEvent();
@@ -65,10 +65,10 @@ namespace Member.Base.Stopwatch
 
         public virtual void Stop()
         {
-            if (waitHandle != null)
+            if (timer != null)
             {
-                waitHandle.Stop();
-                waitHandle = null;
+                timer.Stop();
+                timer = null;
             }
             State = StopwatchSessionState.Stopped;
             FireStateChangedEvent();
@@ -77,10 +77,10 @@ namespace Member.Base.Stopwatch
 
         public virtual void Pause()
         {
-            if (waitHandle != null)
+            if (timer != null)
             {
-                waitHandle.Stop();
-                waitHandle = null;
+                timer.Stop();
+                timer = null;
             }
 
             State = StopwatchSessionState.Paused;
@@ -94,12 +94,12 @@ namespace Member.Base.Stopwatch
         /// </summary>
         public virtual void Resume()
         {
-            if (waitHandle != null)
+            if (timer != null)
             {
                 return;
             }
 
-            waitHandle = new RepeatingTimer(PREPARE_TICK_DELAY, OnSecondTick);
+            timer = new RepeatingTimer(PREPARE_TICK_DELAY, OnSecondTick);
             State = StopwatchSessionState.Running;
             FireStateChangedEvent();
             FireChangedEvent();

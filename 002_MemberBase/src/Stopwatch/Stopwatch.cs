@@ -151,7 +151,7 @@ namespace Member.Base.Stopwatch
 
 				OnSecondTick();
                 
-				waitHandle = new RepeatingTimer(1000, () =>
+				timer = new RepeatingTimer(PREPARE_TICK_DELAY, () =>
 				{
 					// Never goes below zero, because the decrement is skipped once the countdown
 					// has finished.
@@ -161,10 +161,10 @@ namespace Member.Base.Stopwatch
                 
 					// The timer is cleared before Start so that Start does not call Stop and
 					// record a false pause.
-					if (PrepareStateFinished && waitHandle != null)
+					if (PrepareStateFinished && timer != null)
 					{
-						waitHandle.Stop();
-						waitHandle = null;
+						timer.Stop();
+						timer = null;
                     
 						if (OnPrepareDone != null)
 						{
@@ -201,12 +201,12 @@ namespace Member.Base.Stopwatch
                     LapStartTime = now;
                 }
 
-                if (waitHandle != null)
+                if (timer != null)
                 {
                     Stop();
                 }
 
-                waitHandle = new RepeatingTimer(TICK_DELAY, () =>
+                timer = new RepeatingTimer(TICK_DELAY, () =>
                 {
                     // Any leftover countdown is cleared on the first tick, so a direct Start marks
                     // the preparation as finished.
@@ -222,10 +222,10 @@ namespace Member.Base.Stopwatch
 
             public override void Stop()
             {
-                if (waitHandle != null)
+                if (timer != null)
                 {
-                    waitHandle.Stop();
-                    waitHandle = null;
+                    timer.Stop();
+                    timer = null;
                 }
 
                 // A stop during the countdown records no pause, since timing has not begun.

@@ -214,7 +214,7 @@ namespace Member.Base.Pages.Announcement
             }
         }
 
-        private void dtn(object sender, EventArgs e)
+        private void ContentLayoutChanged(object sender, EventArgs e)
         {
             var content = Content as StackLayout;
             WebView.HeightRequest = (content.Width - content.Padding.Left - content.Padding.Right) / 16 * 9;

@@ -311,7 +311,7 @@ namespace Member.Base.Pages.Auth
 
         private void HandleLoginToDemo()
         {
-            var services = Resolver.Resolve<IConfiguration>();
+            var configuration = Resolver.Resolve<IConfiguration>();
             if (LoginEntry?.Text != null)
             {
                 if(LoginEntry.Text.StartsWith("@@"))        
@@ -319,13 +319,13 @@ namespace Member.Base.Pages.Auth
                     // BaseUrl is set on the shared configuration and nothing here sets it back, so
                     // later requests in the session keep going to the chosen server even if this
                     // login fails.
-                    services.BaseUrl = "https://uat.sample-gym.example";
+                    configuration.BaseUrl = "https://uat.sample-gym.example";
                     // The prefix is stripped from the entry itself, so a retry through the
                     // connectivity alert sees the plain email and does not run the prefix check
                     // again. The server chosen on the first attempt stays in effect.
                     LoginEntry.Text = LoginEntry.Text.Remove(0,2);    
                 } else if (LoginEntry.Text.StartsWith("@")) {
-                    services.BaseUrl = "https://staging.sample-gym.example";
+                    configuration.BaseUrl = "https://staging.sample-gym.example";
                     LoginEntry.Text = LoginEntry.Text.Remove(0,1);
                 }
             }

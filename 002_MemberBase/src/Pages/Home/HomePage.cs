@@ -2,7 +2,7 @@ using App.Platform.Ioc;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
-using XamarinApplication = App.Platform.Forms.Application;
+using PlatformApplication = App.Platform.Forms.Application;
 
 namespace Member.Base.Pages.Home
 {
@@ -47,7 +47,7 @@ namespace Member.Base.Pages.Home
                 _versionChecked = true;
                 // If the resolved app is not this Application type, the null-conditional skips the
                 // check, though the flag stays set.
-                await (Resolver.Resolve<XamarinApplication>() as Application)?.CheckForNewVersion();
+                await (Resolver.Resolve<PlatformApplication>() as Application)?.CheckForNewVersion();
             }            
         }  
     }

@@ -27,7 +27,7 @@ using App.Platform.Ioc;
 using App.Platform.Utils;
 using static App.Platform.Forms.Helpers.NavigableElementHelper;
 using App.Platform.Commands.Navigation;
-using Import = App.Platform.Forms.Pages;
+using PlatformPages = App.Platform.Forms.Pages;
 using Member.Base.Api.Models.Serialize.Club;
 using Button = Xamarin.Forms.Button;
 using SectionButton = Member.Base.Api.Models.Serialize.MobileApplicationSection.Button;
@@ -153,7 +153,7 @@ namespace Member.Base.Pages.Home
                 TintImage scanElement = new TintImage();
                 scanElement.SetStyleClass("ToolbarLayoutScanElement");
 
-                var tapRecognizer = new TapGestureRecognizer { Command = new NavigationCommand<Import.EmptyIntent, GenerateQRCodePage>(Navigation, showLoading: true) };
+                var tapRecognizer = new TapGestureRecognizer { Command = new NavigationCommand<PlatformPages.EmptyIntent, GenerateQRCodePage>(Navigation, showLoading: true) };
                 scanElement.GestureRecognizers.Add(tapRecognizer);
 
                 ToolbarElements.Add(scanElement);
@@ -284,7 +284,7 @@ namespace Member.Base.Pages.Home
             SetupBottomButtons();
         }
 
-        protected virtual ICommand GetCommandForSection(Index buttonSettings, System.Action<Import.ContentPage> callback)
+        protected virtual ICommand GetCommandForSection(Index buttonSettings, System.Action<PlatformPages.ContentPage> callback)
         {
             // Unknown sections fall back to ServicesPage. So does MyDevelopment when AreaSection
             // is missing or not one of the three handled values.

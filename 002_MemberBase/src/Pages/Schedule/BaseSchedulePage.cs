@@ -619,7 +619,7 @@ namespace Member.Base.Pages.Schedule
         protected virtual async Task NotEnoughCreditsHandler(Occurrence.Index occurrence, Occurrence.Action action)
         {
             var result = await new OccurrencesController().ShowAsync(occurrence.Id, null);
-            var category = result.Occurrence?.ServiceCategoryId;
+            var categoryId = result.Occurrence?.ServiceCategoryId;
 
             var res = await new ServiceCategoriesController().IndexAsync(new Member.Base.Api.Models.ServiceCategories.Index.Request()
             {
@@ -629,9 +629,9 @@ namespace Member.Base.Pages.Schedule
                 }
             });
 
-            ServiceCategory.Index category1 = res.ServiceCategories?.FirstOrDefault(x => x.Id == category);
+            ServiceCategory.Index serviceCategory = res.ServiceCategories?.FirstOrDefault(x => x.Id == categoryId);
 
-            if (category1 != null)
+            if (serviceCategory != null)
             {
                 string Message = Localization.OccurrencePage.CantJoinMessage;
                 // The localized error table lookup may throw when the key is absent. In that case
@@ -652,7 +652,7 @@ namespace Member.Base.Pages.Schedule
                 {
                     new DetailNavigationCommand<ServicePackagesPage>(page =>
                     {
-                        Resolver.Resolve<IRuntimeSettingsService>().ServiceCategories.Current = category1;
+                        Resolver.Resolve<IRuntimeSettingsService>().ServiceCategories.Current = serviceCategory;
                     }).Execute(null);
                 }
             }
@@ -738,7 +738,7 @@ namespace Member.Base.Pages.Schedule
 			parameters.TryGetValue("activity_categories_ids[]", out string activityCategoryId);
 			if (!string.IsNullOrEmpty(activityCategoryId))
 			{
-				long.TryParse(activityCategoryId, out long activityCategoryIdd);
+				long.TryParse(activityCategoryId, out long parsedActivityCategoryId);
 				var req = new Member.Base.Api.Models.ActivityCategories.Index.Request()
 				{
 					UnifiedFilters = new Member.Base.Api.Models.ActivityCategories.Index.Request.UnifiedFiltersHash()
@@ -747,7 +747,7 @@ namespace Member.Base.Pages.Schedule
 				};
 				var result = await new ActivityCategoriesController().IndexAsync(req);
 				if (result.StatusCode == StatusCode.Completed)
-					ActivityCategory = result.ActivityCategories?.FirstOrDefault(x => x.Id == activityCategoryIdd);
+					ActivityCategory = result.ActivityCategories?.FirstOrDefault(x => x.Id == parsedActivityCategoryId);
 			}
 
 			// Loading is only allowed again once all filters are in place. Reload then fetches
@@ -766,14 +766,14 @@ namespace Member.Base.Pages.Schedule
 
             public DataTemplate HeaderTemplate { get; set; } = new DataTemplate(typeof(CollectionTextHeader));
 
-            public TemplateSelector(Func<object, View> Action1, Action<object>Action2)
+            public TemplateSelector(Func<object, View> actionViewForModel, Action<object>actionViewTapped)
             {
 
                 OccurrenceTemplate = new DataTemplate(() =>
                 {
                     var cell = Resolver.Resolve<CollectionOccurrenceCell>();
-                    cell.ActionViewForModel = Action1;
-                    cell.ActionViewTapped = Action2;
+                    cell.ActionViewForModel = actionViewForModel;
+                    cell.ActionViewTapped = actionViewTapped;
                     return cell;
                 });
             }

@@ -156,8 +156,8 @@ namespace Member.Base.Pages.Schedule
 
 		public override void UpdateView(){
 			base.UpdateView();
-			var trainerTitle = this.TimeSlot.TrainerActivity.Trainer;
-			this.BookButton.Text = trainerTitle != null ? string.Format(this.Localization.BookTimeslotPage.BookButton, trainerTitle.Initials) : this.Localization.BookTimeslotPage.BookButtonFindTrainers;
+			var trainer = this.TimeSlot.TrainerActivity.Trainer;
+			this.BookButton.Text = trainer != null ? string.Format(this.Localization.BookTimeslotPage.BookButton, trainer.Initials) : this.Localization.BookTimeslotPage.BookButtonFindTrainers;
 			// The picker starts at the slot's opening time and is clamped to the slot's club-local
 			// start and end.
 			this.EmbeddedFrom.Time = this.TimeSlot.Since.ToClubTime().TimeOfDay;

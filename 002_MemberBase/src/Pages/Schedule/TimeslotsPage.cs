@@ -52,8 +52,8 @@ namespace Member.Base.Pages.Schedule
             ListView.GroupHeaderTemplate = new DataTemplate(() => new TextHeader { Height = 25 });
 
             PeriodView = new PeriodView();
-            PeriodView.CurrentWeekChanged += OnViewOnOnDateSelected;
-            PeriodView.TodayClicked += OnPeriodViewOnOnTodayClick;
+            PeriodView.CurrentWeekChanged += OnPeriodViewCurrentWeekChanged;
+            PeriodView.TodayClicked += OnPeriodViewTodayClicked;
         }
 
         protected override void SetupLayout()
@@ -190,12 +190,12 @@ namespace Member.Base.Pages.Schedule
             }
         }
 
-        private void OnViewOnOnDateSelected(PeriodView view, DateTime date)
+        private void OnPeriodViewCurrentWeekChanged(PeriodView view, DateTime date)
         {
             UpdateView();
         }
 
-        private void OnPeriodViewOnOnTodayClick(PeriodView sender)
+        private void OnPeriodViewTodayClicked(PeriodView sender)
         {
             UpdateView();
         }

@@ -23,7 +23,7 @@ namespace Member.Base.Pages.ServicePackage
     [Provides(typeof(ClientServicePackagesPage))]
     public class ClientServicePackagesPage : AsyncBaseListViewPage<ClientServicePackageCell>
     {
-        private StatusEnum _statuses = StatusEnum.Active;
+        private StatusEnum _status = StatusEnum.Active;
 
         protected override void SetupUI()
         {
@@ -83,7 +83,7 @@ namespace Member.Base.Pages.ServicePackage
             {
                 UnifiedFilters = new UnifiedFiltersHash
                 {
-                    Status = _statuses,
+                    Status = _status,
                     Refunded = false
                 }
             };
@@ -103,14 +103,14 @@ namespace Member.Base.Pages.ServicePackage
             {
                 // Only Active and Inactive toggle; any other status value leaves the filter and
                 // label unchanged but still reloads.
-                switch (_statuses)
+                switch (_status)
                 {
                     case StatusEnum.Active:
-                        _statuses = StatusEnum.Inactive;
+                        _status = StatusEnum.Inactive;
                         activeInactiveFilterButton.Text = "×";
                         break;
                     case StatusEnum.Inactive:
-                        _statuses = StatusEnum.Active;
+                        _status = StatusEnum.Active;
                         activeInactiveFilterButton.Text = "✓";
                         break;
                 }

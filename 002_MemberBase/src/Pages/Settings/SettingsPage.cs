@@ -31,10 +31,10 @@ namespace Member.Base.Pages.Settings
             if (SettingsBillingPage.IsAvailable)
                 Selection.Add(new CommandCell { Label = Localization.SettingsPage.Billing.ToUpper(), Command = new NavigationCommand<EmptyIntent, SettingsBillingPage>(Navigation) });
 
-            var walletService = Resolver.Resolve<IRuntimeSettingsService>();
+            var runtimeSettings = Resolver.Resolve<IRuntimeSettingsService>();
             // CurrentClubSettings may be null before a club is known, and then the wallet entry is
             // left out.
-            var walletSettings = walletService.Session.CurrentClubSettings?.WalletSettings;
+            var walletSettings = runtimeSettings.Session.CurrentClubSettings?.WalletSettings;
             if (walletSettings?.WalletEnabled == true)
                 Selection.Add(new CommandCell { Label = string.Format(Localization.SettingsWalletPage.TitleTemplate, walletSettings.WalletName).ToUpper(), Command = new NavigationCommand<EmptyIntent, SettingsWalletPage>(Navigation) });
 
@@ -64,11 +64,9 @@ namespace Member.Base.Pages.Settings
 
             if (SettingsPermissionsPage.IsAvailable)
             {
-                var userConfigService = Resolver.Resolve<IRuntimeSettingsService>();
-
                 // Permissions need at least one linked client; with none, or with no profile, the
                 // entry is hidden even when the page is enabled.
-                if (userConfigService.Session.CurrentUserProfile?.LinkedClients?.Count > 0)
+                if (runtimeSettings.Session.CurrentUserProfile?.LinkedClients?.Count > 0)
                     Selection.Add(new CommandCell { Label = Localization.SettingsPage.Permissions.ToUpper(), Command = new NavigationCommand<EmptyIntent, SettingsPermissionsPage>(Navigation) });
             }
 

@@ -23,7 +23,7 @@ namespace Member.Base.Pages.Trainers
             var searchText = (SearchBar.Text ?? "").ToLower();
             Api.Locations locations = Resolver.Resolve<IRuntimeSettingsService>().Locations;
 
-            var locations1 = locations.All;
+            var sites = locations.All;
             // The region filter runs only when a bottom toolbar exists, and SetupLayout creates
             // one only if a current region is set.
             if (BottomToolbar != null)
@@ -31,10 +31,10 @@ namespace Member.Base.Pages.Trainers
                 // The chosen region wins over the current one; when neither name matches, regionId
                 // is null and the list stays empty unless some site also has a null RegionId.
                 var regionId = locations.Regions.FirstOrDefault(x => x.Name == (_selectedRegionName ?? locations.CurrentRegion.Name))?.Id;
-                locations1 = locations1.Where(l => l.RegionId == regionId).ToList();
+                sites = sites.Where(l => l.RegionId == regionId).ToList();
             }
             
-            ItemsSource = locations1.Where(x => x.Name.ToLower().Contains(searchText)).ToList();
+            ItemsSource = sites.Where(x => x.Name.ToLower().Contains(searchText)).ToList();
             return Task.FromResult(true);
         }
         
@@ -81,14 +81,12 @@ namespace Member.Base.Pages.Trainers
                 ItemsSource = locations.Regions.Select(r => r.Name).ToArray()
             };
 
-            var bottomToolbar = new Views.BottomToolbar(new Command(() =>
+            BottomToolbar = new Views.BottomToolbar(new Command(() =>
             {
                 // Focusing the hidden picker is what opens its region list, so the toolbar command
                 // has no other way to show it.
                 Device.BeginInvokeOnMainThread(() => picker.Focus());
             }), null);
-
-            BottomToolbar = bottomToolbar;
             
             picker.SelectedIndexChanged += (sender, e) =>
             {

@@ -42,11 +42,11 @@ namespace Member.Base.Pages.Web
         {
             base.SetupLayout();
 
-            AbsoluteLayout hack = new AbsoluteLayout();
-            hack.Children.Add(WebView, new Rectangle(0, 0, 1, 1), AbsoluteLayoutFlags.All);
-            hack.Children.Add(Spinner, new Rectangle(0.5, 0.5, -1, -1), AbsoluteLayoutFlags.PositionProportional);
+            AbsoluteLayout layout = new AbsoluteLayout();
+            layout.Children.Add(WebView, new Rectangle(0, 0, 1, 1), AbsoluteLayoutFlags.All);
+            layout.Children.Add(Spinner, new Rectangle(0.5, 0.5, -1, -1), AbsoluteLayoutFlags.PositionProportional);
 
-            Content = hack;
+            Content = layout;
         }
 
         protected override void OnIntentSet()
