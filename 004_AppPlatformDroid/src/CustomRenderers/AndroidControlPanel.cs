@@ -25,10 +25,10 @@ namespace App.Platform.Droid.CustomRenderers
         public AndroidControlPanel(Context context)
             : base(context)
         {
-            Inin(context);
+            Init(context);
         }
 
-        private void Inin(Context context)
+        private void Init(Context context)
         {
             var view = ((LayoutInflater)context.GetSystemService(Context.LayoutInflaterService)).Inflate(Resource.Layout.control_panel_layout, this, false);
             this.AddView(view);

@@ -25,11 +25,8 @@ namespace App.Platform.Droid.CustomRenderers
         protected override void OnElementChanged(ElementChangedEventArgs<Xamarin.Forms.SearchBar> e)
         {
             base.OnElementChanged(e);
-            var oldElem = e.OldElement;
-            var newElem = e.NewElement;
-
             // The icon is applied only when a new element is attached.
-            if (newElem != null)
+            if (e.NewElement != null)
             {
                 UpdateSearchIcon();
             }
@@ -64,11 +61,11 @@ namespace App.Platform.Droid.CustomRenderers
                     Control.Resources.GetIdentifier("android:id/search_mag_icon", null, null);
                 // SearchIcon is a drawable resource name in the app package. An unknown name
                 // resolves to 0.
-                var SearchIconImage = Resources.GetIdentifier(searchBar.SearchIcon,
-                                                              "drawable",
-                                                              Context.PackageName);
+                var searchIconResourceId = Resources.GetIdentifier(searchBar.SearchIcon,
+                                                                   "drawable",
+                                                                   Context.PackageName);
                 var searchIcon = (ImageView) Control.FindViewById(searchIconId);
-                searchIcon.SetImageResource(SearchIconImage);
+                searchIcon.SetImageResource(searchIconResourceId);
 
                 // The icon is forced to a 16 dp square, 44 px at density 2.75. The cast truncates
                 // fractions.

@@ -214,7 +214,7 @@ namespace App.Platform.Droid.CustomRenderers
             // Sets a callback method to dismiss the fullscreen take the precendece over the app backbutton handling
             if (activity is MainActivity)
             {
-                (activity as MainActivity).BackButtonCallback = dr;
+                (activity as MainActivity).BackButtonCallback = HandleBackButton;
             }
 
             // Fullscreen uses its own orientation set; DisableFullscreen restores the normal
@@ -319,7 +319,7 @@ namespace App.Platform.Droid.CustomRenderers
         /// Called via an activity callback registered for fullscreen mode.
         /// </summary>
         /// <returns><c>true</c>, if the back key should be consumed, <c>false</c> otherwise.</returns>
-        private bool dr()
+        private bool HandleBackButton()
         {
             // Not in fullscreen: the back key goes on to the app's own back handling.
             if (mFullscreenContainer == null)
