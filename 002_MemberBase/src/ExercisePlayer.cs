@@ -27,13 +27,11 @@ namespace Member.Base
 
         /// <summary>
         /// The transition runs before ticker, so the OnEnter of a new state sets timer and ticker
-        /// before the first tick of that state is reported. The values in s and next are not used.
+        /// before the first tick of that state is reported.
         /// </summary>
         public void Tick()
         {
-            var s = stateMachine.State;
             stateMachine.NextState();
-            var next = stateMachine.State;
             ticker(timer);
             timer--;
         }

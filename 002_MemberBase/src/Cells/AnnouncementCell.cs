@@ -86,8 +86,7 @@ namespace Member.Base.Cells
             announcement.Starred = !announcement.Starred;
             // LoadingLayout.WaitFor wraps the star request; a failed request leaves the model flag
             // toggled.
-            var task = LoadingLayout.WaitFor(new StarsController().StarAnnouncement(announcement.Id, announcement.Starred));
-            await task;
+            await LoadingLayout.WaitFor(new StarsController().StarAnnouncement(announcement.Id, announcement.Starred));
             UpdateStyles(announcement.Starred);
         }
     }

@@ -26,7 +26,7 @@ namespace Member.Base.Helpers
                     }
                 }
             }
-            return tags.ToList();
+            return tags;
         }
 
         /// <summary>

@@ -190,8 +190,7 @@ namespace Member.Base.Popups
         {
           // The label now shows the list price minus the discount, even if the popup first showed
           // a custom price.
-          var price = (_product.Price - MoneyOff);
-          _priceLabel.Text = price.PrettyPrice;
+          _priceLabel.Text = (_product.Price - MoneyOff).PrettyPrice;
         }
       }
     }

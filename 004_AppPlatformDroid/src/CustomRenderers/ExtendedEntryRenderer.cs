@@ -48,8 +48,7 @@ namespace App.Platform.Droid.CustomRenderers
             if (this.Element is ExtendedEntry ee)
             {
                 // Start maps to TextStart, End to TextEnd, and every other value to Center.
-                var x = ee.XAlign == Xamarin.Forms.TextAlignment.Start ? Android.Views.TextAlignment.TextStart : ee.XAlign == Xamarin.Forms.TextAlignment.End ? Android.Views.TextAlignment.TextEnd : Android.Views.TextAlignment.Center;
-                this.Control.TextAlignment = x;
+                this.Control.TextAlignment = ee.XAlign == Xamarin.Forms.TextAlignment.Start ? Android.Views.TextAlignment.TextStart : ee.XAlign == Xamarin.Forms.TextAlignment.End ? Android.Views.TextAlignment.TextEnd : Android.Views.TextAlignment.Center;
             }
         }
 

@@ -35,7 +35,6 @@ namespace App.Platform.Droid.CustomRenderers
 
             if (e.NewElement != null)
             {
-                var control = this.Control;
                 _controlBarLayout = new AndroidControlPanel(this.Context);
                 _controlBarLayout.SetCurrentPercent += this.SetCurrentTimeHandler;
 

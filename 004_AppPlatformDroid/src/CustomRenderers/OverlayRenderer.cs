@@ -69,10 +69,6 @@ namespace App.Platform.Droid.CustomRenderers
             {
                 dialog.Show();
             }
-
-            var formsApplication = Resolver.Resolve<App.Platform.Forms.Application>();
-
-            var mainPage = formsApplication.MainPage;
         }
 
         protected override void OnLayout(bool changed,

@@ -138,8 +138,7 @@ namespace App.Platform.Services.DatabaseService
                     var mapInfo = tableType.GetTypeInfo().GetCustomAttribute<TableAttribute>();
                     if (mapInfo != null)
                         return connection.GetTableInfo(mapInfo.Name).Count > 0;
-                    var tableInfo = connection.GetTableInfo(tableType.Name);
-                    return tableInfo.Count > 0;
+                    return connection.GetTableInfo(tableType.Name).Count > 0;
                 }
                 catch
                 {

@@ -94,7 +94,6 @@ namespace Member.Base.Cells.CollectionCells
             this.TimeLabel.Text = occurrence.OccursAt.ToClubTime().ToString("HH:mm", Resolver.Resolve<Localization>().Culture);
             this.ServiceTitleLabel.Text = $"{occurrence.ServiceTitle} {Resolver.Resolve<Localization>().At} {locationName}";
             this.LocationLabel.Text = occurrence.TrainerName;
-            this.ServiceTitleLabel.Text = $"{this.ServiceTitleLabel.Text}";
 
             // Negative when attendance exceeds group size; that falls to the else branch and shows
             // a negative count unless joined.

@@ -127,7 +127,6 @@ namespace Member.Base.Pages.Announcement
                 // The offline read returns every stored category. The search text and the starred
                 // filter are not applied.
                 AnnouncementCategories = repo.GetAll<Index>();
-                var count = AnnouncementCategories.Count;
             }
         }
         

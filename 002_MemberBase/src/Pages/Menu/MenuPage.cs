@@ -28,7 +28,6 @@ using Xamarin.Essentials;
 using Application = App.Platform.Forms.Application;
 using Device = Xamarin.Forms.Device;
 using XamarinApp = App.Platform.Forms.Application;
-using App.Platform.Utils;
 using Member.Base.Pages.ServicePackage;
 using Action = System.Action;
 using static Member.Base.Api.Models.ContentProviderCategories.Index.Request;

@@ -46,7 +46,7 @@ namespace Member.Base.Pages.Schedule
             
             var label = new Label();
             
-            label.StyleClass = (IList<string>)new[] {"ScrollerStackLayoutLabel"};
+            label.StyleClass = new[] {"ScrollerStackLayoutLabel"};
             label.ClassId = "DescriptionLabel";
             label.StyleId = "DescriptionLabel";
             this.ServiceDescriptionLabel = label;
@@ -62,16 +62,16 @@ namespace Member.Base.Pages.Schedule
                 ClassId = "ServiceDescription"
             };
             
-            stackLayout.Children.Add((View) this.ServiceDescriptionLabel);
+            stackLayout.Children.Add(this.ServiceDescriptionLabel);
             this.ServiceDescriptionLayout = stackLayout;
             this.ToolbarLocationsButton = this.GetToolbarLocationsButton(true);
-            App.Platform.Ioc.Resolver.Resolve<App.Platform.Forms.Application>().OnApplicationMinimized += new Action(this.OnApplicationMinimized);
-            App.Platform.Ioc.Resolver.Resolve<App.Platform.Forms.Application>().OnApplicationMaximized += new Action(this.OnApplicationMaximized);
+            App.Platform.Ioc.Resolver.Resolve<App.Platform.Forms.Application>().OnApplicationMinimized += this.OnApplicationMinimized;
+            App.Platform.Ioc.Resolver.Resolve<App.Platform.Forms.Application>().OnApplicationMaximized += this.OnApplicationMaximized;
         }
         protected override async Task LoadPageAsync()
         {
             var response =
-                await new Member.Base.Api.Controllers.Schedule.OccurrencesController().ShowAsync((long) this.ModelId,
+                await new Member.Base.Api.Controllers.Schedule.OccurrencesController().ShowAsync(this.ModelId,
                     new Member.Base.Api.Models.Occurrences.Show.Request()
                     {
                         ClientId = App.Platform.Ioc.Resolver.Resolve<Member.Base.Services.IRuntimeSettingsService>()
@@ -81,7 +81,7 @@ namespace Member.Base.Pages.Schedule
             // Past classes never show booking actions. A null model is treated as not past.
             if (!(this.Model?.IsPast ?? false))
                 return;
-            ((View) this.ActionView).IsVisible = false;
+            this.ActionView.IsVisible = false;
         }
 
         protected override void OnPageLoaded()
@@ -93,10 +93,10 @@ namespace Member.Base.Pages.Schedule
                 if (!string.IsNullOrEmpty(this.Model.ServiceLogoUrl))
                 {
                     this.LogoImage.Source = ImageSource.FromUri(new Uri(this.Model.ServiceLogoUrl));
-                    ((View) this.LogoImage).IsVisible = true;
+                    this.LogoImage.IsVisible = true;
                 }
                 else
-                    ((View) this.LogoImage).IsVisible = false;
+                    this.LogoImage.IsVisible = false;
             }
             
             TimeLabel.Text = App.Platform.Utils.DateTimeExtension.ToClubTime(this.Model.OccursAt)
@@ -111,11 +111,11 @@ namespace Member.Base.Pages.Schedule
             // Whole and fractional minutes both come from TotalMinutes; the format string decides
             // how they are rounded.
             this.ServiceDurationLabel.Text =
-                string.Format(this.Localization.OccurrencePage.DurationLabelFormat, (object) this.Model.Duration.TotalMinutes);
+                string.Format(this.Localization.OccurrencePage.DurationLabelFormat, this.Model.Duration.TotalMinutes);
             this.ServiceGroupSizeLabel.Text =
-                string.Format(this.Localization.OccurrencePage.GroupSizeLabelFormat, (object) this.Model.ServiceGroupSize);
+                string.Format(this.Localization.OccurrencePage.GroupSizeLabelFormat, this.Model.ServiceGroupSize);
             this.ServiceDescriptionLabel.Text = this.Model.ServiceDescription;
-            ((View) this.ServiceDescriptionLayout).IsVisible = !string.IsNullOrEmpty(this.Model.ServiceDescription);
+            this.ServiceDescriptionLayout.IsVisible = !string.IsNullOrEmpty(this.Model.ServiceDescription);
             this.ActionView.UpdateView(this.Model);
         }
 
@@ -123,42 +123,42 @@ namespace Member.Base.Pages.Schedule
         {
             this.ClassId = nameof (OccurrencePage);
             var stackLayout = new StackLayout();
-            stackLayout.Children.Add((View) new StackLayout()
+            stackLayout.Children.Add(new StackLayout()
             {
                 Children = {
-                    (View) this.BigServiceTitleLabel, 
-                    (View) new StackLayout()
+                    this.BigServiceTitleLabel, 
+                    new StackLayout()
                     {
                         ClassId = "Occurrence",
                         Children = {
-                            (View) new StackLayout()
+                            new StackLayout()
                             {
                                 Children = {
-                                    (View) this.TimeLabel,
-                                    (View) this.ServiceTitleLabel,
-                                    (View) this.LocationLabel
+                                    this.TimeLabel,
+                                    this.ServiceTitleLabel,
+                                    this.LocationLabel
                                 }
                             },
-                            (View) this.ActionView
+                            this.ActionView
                         }
                     },
-                    (View) new StackLayout()
+                    new StackLayout()
                     {
                         ClassId = "ServiceSummary",
                         Children = {
-                          (View) this.ServiceDurationLabel,
-                          (View) this.ServiceGroupSizeLabel,
+                          this.ServiceDurationLabel,
+                          this.ServiceGroupSizeLabel,
                         }
                     },
-                    (View) this.ServiceDescriptionLayout
+                    this.ServiceDescriptionLayout
                 }
             });
-            this.Content = (View) stackLayout;
+            this.Content = stackLayout;
             this.BottomToolbar = new LinkedClientsBottomToolbar(null, null)
             {
                 OnBookingClientChanged = new Action<Api.Models.Serialize.Client.Index>(this.OnLinkedClientChanged)
             };
-            (this.Content as StackLayout).Children.Add((View) this.BottomToolbar);
+            (this.Content as StackLayout).Children.Add(this.BottomToolbar);
         }
 
         protected override void OnAppearing()
@@ -173,16 +173,16 @@ namespace Member.Base.Pages.Schedule
             // Handlers are removed after a delay. If the page disappeared because the app was
             // minimized, the minimize handler has set the flag by then and the subscriptions are
             // kept so resume can still update the page.
-            Device.StartTimer(TimeSpan.FromMilliseconds(500.0), (Func<bool>) (() =>
+            Device.StartTimer(TimeSpan.FromMilliseconds(500.0), () =>
             {
                 if (!this._isMinimized)
                 {
-                    App.Platform.Ioc.Resolver.Resolve<App.Platform.Forms.Application>().OnApplicationMinimized -= new Action(this.OnApplicationMinimized);
-                    App.Platform.Ioc.Resolver.Resolve<App.Platform.Forms.Application>().OnApplicationMaximized -= new Action(this.OnApplicationMaximized);
+                    App.Platform.Ioc.Resolver.Resolve<App.Platform.Forms.Application>().OnApplicationMinimized -= this.OnApplicationMinimized;
+                    App.Platform.Ioc.Resolver.Resolve<App.Platform.Forms.Application>().OnApplicationMaximized -= this.OnApplicationMaximized;
                 }
 
                 return false;
-            }));
+            });
         }
 
         private void OnApplicationMinimized()
@@ -303,9 +303,9 @@ namespace Member.Base.Pages.Schedule
                             // The shown number counts the booked places first. Example: group size
                             // 12 and wait-list position 3 gives 15.
                             long waitingListNumber = actionResponse.Result.ServiceGroupSize +
-                                        (long) actionResponse.Result.PositionOnWaitingList;
+                                        actionResponse.Result.PositionOnWaitingList;
                             string message = string.Format(this.Localization.OccurrencePage.NumberInWaitingListMessage,
-                                (object) serviceGroupSize, (object) waitingListNumber);
+                                serviceGroupSize, waitingListNumber);
                             await this.DisplayAlert(this.Localization.OccurrencePage.AddedToWaitList, message,
                                 this.Localization.OccurrencePage.Ok);
                         }
@@ -366,14 +366,14 @@ namespace Member.Base.Pages.Schedule
                     text, 
                     this.Localization.BookTimeslotPage.BuyButton, this.Localization.OccurrencePage.Ok))
                 {
-                    var resolver = new DetailNavigationCommand<Pages.ServicePackage.ServicePackagesPage>(page =>
+                    var navigationCommand = new DetailNavigationCommand<Pages.ServicePackage.ServicePackagesPage>(page =>
                     {
                         // The category is set when the packages page is built, so it opens already
                         // filtered.
                         App.Platform.Ioc.Resolver.Resolve<Member.Base.Services.IRuntimeSettingsService>()
                             .ServiceCategories.Current = category;
                     });
-                    resolver.Execute(null);
+                    navigationCommand.Execute(null);
                 }
             }
             else 

@@ -50,7 +50,7 @@ namespace Member.Base.Pages.ServicePackage
                     {
                         Source = Resolver.Resolve<IRuntimeSettingsService>().Session.CurrentClubSettings.TrainerDefaultCoverWallUrl,
                         Aspect = Aspect.AspectFill,
-                    }.AddToRelativeLayout((RelativeLayout parent) => 0, (RelativeLayout parent) => 0, (RelativeLayout parent) => parent.Width, (RelativeLayout parent) => parent.Width / (double)16 * (double)9),
+                    }.AddToRelativeLayout((RelativeLayout parent) => 0, (RelativeLayout parent) => 0, (RelativeLayout parent) => parent.Width, (RelativeLayout parent) => parent.Width / 16 * 9),
 
                     new StackLayout()
                     {   
@@ -65,7 +65,7 @@ namespace Member.Base.Pages.ServicePackage
                             new ScrollView() { ClassId = "Scroller", Content = DescriptionLabel },
                             BuyButtonLayout,
                         },
-                    }.AddToRelativeLayout((RelativeLayout parent) => 0, (RelativeLayout parent) => parent.Width / (double)16 * (double)9, (RelativeLayout parent) => parent.Width, (RelativeLayout parent) => (parent.Height - (parent.Width / (double)16 * (double)9) + 1)),
+                    }.AddToRelativeLayout((RelativeLayout parent) => 0, (RelativeLayout parent) => parent.Width / 16 * 9, (RelativeLayout parent) => parent.Width, (RelativeLayout parent) => (parent.Height - (parent.Width / 16 * 9) + 1)),
                 }
             };
         }
@@ -88,7 +88,7 @@ namespace Member.Base.Pages.ServicePackage
                        {
                            ThumbnailUrl = Model.ServicePackageImageUrl,
                            Url = Model.Video.FileUrl,
-                       }.AddToRelativeLayout((RelativeLayout parent) => 0, (RelativeLayout parent) => 0, (RelativeLayout parent) => parent.Width, (RelativeLayout parent) => parent.Width / (double)16 * (double)9));                   
+                       }.AddToRelativeLayout((RelativeLayout parent) => 0, (RelativeLayout parent) => 0, (RelativeLayout parent) => parent.Width, (RelativeLayout parent) => parent.Width / 16 * 9));                   
                    }
                });
             }

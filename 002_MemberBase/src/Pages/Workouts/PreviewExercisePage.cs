@@ -101,9 +101,6 @@ namespace Member.Base.Pages.Workouts
         {
             base.SetupLayout();
 
-
-            var resource = App.Platform.Ioc.Resolver.Resolve<IResourceDictionaryService>();
-
             TopGrid = new ();
             TopGrid.Children.Add(WebView);
             TopGrid.Children.Add(ImagePreview);

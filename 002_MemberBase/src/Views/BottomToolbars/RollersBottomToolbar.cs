@@ -279,7 +279,7 @@ namespace Member.Base.Views.BottomToolbars
             Grid itemsGrid = null;
 
 			// Android Items Width Fix
-            if (Xamarin.Forms.Device.RuntimePlatform == "Android" && items.Length > 3)
+            if (Xamarin.Forms.Device.RuntimePlatform == Xamarin.Forms.Device.Android && items.Length > 3)
             {
                 itemsGrid = new Grid { HorizontalOptions = LayoutOptions.FillAndExpand, VerticalOptions = LayoutOptions.FillAndExpand };
                 itemsGrid.RowDefinitions.Add(new RowDefinition());

@@ -56,8 +56,7 @@ namespace Member.Base.Views.Schedule
 
             SetupControls();
 
-            var today = Resolver.Resolve<Clock>().Today.GetStartDayOfWeek(FirstDayOfWeek);
-            CurrentDate = today;
+            CurrentDate = Resolver.Resolve<Clock>().Today.GetStartDayOfWeek(FirstDayOfWeek);
         }
 
         protected virtual void SetupControls()
@@ -86,8 +85,7 @@ namespace Member.Base.Views.Schedule
 
         protected void GetToToday()
         {
-            var today = Resolver.Resolve<Clock>().Today.GetStartDayOfWeek(FirstDayOfWeek);
-            CurrentDate = today;
+            CurrentDate = Resolver.Resolve<Clock>().Today.GetStartDayOfWeek(FirstDayOfWeek);
             TodayClicked(this);
         }
 

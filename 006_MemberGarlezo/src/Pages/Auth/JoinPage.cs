@@ -33,7 +33,7 @@ namespace Member.Garlezo.Pages.Auth
             // their text unchanged.
             if (this.SignInButton as Button is { } button)
             {
-                button.Text = (this.SignInButton as Button)?.Text.ToUpper();
+                button.Text = button.Text.ToUpper();
             }
 
             // Forced visible here regardless of how the base page set it up.

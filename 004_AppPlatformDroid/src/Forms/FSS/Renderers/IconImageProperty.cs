@@ -43,7 +43,7 @@ namespace App.Platform.Droid.Forms.FSS.Renderers
 
             // Buttons get the bitmap as their background, so it is stretched to the control's size
             // rather than shown as an icon.
-            if ((visualElementRenderer as ButtonRenderer) is ButtonRenderer)
+            if (visualElementRenderer is ButtonRenderer)
             {
                 if ((visualElementRenderer as ButtonRenderer).Control == null)
                 {
@@ -53,7 +53,7 @@ namespace App.Platform.Droid.Forms.FSS.Renderers
                 (visualElementRenderer as ButtonRenderer).Control.Background = drawable;
             }
 
-            if ((visualElementRenderer as ImageRenderer) is ImageRenderer)
+            if (visualElementRenderer is ImageRenderer)
             {
                 if ((visualElementRenderer as ImageRenderer).Control == null)
                 {
@@ -88,7 +88,7 @@ namespace App.Platform.Droid.Forms.FSS.Renderers
                 return;
             }
 
-            if ((visualElementRenderer as ButtonRenderer) is ButtonRenderer)
+            if (visualElementRenderer is ButtonRenderer)
             {
                 if ((visualElementRenderer as ButtonRenderer).Control == null)
                 {
@@ -100,7 +100,7 @@ namespace App.Platform.Droid.Forms.FSS.Renderers
 
             // The image is replaced with a transparent drawable rather than left holding the old
             // bitmap.
-            if ((visualElementRenderer as ImageRenderer) is ImageRenderer)
+            if (visualElementRenderer is ImageRenderer)
             {
                 if ((visualElementRenderer as ImageRenderer).Control == null)
                 {
