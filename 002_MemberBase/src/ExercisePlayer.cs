@@ -74,6 +74,15 @@ namespace Member.Base
             });
 
             stateMachine.AddTransition("prepare", () => timer > 0 ? "prepare" : "work");
+            // Starts a work phase: on entering work, and from the work transition itself when
+            // there is no rest, because OnEnter does not run while the state stays work.
+            Action startWork = () =>
+            {
+                cycle++;
+                timer = Exercise.Work;
+                ticker = OnWorkTick;
+                OnWork(session, cycle);
+            };
             // With Rest at 0, work skips rest and moves straight on to the next cycle, the next
             // session or done.
             stateMachine.AddTransition("work", () =>
@@ -84,12 +93,7 @@ namespace Member.Base
                     return "rest";
                 if (cycle < Exercise.Cycles)
                 {
-                    // The work OnEnter does not run while the state stays work, so the next
-                    // cycle starts here.
-                    cycle++;
-                    timer = Exercise.Work;
-                    ticker = OnWorkTick;
-                    OnWork(session, cycle);
+                    startWork();
                     return "work";
                 }
                 return session >= Exercise.Sessions ? "done" : "prepare";
@@ -112,13 +116,7 @@ namespace Member.Base
                 OnPrepare(session, cycle);
             });
 
-            stateMachine.OnEnter("work", () =>
-            {
-                cycle++;
-                timer = Exercise.Work;
-                ticker = OnWorkTick;
-                OnWork(session, cycle);
-            });
+            stateMachine.OnEnter("work", startWork);
 
             stateMachine.OnEnter("rest", () =>
             {

@@ -175,9 +175,8 @@ namespace App.Platform.Forms.Configuration {
                         instruction = new ComputationInstruction();
                     else {
                         instruction       = new ResolutionInstruction();
-                        // The path is looked up in Data at collection time and again when the
-                        // substitution is applied, after computations have been written back.
-                        instruction.Value = GetTokenByPath(p.Value.ToString().Substring(1));
+                        // The path is looked up in Data when the substitution is applied, after
+                        // computations have been written back.
                         instruction.Operation = ResolutionInstruction.ResolutionOperation.Substitute;
                     }
 

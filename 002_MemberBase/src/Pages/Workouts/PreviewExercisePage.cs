@@ -189,15 +189,11 @@ namespace Member.Base.Pages.Workouts
 
             base.Content = layout;
 
-            // BottomLayout is already a child of layout, so it is only added here if missing;
-            // LayoutChanged is hooked so the video height follows the page width.
+            // BottomLayout is already a child of layout; LayoutChanged is hooked so the video
+            // height follows the page width.
             if (base.Content is Layout<View> content)
             {
                 content.LayoutChanged += ContentLayoutChanged;
-                if (!content.Children.Contains(BottomLayout))
-                {
-                    content.Children.Add(BottomLayout);
-                }
             }
         }
 
