@@ -4,6 +4,9 @@ using System.Linq;
 using System.Net.Http;
 using System.Text.RegularExpressions;
 using System.Threading;
+using App.Platform.Ioc;
+using App.Platform.Services.PreferenceService;
+using Member.Base.Services;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
@@ -232,6 +235,15 @@ namespace Member.Tests
 
                 OpenPackage(app, "Personal training", "PT Session");
                 Assert.DoesNotContain("Not enough balance", app.WaitFor("<Buy>"));
+
+                // A save that fails puts the switch back to the profile's value.
+                app.Run("menu");
+                app.Run("tap Settings");
+                app.Run("tap MY GARLEZO WALLET");
+                app.WaitFor("€60.00");
+                state.SignOut(app.Device.Loop.Invoke(() => ((BasePreferencesService)Resolver.Resolve<PreferencesService>()).RememberMe.BrasaliaToken));
+                app.Run("tap [ ]");
+                app.WaitFor("[ ]");
             }
         }
 

@@ -95,8 +95,8 @@ namespace Member.Base.Pages.Settings
                 _balanceExpireValueLabel.Text = _wallet.ExpiresAt?.ToString("dd MMMM yyyy");
                 _walletNameLabel.Text = string.Format(Localization.SettingsWalletPage.TitleTemplate, _wallet.Name);
 
-                // The switch is only wired to a profile when one exists, because the toggle
-                // handler dereferences it.
+                // The switch is only set from a profile when one exists; with none, a toggle
+                // sends nothing.
                 if (_runtimeSettings.Session.CurrentUserProfile != null)
                 {
                     // A disabled wallet locks the switch and pushes WalletEnabled = false to the
@@ -116,9 +116,9 @@ namespace Member.Base.Pages.Settings
 
         private async void WalletStatusSwitchOnToggled(bool value)
         {
-            // An unchanged value sends nothing. This also stops loops when the switch is set from
-            // code.
-            if (_runtimeSettings.Session.CurrentUserProfile.WalletEnabled == value)
+            // An unchanged value, or no profile, sends nothing. This also stops loops when the
+            // switch is set from code.
+            if (_runtimeSettings.Session.CurrentUserProfile == null || _runtimeSettings.Session.CurrentUserProfile.WalletEnabled == value)
             {
                 return;
             }
@@ -128,19 +128,21 @@ namespace Member.Base.Pages.Settings
             // Rapid toggling cancels the previous pending update, so only the latest state is
             // sent.
             _cts?.Cancel();
-            _cts = new CancellationTokenSource();
+            var cts = _cts = new CancellationTokenSource();
 
             var req = new Request
             {
                 User = _runtimeSettings.Session.CurrentUserProfile,
             };
 
-            var response = await new ProfileController().UpdateAsync(req, _cts);
+            var response = await new ProfileController().UpdateAsync(req, cts);
 
-            if (response.StatusCode != StatusCode.Completed)
+            // A request cancelled by a newer toggle leaves the profile and the switch to that one.
+            if (response.StatusCode != StatusCode.Completed && !cts.IsCancellationRequested)
             {
-                // On failure, only the profile flag is reverted to its previous value.
+                // On failure, the profile flag and the switch go back to their previous value.
                 _runtimeSettings.Session.CurrentUserProfile.WalletEnabled = !value;
+                _walletStatus.IsToggled = !value;
             }
         }
     }
