@@ -8,8 +8,10 @@ using System.Threading.Tasks;
 using App.Platform.Droid.CustomRenderers;
 using App.Platform.Ioc;
 using App.Platform.Services;
+using App.Platform.Services.Navigation;
 using App.Platform.Services.PreferenceService;
 using App.Platform.Utils;
+using Member.Base.Commands;
 using Member.Base.Pages.Announcement;
 using Member.Base.Pages.Workouts;
 using Member.Base.Services;
@@ -202,6 +204,20 @@ namespace Member.Tests
                 var song = played.Split('\n').Where(l => l.EndsWith(" Morning run.wav"));
                 Assert.Equal(new[] { "start", "pause", "start", "stop" }, song.Select(l => l.Split(' ')[1]));
                 Assert.Equal(new[] { "play", "skip 1" }, Rows(app, "stats", s => $"{s["operation_name"]} {s["exercise_order"]}".Trim()).Where(s => s.StartsWith("play") || s.StartsWith("skip")));
+            }
+        }
+
+        [Fact]
+        public void AWorkoutOpenedToStartByItselfStartsOnceLoaded()
+        {
+            using (var app = SignedIn())
+            {
+                Menu(app, "Workouts");
+                app.Run("tap Core");
+                app.WaitFor("Core Blast");
+                app.Device.Loop.Invoke(() => new PushNavigationCommand<Member.Base.Api.Models.Serialize.Workout.Index, WorkoutPage>(Resolver.Resolve<INavigationService>().TopPage.Navigation, page => page.Autostart = true)
+                    .Execute(new Member.Base.Api.Models.Serialize.Workout.Index { Id = 1 }));
+                app.WaitFor("<Pause>");
             }
         }
 

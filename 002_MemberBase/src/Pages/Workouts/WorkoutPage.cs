@@ -183,15 +183,6 @@ namespace Member.Base.Pages.Workouts
                 SetupWorkoutMusicCallbacks(player);
             }
 
-            // Autostart runs before Model is loaded on this pass; StartWorkout returns early while
-            // Model is null.
-            if (Autostart)
-            {
-                // Yields one millisecond before starting.
-                await Task.Delay(1);
-                StartWorkout();
-            }
-
             var response = await new WorkoutsController().ShowAsync(Intent.Id);
             Model = response.Workout;
 
@@ -202,6 +193,14 @@ namespace Member.Base.Pages.Workouts
 
             if (PreviewExercisesButton != null)
                 PreviewExercisesButton.CommandParameter = new PreviewExercisesPage.IntentType() { Workout = Model };
+
+            // Autostart runs once Model is loaded; an empty response returned above.
+            if (Autostart)
+            {
+                // Yields one millisecond before starting.
+                await Task.Delay(1);
+                StartWorkout();
+            }
         }
 
         /// <summary>
@@ -358,8 +357,8 @@ namespace Member.Base.Pages.Workouts
 
         protected void OnMediaQueuePlayAsync()
         {
-            // Fails when no queue was built, which happens with no saved songs or on a simulator.
-            MediaQueue.PlayAsync();
+            // No queue is built with no saved songs or on a simulator, and then nothing plays.
+            MediaQueue?.PlayAsync();
         }
         /// <summary>
         /// Plays the cached download of the workout's own cue when present; an uncached or empty
