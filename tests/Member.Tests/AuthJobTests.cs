@@ -25,7 +25,7 @@ namespace Member.Tests
             app.Run("tap Log in");
         }
 
-        private static BasePreferencesService Preferences(RunningApp app)
+        internal static BasePreferencesService Preferences(RunningApp app)
         {
             return app.Device.Loop.Invoke(() => (BasePreferencesService)Resolver.Resolve<PreferencesService>());
         }

@@ -4,9 +4,6 @@ using System.Linq;
 using System.Net.Http;
 using System.Text.RegularExpressions;
 using System.Threading;
-using App.Platform.Ioc;
-using App.Platform.Services.PreferenceService;
-using Member.Base.Services;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
@@ -241,7 +238,7 @@ namespace Member.Tests
                 app.Run("tap Settings");
                 app.Run("tap MY GARLEZO WALLET");
                 app.WaitFor("€60.00");
-                state.SignOut(app.Device.Loop.Invoke(() => ((BasePreferencesService)Resolver.Resolve<PreferencesService>()).RememberMe.BrasaliaToken));
+                state.SignOut(AuthJobTests.Preferences(app).RememberMe.BrasaliaToken);
                 app.Run("tap [ ]");
                 app.WaitFor("[ ]");
             }
